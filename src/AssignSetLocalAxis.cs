@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Grasshopper.Kernel;
+using System.Windows.Forms;
+using Grasshopper.Kernel.Data;
+using Rhino.Geometry;
+using Grasshopper.Kernel.Parameters;
+using Grasshopper.Kernel.Types;
+using Herramientas;
+
+namespace GH_SAFE
+{
+  /// <summary>
+  /// Grasshopper component that sets the local axis angle of frame objects in a connected SAFE
+  /// model, by object name, group name or current selection.
+  /// </summary>
+  public class AssignSetLocalAxis : GH_Component
+  {
+    GH_Document GrasshopperDocument;
+    IGH_Component Component;
+    public AssignSetLocalAxis()
+      : base("Local Axis", "LA",
+          "Assigns a local axis angle to frame objects",
+          "LorleVik", " Assign")
+    {
+    }
+    public override Guid ComponentGuid
+    {
+      get { return new Guid("d81619a2-0f29-40cb-8f76-2dbb9178bfc9"); }
+    }
+
+    protected override System.Drawing.Bitmap Icon
+    {
+      get { return GH_SAFE.Properties.Resources.Local_axis; }
+
+    }
+    public override GH_Exposure Exposure { get => GH_Exposure.tertiary; }
+
+    protected override void RegisterInputParams(GH_InputParamManager pManager)
+    {
+
+      List<List<string>> myList_A = new List<List<string>>();
+      myList_A.Add(new List<string> { "Execute", "E", "Execute the operation" });
+      myList_A.Add(new List<string> { "CSI Model", "CSI", "CSI Safe model attached to Grasshopper" });
+      myList_A.Add(new List<string> { "Object Name", "ON", "Name of frame objects or group name in SAFE that the local axis angle will be assigned" });
+      myList_A.Add(new List<string> { "Angle", "A", "This is the angle that the local 2 and 3 axes are rotated about the positive local 1 axis, from the default orientation or, if the Advanced item is True, from the orientation determined by the plane reference vector. The rotation for a positive angle appears counter clockwise when the local 1 axis is pointing toward you" });
+      myList_A.Add(new List<string> { "Item Type", "IT", "If this item is Object, the assignment is made to the frame object specified by the Object Name input parameter. If this item is Group, the assignment is made to all frame objects in the group specified by the Object Name input parameter. If this item is SelectedObjects, assignment is made to all selected frame objects, and the Object Name input parameter is ignored" });
+
+
+
+
+      // One type tag per entry of myList_A, matched by index, so both lists must stay the same
+      // length and order. There is no "string" entry here, so the "string" branch below never runs
+      // for this component.
+      List<string> TipoDato = new List<string> { "bool", "generic", "List<string>", "double", "int" };
+
+      for (int i = 0; i < myList_A.Count; i++)
+      {
+        if ("bool" == TipoDato[i])
+        {
+          pManager.AddBooleanParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          Param_Boolean param = (Param_Boolean)pManager[i];
+          // Execute defaults to true when nothing is wired, but SolveInstance attaches a false
+          // toggle to an unwired Execute first, so a fresh component does nothing until it is
+          // switched on.
+          param.PersistentData.Append(new GH_Boolean(true));
+        }
+        if ("generic" == TipoDato[i])
+        {
+          pManager.AddGenericParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          Param_GenericObject param = (Param_GenericObject)pManager[i];
+          param.PersistentData.Append(new GH_ObjectWrapper());
+        }
+        if ("int" == TipoDato[i])
+        {
+          pManager.AddIntegerParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          Param_Integer param = (Param_Integer)pManager[i];
+          // Item Type gets 10 as its stored value; SolveInstance attaches a value list starting at
+          // index 0 when this input is unwired, and that wired value is what gets read.
+          param.PersistentData.Append(new GH_Integer(10));
+        }
+        if ("string" == TipoDato[i])
+        {
+          pManager.AddTextParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          Param_String param = (Param_String)pManager[i];
+          param.PersistentData.Append(new GH_String("This is a Test"));
+        }
+        if ("double" == TipoDato[i])
+        {
+          pManager.AddNumberParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          Param_Number param = (Param_Number)pManager[i];
+          param.PersistentData.Append(new GH_Number(0));
+        }
+        if ("List<string>" == TipoDato[i])
+        {
+          pManager.AddTextParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.list);
+          Param_String param = (Param_String)pManager[i];
+          param.PersistentData.Append(new GH_String(""));
+        }
+      }
+    }
+
+    protected override void RegisterOutputParams(GH_OutputParamManager pManager)
+    {
+      pManager.AddTextParameter("Frame Name", "FN", "Frame name that was assigned the local axis", GH_ParamAccess.item);
+      pManager.AddGenericParameter("CSI Model", "CSI", "CSI Safe model attached to Grasshopper", GH_ParamAccess.item);
+    }
+
+    protected override void SolveInstance(IGH_DataAccess DA)
+    {
+      // Licence gate: the EULA check comes before the free-version check, and both stop before any
+      // inputs are read or wired.
+      if ((MyCategoryIcon.typeEULA == "no"))
+      {
+        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "You must accept the EULA to use this plugin");
+        return;
+      }
+      else if ((MyCategoryIcon.typeLicense == "free"))
+      {
+        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "This component is not available in free version");
+        return;
+      }
+      Component = this;
+      GrasshopperDocument = OnPingDocument();
+      // Unwired Execute, Angle and Item Type inputs get helper sources attached to the canvas.
+      // This happens on every solve, before the model check, so the helpers appear even while no
+      // model is connected.
+      if (Component.Params.Input[0].SourceCount == 0)
+      {
+        CapsulasDeAsistencia.ParamBoolean(false, ref Component, ref GrasshopperDocument, 0);
+      }
+      if (Component.Params.Input[3].SourceCount == 0)
+      {
+        CapsulasDeAsistencia.ParamPanel("72", ref Component, ref GrasshopperDocument, 3);
+      }
+      if (Component.Params.Input[4].SourceCount == 0)
+      {
+        // Order matters: the list index is cast straight to SAFEv1.eItemType, so Object=0,
+        // Group=1, SelectedObjects=2 must match that enum.
+        List<string> myList_A = new List<string>() { "Object", "Group", "SelectedObjects" };
+        CapsulasDeAsistencia.ParamList(myList_A, 0, 0, ref Component, ref GrasshopperDocument, 4);
+      }
+
+      if (Component.Params.Input[1].SourceCount == 0)
+      {
+        AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "CSIModel could not be null, Please connnect to CSIModel"); return;
+      }
+      else
+      {
+
+        bool A_ejecutar = false;
+        if (!DA.GetData(0, ref A_ejecutar)) { return; }
+
+        GH_ObjectWrapper var_GH_ObjectWrapper_modelo = null;
+        if (!DA.GetData(1, ref var_GH_ObjectWrapper_modelo)) { return; }
+
+        List<string> var_List_string_ObjectName = new List<string>();
+        if (!DA.GetDataList(2, var_List_string_ObjectName)) { return; }
+
+        // The -1 start values are replaced by GetData on success and are never used, because a
+        // failed read returns first.
+        double var_double_ang = -1;
+        if (!DA.GetData(3, ref var_double_ang)) { return; }
+
+        int var_int_myItemType = -1;
+        if (!DA.GetData(4, ref var_int_myItemType)) { return; }
+        #region Code
+        if (A_ejecutar == true)
+        {
+          // The wrapper must hold a SAFEv1.cSapModel; anything else throws an invalid cast here.
+          SAFEv1.cSapModel modelo = (SAFEv1.cSapModel)var_GH_ObjectWrapper_modelo.Value;
+          SAFEv1.eItemType myItemType = (SAFEv1.eItemType)(var_int_myItemType);
+
+
+          int ret = 0;
+          int NumberNames1 = 0;
+          int NumberNames2 = 0;
+
+
+
+          string[] names1 = new string[0];
+          string[] names2 = new string[0];
+
+
+          // Both name lists are fetched once, before the loop, so each input name is checked
+          // against the model as it was before any assignment. The return codes of these two calls
+          // are overwritten and not checked.
+          ret = modelo.FrameObj.GetNameList(ref NumberNames1, ref names1);
+          ret = modelo.GroupDef.GetNameList(ref NumberNames2, ref names2);
+
+
+          for (int i = 0; i < var_List_string_ObjectName.Count; i++)
+          {
+            int indNameFrame = Array.IndexOf(names1, var_List_string_ObjectName[i]);
+            int indNameGroup = Array.IndexOf(names2, var_List_string_ObjectName[i]);
+            // A missing name only adds a warning and the loop continues with the next name. With
+            // SelectedObjects (2) no name is checked and SetLocalAxes runs once per input entry.
+            // An empty Object Name list (the stored default is a single "") still gives one pass.
+            if (var_int_myItemType == 0 & indNameFrame == -1)
+            {
+              AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing unique names will be assigned");
+            }
+            else if (var_int_myItemType == 1 & indNameGroup == -1)
+            {
+              AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned");
+            }
+            else
+            {
+              ret = modelo.FrameObj.SetLocalAxes(var_List_string_ObjectName[i], var_double_ang, myItemType);
+              if (ret != 0)
+              {
+                // The first nonzero API result stops the loop, so names after it are not assigned
+                // and no view refresh or outputs are set.
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return;
+              }
+            }
+
+          }
+          // The view is refreshed only after all names are processed, so repeated assignments do
+          // not each redraw.
+          ret = modelo.View.RefreshView(0, true);
+          // This outputs every frame name in the model as fetched before the loop, not only the
+          // ones assigned.
+          DA.SetData(0, names1);
+          DA.SetData(1, modelo);
+        }
+        #endregion
+      }
+    }
+  }
+}
