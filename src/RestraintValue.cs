@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Grasshopper.Kernel;
 using System.Drawing;
-using GH_SAFE.Herramientas;
+using Herramientas;
 using GH_SAFE;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;

@@ -1,17 +1,10 @@
 using System;
 using Grasshopper.Kernel;
 using System.Drawing;
-using GH_SAFE.Herramientas;
 using GH_SAFE;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
-using GH_IO.Serialization;
 using System.Runtime.InteropServices;
-using Grasshopper.GUI;
-using Grasshopper.GUI.Canvas;
-using Grasshopper.GUI.Canvas.Interaction;
-using Grasshopper.GUI.Gradient;
-using Eto.Forms;
 using System.Windows.Forms;
 
 namespace GH_SAFE

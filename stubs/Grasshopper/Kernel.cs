@@ -85,6 +85,7 @@ namespace Grasshopper.Kernel
     public interface IGH_Param : IGH_ActiveObject
     {
         GH_ParamAccess Access { get; }
+        bool Optional { get; set; }
         int SourceCount { get; }
         IList<IGH_Param> Sources { get; }
         void AddSource(IGH_Param source);
@@ -148,6 +149,7 @@ namespace Grasshopper.Kernel
             : base(name, nickname, description, "Params", "Primitive") { Access = access; }
 
         public GH_ParamAccess Access { get; set; }
+        public bool Optional { get; set; }
         public GH_Structure<T> PersistentData { get; } = new GH_Structure<T>();
         public virtual GH_Structure<T> VolatileData => volatileData;
         IGH_Structure IGH_Param.VolatileData => VolatileData;
