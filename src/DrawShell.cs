@@ -8,10 +8,8 @@ using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Data;
 using Grasshopper;
 using System.Drawing;
-using ControlRBU.Module.Grasshopper;
 using Herramientas;
 using Grasshopper.Kernel.Parameters;
-using Grasshopper.Kernel.Geometry;
 using Rhino.Geometry;
 using System.Runtime.InteropServices;
 

@@ -124,7 +124,7 @@ namespace SAFEv1
             Units = units;
             foreach (var d in new[] { Materials, FrameProps, AreaProps, SpringProps, Groups }) d.Clear();
             LoadPatternNames.Clear(); Stories.Clear(); Points.Clear(); Frames.Clear(); Areas.Clear();
-            GroupMembers.Clear(); Selected.Clear();
+            GroupMembers.Clear(); Selected.Clear(); Tables.Clear(); EditedTables.Clear();
             Seed();
         }
 
