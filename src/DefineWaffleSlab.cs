@@ -507,7 +507,7 @@ new List<string>{ "Area Modifiers", "AM","Property/Stiffness modifiers for analy
 
             if (Component.Params.Input[4].SourceCount == 0)
             {
-                Herramientas.CapsulasDeAsistencia.ParamPanel("4000psi", ref Component, ref GrasshopperDocument, 4);
+                Herramientas.CapsulasDeAsistencia.ParamPanel("4000Psi", ref Component, ref GrasshopperDocument, 4);
             }
             if (Component.Params.Input[5].SourceCount == 0)
             {

@@ -60,34 +60,34 @@ namespace GH_SAFE
                 if ("bool" == types[i])
                 {
                     pManager.AddBooleanParameter(names[i][0], names[i][1], names[i][2], GH_ParamAccess.item);
-                    GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamBoleanoPersistente(pManager, i, true);
+                    Herramientas.CapsulasDeAsistencia.ParamBoleanoPersistente(pManager, i, true);
                 }
                 else if ("generic" == types[i])
                 {
                     pManager.AddGenericParameter(names[i][0], names[i][1], names[i][2], GH_ParamAccess.item);
-                    GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamObject(pManager, i);
+                    Herramientas.CapsulasDeAsistencia.ParamObject(pManager, i);
                 }
                 else if ("int" == types[i])
                 {
                     pManager.AddIntegerParameter(names[i][0], names[i][1], names[i][2], GH_ParamAccess.item);
-                    GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamConEntero(pManager, i, 10);
+                    Herramientas.CapsulasDeAsistencia.ParamConEntero(pManager, i, 10);
                 }
                 else if ("string" == types[i])
                 {
                     pManager.AddTextParameter(names[i][0], names[i][1], names[i][2], GH_ParamAccess.item);
-                    GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamConTexto(pManager, i, "This is a Test");
+                    Herramientas.CapsulasDeAsistencia.ParamConTexto(pManager, i, "This is a Test");
                 }
                 else if ("double" == types[i])
                 {
                     pManager.AddNumberParameter(names[i][0], names[i][1], names[i][2], GH_ParamAccess.item);
-                    GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamConNumero(pManager, i, 0.0);
+                    Herramientas.CapsulasDeAsistencia.ParamConNumero(pManager, i, 0.0);
                 }
                 else if ("List<double>" == types[i])
                 {
                     // The modifiers are read as a list, unlike every other input, which is read as
                     // a single item.
                     pManager.AddNumberParameter(names[i][0], names[i][1], names[i][2], GH_ParamAccess.list);
-                    GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamConNumero(pManager, i, 0.0);
+                    Herramientas.CapsulasDeAsistencia.ParamConNumero(pManager, i, 0.0);
                 }
             }
         }
@@ -119,7 +119,7 @@ namespace GH_SAFE
             GrasshopperDocument = this.OnPingDocument();
             if (Component.Params.Input[0].SourceCount == 0)
             {
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamBoolean(false, ref Component, ref GrasshopperDocument, 0);
+                Herramientas.CapsulasDeAsistencia.ParamBoolean(false, ref Component, ref GrasshopperDocument, 0);
             }
             if (Component.Params.Input[2].SourceCount == 0)
             {
@@ -127,41 +127,41 @@ namespace GH_SAFE
                 // this order must match that enum; inserting or reordering entries silently
                 // changes the units set on the model.
                 List<string> units = new List<string> { "lb_in_F", "lb_ft_F", "kip_in_F", "kip_ft_F", "kN_mm_C", "kN_m_C", "kgf_mm_C", "kgf_m_C", "N_mm_C", "N_m_C ", "Ton_mm_C", "Ton_m_C", "kN_cm_C", "kgf_cm_C", "N_cm_C", "Ton_cm_C" };
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamList(units, 1, 0, ref Component, ref GrasshopperDocument, 2);
+                Herramientas.CapsulasDeAsistencia.ParamList(units, 1, 0, ref Component, ref GrasshopperDocument, 2);
             }
             if (Component.Params.Input[3].SourceCount == 0)
             {
                 // Defaults are text panels; Grasshopper converts the text to the number or string
                 // type of each input.
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamPanel("unfilledDeck1", ref Component, ref GrasshopperDocument, index: 3);
+                Herramientas.CapsulasDeAsistencia.ParamPanel("unfilledDeck1", ref Component, ref GrasshopperDocument, index: 3);
             }
             if (Component.Params.Input[4].SourceCount == 0)
             {
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamPanel("A992Fy50", ref Component, ref GrasshopperDocument, index: 4);
+                Herramientas.CapsulasDeAsistencia.ParamPanel("A992Fy50", ref Component, ref GrasshopperDocument, index: 4);
             }
             if (Component.Params.Input[5].SourceCount == 0)
             {
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamPanel("1.1", ref Component, ref GrasshopperDocument, index: 5);
+                Herramientas.CapsulasDeAsistencia.ParamPanel("1.1", ref Component, ref GrasshopperDocument, index: 5);
             }
             if (Component.Params.Input[6].SourceCount == 0)
             {
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamPanel("2.3", ref Component, ref GrasshopperDocument, index: 6);
+                Herramientas.CapsulasDeAsistencia.ParamPanel("2.3", ref Component, ref GrasshopperDocument, index: 6);
             }
             if (Component.Params.Input[7].SourceCount == 0)
             {
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamPanel("2.4", ref Component, ref GrasshopperDocument, index: 7);
+                Herramientas.CapsulasDeAsistencia.ParamPanel("2.4", ref Component, ref GrasshopperDocument, index: 7);
             }
             if (Component.Params.Input[8].SourceCount == 0)
             {
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamPanel("7", ref Component, ref GrasshopperDocument, index: 8);
+                Herramientas.CapsulasDeAsistencia.ParamPanel("7", ref Component, ref GrasshopperDocument, index: 8);
             }
             if (Component.Params.Input[9].SourceCount == 0)
             {
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamPanel("5", ref Component, ref GrasshopperDocument, index: 9);
+                Herramientas.CapsulasDeAsistencia.ParamPanel("5", ref Component, ref GrasshopperDocument, index: 9);
             }
             if (Component.Params.Input[10].SourceCount == 0)
             {
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamPanel("3.1", ref Component, ref GrasshopperDocument, index: 10);
+                Herramientas.CapsulasDeAsistencia.ParamPanel("3.1", ref Component, ref GrasshopperDocument, index: 10);
             }
             // Without a model there is nothing to modify, so the component only warns and outputs
             // nothing.

@@ -48,32 +48,32 @@ namespace GH_SAFE
                 if ("bool" == types[i])
                 {
                     pManager.AddBooleanParameter(names[i][0], names[i][1], names[i][2], GH_ParamAccess.item);
-                    GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamBoleanoPersistente(pManager, i, true);
+                    Herramientas.CapsulasDeAsistencia.ParamBoleanoPersistente(pManager, i, true);
                 }
                 else if ("generic" == types[i])
                 {
                     pManager.AddGenericParameter(names[i][0], names[i][1], names[i][2], GH_ParamAccess.item);
-                    GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamObject(pManager, i);
+                    Herramientas.CapsulasDeAsistencia.ParamObject(pManager, i);
                 }
                 else if ("int" == types[i])
                 {
                     pManager.AddIntegerParameter(names[i][0], names[i][1], names[i][2], GH_ParamAccess.item);
-                    GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamConEntero(pManager, i, 10);
+                    Herramientas.CapsulasDeAsistencia.ParamConEntero(pManager, i, 10);
                 }
                 else if ("string" == types[i])
                 {
                     pManager.AddTextParameter(names[i][0], names[i][1], names[i][2], GH_ParamAccess.item);
-                    GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamConTexto(pManager, i, "This is a Test");
+                    Herramientas.CapsulasDeAsistencia.ParamConTexto(pManager, i, "This is a Test");
                 }
                 else if ("double" == types[i])
                 {
                     pManager.AddNumberParameter(names[i][0], names[i][1], names[i][2], GH_ParamAccess.item);
-                    GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamConNumero(pManager, i, 0.0);
+                    Herramientas.CapsulasDeAsistencia.ParamConNumero(pManager, i, 0.0);
                 }
                 else if ("List<double>" == types[i])
                 {
                     pManager.AddNumberParameter(names[i][0], names[i][1], names[i][2], GH_ParamAccess.list);
-                    GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamConNumero(pManager, i, 0.0);
+                    Herramientas.CapsulasDeAsistencia.ParamConNumero(pManager, i, 0.0);
                 }
             }
         }
@@ -96,39 +96,39 @@ namespace GH_SAFE
             GrasshopperDocument = this.OnPingDocument();
             if (Component.Params.Input[0].SourceCount == 0)
             {
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamBoolean(false, ref Component, ref GrasshopperDocument, 0);
+                Herramientas.CapsulasDeAsistencia.ParamBoolean(false, ref Component, ref GrasshopperDocument, 0);
             }
             if (Component.Params.Input[2].SourceCount == 0)
             {
                 // Dropdown position is cast to SAFEv1.eUnits, so this order must match that enum.
                 List<string> units = new List<string> { "lb_in_F", "lb_ft_F", "kip_in_F", "kip_ft_F", "kN_mm_C", "kN_m_C", "kgf_mm_C", "kgf_m_C", "N_mm_C", "N_m_C ", "Ton_mm_C", "Ton_m_C", "kN_cm_C", "kgf_cm_C", "N_cm_C", "Ton_cm_C" };
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamList(units, 1, 0, ref Component, ref GrasshopperDocument, 2);
+                Herramientas.CapsulasDeAsistencia.ParamList(units, 1, 0, ref Component, ref GrasshopperDocument, 2);
             }
             if (Component.Params.Input[3].SourceCount == 0)
             {
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamPanel("wallSection1", ref Component, ref GrasshopperDocument, index: 3);
+                Herramientas.CapsulasDeAsistencia.ParamPanel("wallSection1", ref Component, ref GrasshopperDocument, index: 3);
             }
             if (Component.Params.Input[4].SourceCount == 0)
             {
                 // The selected position is later cast to SAFEv1.eWallPropType, so the order
                 // Specified then AutoSelectList must follow that enum.
                 List<string> units = new List<string> { "Specified", "AutoSelectList" };
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamList(units, 1, 0, ref Component, ref GrasshopperDocument, 4);
+                Herramientas.CapsulasDeAsistencia.ParamList(units, 1, 0, ref Component, ref GrasshopperDocument, 4);
             }
             if (Component.Params.Input[5].SourceCount == 0)
             {
                 // The selected position is later cast to SAFEv1.eShellType, so these three entries
                 // must keep the enum's order.
                 List<string> units = new List<string> { "ShellThin", "ShellThick", "Membrane" };
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamList(units, 1, 0, ref Component, ref GrasshopperDocument, 5);
+                Herramientas.CapsulasDeAsistencia.ParamList(units, 1, 0, ref Component, ref GrasshopperDocument, 5);
             }
             if (Component.Params.Input[6].SourceCount == 0)
             {
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamPanel("4000Psi", ref Component, ref GrasshopperDocument, index: 6);
+                Herramientas.CapsulasDeAsistencia.ParamPanel("4000Psi", ref Component, ref GrasshopperDocument, index: 6);
             }
             if (Component.Params.Input[7].SourceCount == 0)
             {
-                GH_SAFE.Herramientas.CapsulasDeAsistencia.ParamPanel("20", ref Component, ref GrasshopperDocument, index: 7);
+                Herramientas.CapsulasDeAsistencia.ParamPanel("20", ref Component, ref GrasshopperDocument, index: 7);
             }
             // Without a connected model the component only warns and leaves its outputs empty.
             if (Component.Params.Input[1].SourceCount == 0)

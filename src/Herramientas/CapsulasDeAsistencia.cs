@@ -125,6 +125,35 @@ namespace Herramientas
             Component.Params.Input[index].AddSource(list_1);
             Component.Params.Input[index].CollectData();
         }
+
+        /// <summary>
+        /// Appends the default to the persistent data of the input at the given index, which must
+        /// be of the matching parameter type.
+        /// </summary>
+        public static void ParamBoleanoPersistente(GH_Component.GH_InputParamManager pManager, int index, bool value)
+        {
+            ((Param_Boolean)pManager[index]).PersistentData.Append(new Grasshopper.Kernel.Types.GH_Boolean(value));
+        }
+
+        public static void ParamObject(GH_Component.GH_InputParamManager pManager, int index)
+        {
+            ((Param_GenericObject)pManager[index]).PersistentData.Append(new Grasshopper.Kernel.Types.GH_ObjectWrapper());
+        }
+
+        public static void ParamConEntero(GH_Component.GH_InputParamManager pManager, int index, int value)
+        {
+            ((Param_Integer)pManager[index]).PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(value));
+        }
+
+        public static void ParamConTexto(GH_Component.GH_InputParamManager pManager, int index, string value)
+        {
+            ((Param_String)pManager[index]).PersistentData.Append(new Grasshopper.Kernel.Types.GH_String(value));
+        }
+
+        public static void ParamConNumero(GH_Component.GH_InputParamManager pManager, int index, double value)
+        {
+            ((Param_Number)pManager[index]).PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(value));
+        }
     }   
 
 public class VerifyAcceptEULA
