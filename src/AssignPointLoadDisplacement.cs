@@ -4,7 +4,7 @@ using System.Drawing;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
-using GH_SAFE.Herramientas;
+using Herramientas;
 using Grasshopper;
 using SAFEv1;
 

@@ -222,7 +222,7 @@ namespace GH_SAFE
           ret = modelo.View.RefreshView(0, true);
           // This outputs every frame name in the model as fetched before the loop, not only the
           // ones assigned.
-          DA.SetData(0, names1);
+          DA.SetDataList(0, names1);
           DA.SetData(1, modelo);
         }
         #endregion

@@ -336,6 +336,7 @@ namespace GH_SAFE
                             ret = SapModel.AreaObj.SetGroupAssign(pAreaNameRead[i], GN, R, itemType);
                         }
                     }                    
+                    DA.SetData(0, SapModel);
                 }
             }
         }       

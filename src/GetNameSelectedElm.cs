@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
-using GH_IO.Serialization;
 using SAFEv1;
 using Grasshopper.Kernel.Parameters;
 using GH_SAFE.Properties;

@@ -42,37 +42,37 @@ namespace GH_SAFE
                 if ("bool" == Inputs_type[i])
                 {
                     pManager.AddBooleanParameter(Inputs_Parameters[i][0], Inputs_Parameters[i][1], Inputs_Parameters[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_Boolean param_value = (Grasshopper.Kernel.Parameters.Param_Boolean)pManager.Param(i);
+                    Grasshopper.Kernel.Parameters.Param_Boolean param_value = (Grasshopper.Kernel.Parameters.Param_Boolean)pManager[i];
                     param_value.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Boolean(true));
                 }
                 else if ("generic" == Inputs_type[i])
                 {
                     pManager.AddGenericParameter(Inputs_Parameters[i][0], Inputs_Parameters[i][1], Inputs_Parameters[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_GenericObject param_value = (Grasshopper.Kernel.Parameters.Param_GenericObject)pManager.Param(i);
+                    Grasshopper.Kernel.Parameters.Param_GenericObject param_value = (Grasshopper.Kernel.Parameters.Param_GenericObject)pManager[i];
                     param_value.PersistentData.Append(new Grasshopper.Kernel.Types.GH_ObjectWrapper());
                 }
                 else if ("int" == Inputs_type[i])
                 {
                     pManager.AddIntegerParameter(Inputs_Parameters[i][0], Inputs_Parameters[i][1], Inputs_Parameters[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_Integer param_value = (Grasshopper.Kernel.Parameters.Param_Integer)pManager.Param(i);
+                    Grasshopper.Kernel.Parameters.Param_Integer param_value = (Grasshopper.Kernel.Parameters.Param_Integer)pManager[i];
                     param_value.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10));
                 }
                 else if ("string" == Inputs_type[i])
                 {
                     pManager.AddTextParameter(Inputs_Parameters[i][0], Inputs_Parameters[i][1], Inputs_Parameters[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_String param_value = (Grasshopper.Kernel.Parameters.Param_String)pManager.Param(i);
+                    Grasshopper.Kernel.Parameters.Param_String param_value = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
                     param_value.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test"));
                 }
                 else if ("double" == Inputs_type[i])
                 {
                     pManager.AddNumberParameter(Inputs_Parameters[i][0], Inputs_Parameters[i][1], Inputs_Parameters[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_Number param_value = (Grasshopper.Kernel.Parameters.Param_Number)pManager.Param(i);
+                    Grasshopper.Kernel.Parameters.Param_Number param_value = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
                     param_value.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0.0));
                 }
                 else if ("List<string>" == Inputs_type[i])
                 {
                     pManager.AddTextParameter(Inputs_Parameters[i][0], Inputs_Parameters[i][1], Inputs_Parameters[i][2], GH_ParamAccess.list);
-                    Grasshopper.Kernel.Parameters.Param_String param_value = (Grasshopper.Kernel.Parameters.Param_String)pManager.Param(i);
+                    Grasshopper.Kernel.Parameters.Param_String param_value = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
                     param_value.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String(""));
                 }
             }
