@@ -26,8 +26,8 @@ namespace GH_SAFE.Tests
                 m.Areas["A" + i] = new cArea("A" + i, new[] { "1", "2", "3" }, "Slab1");
             }
             m.Groups["G"] = new cItem("G");
-            foreach (string n in new[] { "2", "F2", "A2" }) m.GroupMembers[n] = new HashSet<string> { "G" };
-            m.Selected.UnionWith(new[] { "3", "F3", "A3" });
+            foreach (cItem o in new cItem[] { m.Points["2"], m.Frames["F2"], m.Areas["A2"] }) o.Groups.Add("G");
+            foreach (cItem o in new cItem[] { m.Points["3"], m.Frames["F3"], m.Areas["A3"] }) o.Selected = true;
             return m;
         }
 
@@ -81,11 +81,12 @@ namespace GH_SAFE.Tests
         private static (int, IGH_Param)[] Last(GH_Component c) =>
             c.Params.Input.Count > 2 ? new[] { (c.Params.Input.Count - 1, (IGH_Param)Host.Panel("2")) } : new (int, IGH_Param)[0];
 
+        private static IEnumerable<cItem> Objects(cSapModel m) => m.Points.Values.Concat<cItem>(m.Frames.Values).Concat(m.Areas.Values);
+
         /// <summary>What the assign and select calls change, for comparing before and after.</summary>
         private static string State(cSapModel m) => string.Join(";",
-            m.Points.Values.Concat<cItem>(m.Frames.Values).Concat(m.Areas.Values).Select(o => o.Name + string.Join(",", o.Given.Keys)
-                + (o as cFrame)?.Section + (o as cArea)?.Property + m.Selected.Contains(o.Name)
-                + (m.GroupMembers.TryGetValue(o.Name, out HashSet<string> g) ? string.Join(",", g) : "")));
+            Objects(m).Select(o => o.Name + string.Join(",", o.Given.Keys)
+                + (o as cFrame)?.Section + (o as cArea)?.Property + o.Selected + string.Join(",", o.Groups)));
 
         [Theory, InlineData(0), InlineData(1), InlineData(2)]
         public void RestraintSetsTheFlagsOnThePointsReached(int t)
@@ -168,7 +169,7 @@ namespace GH_SAFE.Tests
             Run(frames, m, (3, Host.Panel("1")), (4, Host.Panel("G")), (6, Host.Panel("2")));
             var areas = new AssignToGroup();
             Run(areas, m, (2, Texts("A2")), (3, Host.Panel("2")), (4, Host.Panel("G")), (5, Host.Toggle(true)), (6, Host.Panel("0")));
-            Assert.Equal(new[] { "1", "2", "F2", "F3" }, m.GroupMembers.Where(g => g.Value.Contains("G")).Select(g => g.Key).OrderBy(n => n));
+            Assert.Equal(new[] { "1", "2", "F2", "F3" }, Objects(m).Where(o => o.Groups.Contains("G")).Select(o => o.Name).OrderBy(n => n));
             Assert.Same(m, Host.Out(areas, 0).Single());
         });
 
@@ -231,14 +232,14 @@ namespace GH_SAFE.Tests
         [Fact]
         public void SelectComponentsSelectTheNamedObjectsAndSkipMissingNames() => Pro(m =>
         {
-            m.Selected.Clear();
+            foreach (cItem o in Objects(m)) o.Selected = false;
             foreach (var (c, name) in new (GH_Component, string)[] {
                 (new SelectNodeByUniqueName(), "1"), (new SelectFrameByUniqueName(), "F2"), (new SelectShellByUniqueName(), "A3") })
             {
                 Run(c, m, (2, Texts("nope", name)));
                 Assert.Contains("Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be selected", Host.Warnings(c));
             }
-            Assert.Equal(new[] { "1", "A3", "F2" }, m.Selected.OrderBy(n => n));
+            Assert.Equal(new[] { "1", "A3", "F2" }, Objects(m).Where(o => o.Selected).Select(o => o.Name).OrderBy(n => n));
         });
 
         [Fact]

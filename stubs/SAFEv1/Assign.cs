@@ -19,8 +19,8 @@ namespace SAFEv1
             IEnumerable<T> targets;
             if (itemType == eItemType.Objects && objects.ContainsKey(name)) targets = new[] { objects[name] };
             else if (itemType == eItemType.Group && Groups.ContainsKey(name))
-                targets = objects.Values.Where(o => GroupMembers.TryGetValue(o.Name, out HashSet<string> groups) && groups.Contains(name));
-            else if (itemType == eItemType.SelectedObjects) targets = objects.Values.Where(o => Selected.Contains(o.Name));
+                targets = objects.Values.Where(o => o.Groups.Contains(name));
+            else if (itemType == eItemType.SelectedObjects) targets = objects.Values.Where(o => o.Selected);
             else return 1;
             foreach (T item in targets.ToList()) set(item);
             return 0;
@@ -44,15 +44,11 @@ namespace SAFEv1
         internal int GroupAssign<T>(Dictionary<string, T> objects, string name, string group, bool remove, eItemType itemType) where T : cItem
         {
             if (!Groups.ContainsKey(group)) return 1;
-            return Assign(objects, name, itemType, o =>
-            {
-                if (!GroupMembers.TryGetValue(o.Name, out HashSet<string> groups)) GroupMembers[o.Name] = groups = new HashSet<string>();
-                if (remove) groups.Remove(group); else groups.Add(group);
-            });
+            return Assign(objects, name, itemType, o => { if (remove) o.Groups.Remove(group); else o.Groups.Add(group); });
         }
 
         internal int Select<T>(Dictionary<string, T> objects, string name, bool selected, eItemType itemType) where T : cItem =>
-            Assign(objects, name, itemType, o => { if (selected) Selected.Add(o.Name); else Selected.Remove(o.Name); });
+            Assign(objects, name, itemType, o => o.Selected = selected);
     }
 
     public partial class cPointObj
@@ -134,10 +130,10 @@ namespace SAFEv1
         /// <summary>The selected objects with their types: 1 point, 2 frame, 5 area.</summary>
         public int GetSelected(ref int NumberItems, ref int[] ObjectType, ref string[] ObjectName)
         {
-            var selected = Model.Points.Keys.Select(n => (1, n)).Concat(Model.Frames.Keys.Select(n => (2, n)))
-                .Concat(Model.Areas.Keys.Select(n => (5, n))).Where(o => Model.Selected.Contains(o.n)).ToList();
+            var selected = Model.Points.Values.Select(o => (1, (cItem)o)).Concat(Model.Frames.Values.Select(o => (2, (cItem)o)))
+                .Concat(Model.Areas.Values.Select(o => (5, (cItem)o))).Where(o => o.Item2.Selected).ToList();
             ObjectType = selected.Select(o => o.Item1).ToArray();
-            ObjectName = selected.Select(o => o.n).ToArray();
+            ObjectName = selected.Select(o => o.Item2.Name).ToArray();
             NumberItems = selected.Count;
             return 0;
         }

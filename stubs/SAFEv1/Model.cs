@@ -64,6 +64,9 @@ namespace SAFEv1
         /// <summary>The item's kind where the API has one (eMatType, eFramePropType, ...).</summary>
         public int Type { get; set; }
         public Dictionary<string, object[]> Given { get; } = new Dictionary<string, object[]>();
+        /// <summary>The groups this object belongs to, and whether it is selected.</summary>
+        public HashSet<string> Groups { get; } = new HashSet<string>();
+        public bool Selected { get; set; }
         public void Record(string method, params object[] values) => Given[method] = values;
     }
 
@@ -106,9 +109,6 @@ namespace SAFEv1
         public Dictionary<string, cPoint> Points { get; } = new Dictionary<string, cPoint>();
         public Dictionary<string, cFrame> Frames { get; } = new Dictionary<string, cFrame>();
         public Dictionary<string, cArea> Areas { get; } = new Dictionary<string, cArea>();
-        /// <summary>Group names per object name.</summary>
-        public Dictionary<string, HashSet<string>> GroupMembers { get; } = new Dictionary<string, HashSet<string>>();
-        public HashSet<string> Selected { get; } = new HashSet<string>();
 
         public cView View { get; } = new cView();
 
@@ -124,7 +124,7 @@ namespace SAFEv1
             Units = units;
             foreach (var d in new[] { Materials, FrameProps, AreaProps, SpringProps, Groups }) d.Clear();
             LoadPatternNames.Clear(); Stories.Clear(); Points.Clear(); Frames.Clear(); Areas.Clear();
-            GroupMembers.Clear(); Selected.Clear(); Tables.Clear(); EditedTables.Clear();
+            Tables.Clear(); EditedTables.Clear();
             Seed();
         }
 
