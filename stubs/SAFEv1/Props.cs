@@ -34,13 +34,12 @@ namespace SAFEv1
         public int SetMPIsotropic(string Name, double E, double U, double A, double Temp = 0) =>
             Set(Name, nameof(SetMPIsotropic), E, U, A, Temp);
 
-        public int SetOSteel_1(string Name, double Fy, double Fu, double EFy, double EFu, int SSType, int SSHysType,
-            double StrainAtHardening, double StrainAtMaxStress, double StrainAtRupture, double FinalSlope, double Temp = 0) =>
-            Set(Name, nameof(SetOSteel_1), Fy, Fu, EFy, EFu, SSType, SSHysType, StrainAtHardening, StrainAtMaxStress, StrainAtRupture, FinalSlope, Temp);
+        /// <summary>The yield and ultimate stresses, expected and nominal, then the curve values the callers pass.</summary>
+        public int SetOSteel_1(string Name, double Fy, double Fu, double EFy, double EFu, params object[] Curve) =>
+            Set(Name, nameof(SetOSteel_1), new object[] { Fy, Fu, EFy, EFu }.Concat(Curve).ToArray());
 
-        public int SetORebar_1(string Name, double Fy, double Fu, double EFy, double EFu, int SSType, int SSHysType,
-            double StrainAtHardening, double StrainUltimate, double FinalSlope, bool UseCaltransSSDefaults, double Temp = 0) =>
-            Set(Name, nameof(SetORebar_1), Fy, Fu, EFy, EFu, SSType, SSHysType, StrainAtHardening, StrainUltimate, FinalSlope, UseCaltransSSDefaults, Temp);
+        public int SetORebar_1(string Name, double Fy, double Fu, double EFy, double EFu, params object[] Curve) =>
+            Set(Name, nameof(SetORebar_1), new object[] { Fy, Fu, EFy, EFu }.Concat(Curve).ToArray());
 
         private int Set(string name, string method, params object[] values)
         {
@@ -130,12 +129,11 @@ namespace SAFEv1
     public partial class cPropPointSpring
     {
         /// <summary>Defines the spring, or redefines it when the name is taken.</summary>
-        public int SetPointSpringProp(string Name, int MyOption, ref double[] k, string CSys = "Global", string SoilProfile = "",
-            string Footing = "", double Period = 0, int Color = -1, string Notes = "", string GUID = "")
+        public int SetPointSpringProp(string Name, int MyOption, ref double[] k, params object[] Options)
         {
             cItem spring = Model.SpringProps.TryGetValue(Name, out cItem found) ? found : Model.SpringProps[Name] = new cItem(Name);
             spring.Type = MyOption;
-            spring.Record(nameof(SetPointSpringProp), (double[])k.Clone(), CSys, SoilProfile, Footing, Period, Color, Notes, GUID);
+            spring.Record(nameof(SetPointSpringProp), new object[] { k.Clone() }.Concat(Options).ToArray());
             return 0;
         }
     }
@@ -143,15 +141,10 @@ namespace SAFEv1
     public partial class cGroup
     {
         /// <summary>Modifies the group when the name is taken, otherwise adds it.</summary>
-        public int SetGroup(string Name, int Color = -1, bool SpecifiedForSelection = true, bool SpecifiedForSectionCutDefinition = true,
-            bool SpecifiedForSteelDesign = true, bool SpecifiedForConcreteDesign = true, bool SpecifiedForAluminumDesign = true,
-            bool SpecifiedForColdFormedDesign = true, bool SpecifiedForStaticNLActiveStage = true, bool SpecifiedForBridgeResponseOutput = true,
-            bool SpecifiedForAutoSeismicOutput = false, bool SpecifiedForAutoWindOutput = false, bool SpecifiedForMassAndWeight = true)
+        public int SetGroup(string Name, int Color, params bool[] Uses)
         {
             cItem group = Model.Groups.TryGetValue(Name, out cItem found) ? found : Model.Groups[Name] = new cItem(Name);
-            group.Record(nameof(SetGroup), Color, SpecifiedForSelection, SpecifiedForSectionCutDefinition, SpecifiedForSteelDesign,
-                SpecifiedForConcreteDesign, SpecifiedForAluminumDesign, SpecifiedForColdFormedDesign, SpecifiedForStaticNLActiveStage,
-                SpecifiedForBridgeResponseOutput, SpecifiedForAutoSeismicOutput, SpecifiedForAutoWindOutput, SpecifiedForMassAndWeight);
+            group.Record(nameof(SetGroup), new object[] { Color }.Concat(Uses.Cast<object>()).ToArray());
             return 0;
         }
     }

@@ -26,17 +26,20 @@ namespace SAFEv1
         /// <summary>The editable tables: their field keys in record order.</summary>
         internal static readonly Dictionary<string, string[]> Fields = new Dictionary<string, string[]>
         {
-            ["Grid Definitions - Grid Lines"] = new[] { "Name", "LineType", "ID", "Ordinate", "Angle", "X1", "Y1", "X2", "Y2", "BubbleLoc", "Visible" },
-            ["Strip Object Connectivity"] = new[] { "Name", "StartPoint", "EndPoint", "WStartLeft", "WStartRight", "WEndLeft", "WEndRight", "AutoWiden", "Layer", "GUID" },
-            ["Tendon Object Connectivity"] = new[] { "Name", "NumPoints", "PointName", "Segment", "SegType", "SegNumPoints", "SegLength", "SegPoint", "X", "Y",
-                "NumSpans", "DatumOffset", "ProfileType", "Span", "SpanProfile", "SpanType", "SpanEnd", "A", "B", "C", "D", "ZL", "ZC", "ZD", "ZR", "Layer", "GUID" },
+            ["Grid Definitions - Grid Lines"] = new[] { "Grid System", "Line Kind", "Grid ID", "Field 4", "Field 5", "Start X", "Start Y", "End X", "End Y",
+                "Bubble Location", "Visible" },
+            ["Strip Object Connectivity"] = new[] { "Strip", "Start Point", "End Point", "Start Width Left", "Start Width Right", "End Width Left",
+                "End Width Right", "Field 8", "Layer", "Field 10" },
+            ["Tendon Object Connectivity"] = new[] { "Tendon", "Number of Points", "Point", "Segment", "Segment Kind", "Field 6", "Field 7",
+                "Segment End", "X", "Y", "Number of Segments", "Datum Offset", "Field 13", "Span", "Field 15", "Field 16", "Span Fraction",
+                "A", "B", "C", "Field 21", "ZL", "ZC", "ZD", "ZR", "Layer", "Field 27" },
         };
 
         /// <summary>Fields that name point objects, which must be in the model when the table is applied.</summary>
         private static readonly Dictionary<string, string[]> PointFields = new Dictionary<string, string[]>
         {
-            ["Strip Object Connectivity"] = new[] { "StartPoint", "EndPoint" },
-            ["Tendon Object Connectivity"] = new[] { "PointName" },
+            ["Strip Object Connectivity"] = new[] { "Start Point", "End Point" },
+            ["Tendon Object Connectivity"] = new[] { "Point" },
         };
 
         public int GetAllFieldsInTable(string TableKey, ref int TableVersion, ref int NumberFields, ref string[] FieldKey, ref string[] FieldName,
