@@ -35,9 +35,7 @@ namespace GH_SAFE.Tests
         private static void Pro(Action<cSapModel> test)
         {
             cSapModel m = Model();
-            MyCategoryIcon.typeLicense = "PRO";
-            try { test(m); }
-            finally { MyCategoryIcon.typeLicense = "free"; }
+            Host.Pro(() => test(m));
         }
 
         private static IGH_Param Source<G>(GH_Param<G> param, IEnumerable<G> items) where G : class, IGH_Goo

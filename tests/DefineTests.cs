@@ -11,12 +11,7 @@ namespace GH_SAFE.Tests
 {
     public class DefineTests
     {
-        private static void Pro(Action action)
-        {
-            MyCategoryIcon.typeLicense = "PRO";
-            try { action(); }
-            finally { MyCategoryIcon.typeLicense = "free"; }
-        }
+        private static void Pro(Action action) => Host.Pro(action);
 
         private static Param_GenericObject ModelParam(cSapModel model)
         {

@@ -71,8 +71,7 @@ namespace GH_SAFE.Tests
         public void NewInstanceStartsAModelInTheChosenUnits()
         {
             Host.Accepted();
-            MyCategoryIcon.typeLicense = "PRO";
-            try
+            Host.Pro(() =>
             {
                 var newInstance = new GralFunctions_NewInstance();
                 Host.Solve(newInstance, (0, Host.Toggle(true)), (1, Host.Panel("6")));
@@ -85,8 +84,7 @@ namespace GH_SAFE.Tests
                 Host.Solve(unwired);
                 Assert.Empty(Host.Out(unwired, 0));
                 Assert.Empty(Host.Errors(unwired));
-            }
-            finally { MyCategoryIcon.typeLicense = "free"; }
+            });
         }
 
         [Fact]

@@ -31,6 +31,14 @@ namespace GH_SAFE.Tests
             Solve(eula, (0, Toggle(true)));
         }
 
+        /// <summary>Runs the test behind the paid licence, set by the test's own line, and goes back to the free version.</summary>
+        public static void Pro(System.Action test)
+        {
+            MyCategoryIcon.typeLicense = "PRO";
+            try { test(); }
+            finally { MyCategoryIcon.typeLicense = "free"; }
+        }
+
         public static GH_Panel Panel(string text) => new GH_Panel { UserText = text };
         public static GH_BooleanToggle Toggle(bool value) => new GH_BooleanToggle { Value = value };
 

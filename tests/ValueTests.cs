@@ -19,12 +19,7 @@ namespace GH_SAFE.Tests
 
         private static GH_Component New(Type type) => (GH_Component)Activator.CreateInstance(type);
 
-        private static void Pro(Action action)
-        {
-            MyCategoryIcon.typeLicense = "PRO";
-            try { action(); }
-            finally { MyCategoryIcon.typeLicense = "free"; }
-        }
+        private static void Pro(Action action) => Host.Pro(action);
 
         /// <summary>The output's branches, one per iteration, as plain values.</summary>
         private static List<List<object>> Branches(GH_Component c)
