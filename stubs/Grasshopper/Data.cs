@@ -31,7 +31,6 @@ namespace Grasshopper.Kernel.Data
         public IList<List<T>> Branches => branches;
         public int PathCount => paths.Count;
         public int DataCount => branches.Sum(b => b.Count);
-        public bool IsEmpty => DataCount == 0;
 
         public List<T> EnsurePath(GH_Path path)
         {
@@ -47,10 +46,8 @@ namespace Grasshopper.Kernel.Data
         public void Clear() { paths.Clear(); branches.Clear(); }
 
         public IList get_Branch(int index) => branches[index];
-        public IList get_Branch(GH_Path path) => paths.Contains(path) ? branches[paths.IndexOf(path)] : null;
         public T get_DataItem(GH_Path path, int index) => branches[paths.IndexOf(path)][index];
 
-        public IEnumerable<T> AllData(bool skipNulls) => branches.SelectMany(b => b).Where(g => !skipNulls || g != null);
         public IEnumerable<IGH_Goo> AllGoo => branches.SelectMany(b => b).Cast<IGH_Goo>();
     }
 }

@@ -23,12 +23,12 @@ namespace Grasshopper.Kernel
 {
     public enum GH_ParamAccess { item, list, tree }
     public enum GH_RuntimeMessageLevel { Blank, Remark, Warning, Error }
-    public enum GH_LoadingInstruction { Proceed, Abort }
+    public enum GH_LoadingInstruction { Proceed }
 
     [Flags]
     public enum GH_Exposure
     {
-        hidden = 0, primary = 2, secondary = 4, tertiary = 8, quarternary = 16, quinary = 32,
+        primary = 2, secondary = 4, tertiary = 8, quarternary = 16, quinary = 32,
         senary = 64, septenary = 128, obscure = 65536
     }
 
@@ -233,7 +233,6 @@ namespace Grasshopper.Kernel
             protected GH_ParamManager(GH_Component owner, List<IGH_Param> list) { this.owner = owner; this.list = list; }
 
             public IGH_Param this[int index] => list[index];
-            public int ParamCount => list.Count;
 
             protected int Add<T>(GH_Param<T> param, T value = null) where T : class, IGH_Goo
             {
@@ -282,7 +281,6 @@ namespace Grasshopper.Kernel
 
     public interface IGH_DataAccess
     {
-        int Iteration { get; }
         bool GetData<T>(int index, ref T destination);
         bool GetDataList<T>(int index, List<T> list);
         bool GetDataTree<T>(int index, out GH_Structure<T> tree) where T : IGH_Goo;

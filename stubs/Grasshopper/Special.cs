@@ -41,23 +41,15 @@ namespace Grasshopper.Kernel.Special
     public class GH_NumberSlider : GH_ValueSource<GH_Number>
     {
         public GH_NumberSlider() : base("Number Slider") { }
-        public double Minimum { get; private set; }
         public double Value { get; private set; }
-        public double Maximum { get; private set; }
 
-        /// <summary>Reads "min&lt;value&lt;max" in the current culture, as the caller writes it.</summary>
-        public void SetInitCode(string code)
-        {
-            string[] parts = code.Split('<');
-            Minimum = double.Parse(parts[0], CultureInfo.CurrentCulture);
-            Value = double.Parse(parts[1], CultureInfo.CurrentCulture);
-            Maximum = double.Parse(parts[2], CultureInfo.CurrentCulture);
-        }
+        /// <summary>Takes the value of "min&lt;value&lt;max", read in the current culture as the caller writes it.</summary>
+        public void SetInitCode(string code) => Value = double.Parse(code.Split('<')[1], CultureInfo.CurrentCulture);
 
         protected override GH_Number Current => new GH_Number(Value);
     }
 
-    public enum GH_ValueListMode { CheckList, DropDown, Sequence, Cycle }
+    public enum GH_ValueListMode { DropDown }
 
     public class GH_ValueListItem
     {
