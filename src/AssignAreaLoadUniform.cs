@@ -191,7 +191,8 @@ namespace GH_SAFE
                     int lpIndex = Array.IndexOf(CnameNames, LTPatternName);
                     if (lpIndex == -1) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Load pattern is not available on SAFE model"); return; }
 
-                    for (int i = 0; i < Name.Count; i++)
+                    // With SelectedObjects the names are ignored and the selection is loaded once.
+                    for (int i = 0; i < Name.Count && (cmbItemType != 2 || i == 0); i++)
                     {
                         // Both lookups are exact matches. Which one applies depends on the item
                         // type chosen below.

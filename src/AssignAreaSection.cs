@@ -22,7 +22,7 @@ namespace GH_SAFE
         IGH_Component Component;
 
         public AssignAreaSection()
-            : base("Assign Area Section", "AAS", "Assign a slab section property to selected shell objects", "LorleVik", " Assign")
+            : base("Assign Area Section", "AAS", "Assign a slab section property to selected shell objects", "CondorShell", " Assign")
         {
         }
 

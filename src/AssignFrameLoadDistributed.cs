@@ -21,7 +21,7 @@ namespace GH_SAFE
         IGH_Component Component;
 
         public AssignFrameLoadDistributed()
-            : base("Distributed Frame Load", "FLD", "Assigns distributed loads to frame objects", "LorleVik", " Assign")
+            : base("Distributed Frame Load", "FLD", "Assigns distributed loads to frame objects", "CondorShell", " Assign")
         {
         }
 
@@ -236,13 +236,13 @@ namespace GH_SAFE
 
                         else
                         {
-                            for (int i = 0; i < ObjectName_5.Count; i++)
+                            for (int i = 0; i < ObjectName_5.Count && (ItemType_5 != 2 || i == 0); i++)
                             {
                                 int Frame_exist = Array.IndexOf(FrameName1, ObjectName_5[i]);
                                 int Group_exist = Array.IndexOf(GroupName1, ObjectName_5[i]);
 
-                                // Only Object (0) and Group (1) names are checked. Other item
-                                // types pass every name through to SetLoadDistributed.
+                                // Only Object (0) and Group (1) names are checked. SelectedObjects
+                                // ignores the names and loads the selection once.
                                 if (ItemType_5 == 0 & Frame_exist == -1) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be assigned"); }
                                 else if (ItemType_5 == 1 & Group_exist == -1) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned"); }
                                 else

@@ -33,7 +33,7 @@ namespace GH_SAFE
         public AssignFrameLoadPoint()
           : base("Frame Load Point", "FLP",
               "Assigns point loads to frame objects.",
-              "LorleVik", " Assign")
+              "CondorShell", " Assign")
         {
         }
 
@@ -291,9 +291,9 @@ namespace GH_SAFE
                     else
                     {
 
-                        // Each name is assigned on its own; with SelectedObjects the same call
-                        // repeats once per list entry.
-                        for (int j = 0; j < objectname.Count; j++)
+                        // Each name is assigned on its own; with SelectedObjects the names are
+                        // ignored and the call runs once.
+                        for (int j = 0; j < objectname.Count && (itemType != 2 || j == 0); j++)
                         {
                             int index = Array.IndexOf(FrameNames, objectname[j]);
                             int index2 = Array.IndexOf(GroupNames, objectname[j]);

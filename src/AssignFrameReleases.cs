@@ -32,7 +32,7 @@ namespace GH_SAFE
         public AssignFrameReleases()
           : base("Assign Frame Release/Partial Fixity", "AFRPF",
               "Assigns end release and partial fixity assignments to frame objects",
-              "LorleVik", " Assign")
+              "CondorShell", " Assign")
         {
         }
 
@@ -123,7 +123,8 @@ namespace GH_SAFE
                 {
                     pManager.AddNumberParameter(tooltips[i][0], tooltips[i][1], tooltips[i][2], GH_ParamAccess.list);
                     Param_Number clases = (Param_Number)pManager[i];
-                    clases.PersistentData.Append(new GH_Number(0.0));
+                    // Six zero springs, one per degree of freedom, while the input is unwired.
+                    for (int k = 0; k < 6; k++) clases.PersistentData.Append(new GH_Number(0.0));
                 }
 
                 if ("List<string>" == types[i])
@@ -137,9 +138,9 @@ namespace GH_SAFE
                 {
                     pManager.AddBooleanParameter(tooltips[i][0], tooltips[i][1], tooltips[i][2], GH_ParamAccess.list);
                     Param_Boolean clases = (Param_Boolean)pManager[i];
-                    // Each list input starts with a single item, so an unwired release or spring
-                    // input has one value where six degrees of freedom are expected.
-                    clases.PersistentData.Append(new GH_Boolean(true));
+                    // An unwired release input releases none of the six degrees of freedom; all
+                    // of them released at both ends would leave the frame unstable.
+                    for (int k = 0; k < 6; k++) clases.PersistentData.Append(new GH_Boolean(false));
                 }
             }
         }
@@ -252,34 +253,15 @@ namespace GH_SAFE
                         int index = Array.IndexOf(FrameNames, objectname[j]);
                         int index2 = Array.IndexOf(GroupNames, objectname[j]);
 
-                        // A missing name still reaches SetReleases after the warning, so the API
-                        // return code decides whether the loop stops.
+                        // A missing name is skipped after the warning, and the loop goes on.
                         if (itemType == 0 & index == -1)
                         {
                             Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be assigned");
-
-                            ret = SapModel.FrameObj.SetReleases(objectname[j], ref ReleasesIn, ref ReleasesJn, ref FramePfi, ref FramePfj, eItemType);
-
-                            // A nonzero code ends the solve; frames already changed stay changed
-                            // and no output is set.
-                            if (ret != 0)
-                            {
-                                Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");
-                                return;
-                            }
                         }
 
                         else if (itemType == 1 & index2 == -1)
                         {
                             Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing groups will be assigned");
-
-                            ret = SapModel.FrameObj.SetReleases(objectname[j], ref ReleasesIn, ref ReleasesJn, ref FramePfi, ref FramePfj, eItemType);
-
-                            if (ret != 0)
-                            {
-                                Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");
-                                return;
-                            }
                         }
 
                         else
@@ -288,6 +270,8 @@ namespace GH_SAFE
                             // ignores the name.
                             ret = SapModel.FrameObj.SetReleases(objectname[j], ref ReleasesIn, ref ReleasesJn, ref FramePfi, ref FramePfj, eItemType);
 
+                            // A nonzero code ends the solve; frames already changed stay changed
+                            // and no output is set.
                             if (ret != 0)
                             {
                                 Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");

@@ -258,13 +258,13 @@ namespace GH_SAFE
                 {
                     // An empty object name list does no assignment, but the view is still
                     // refreshed and the model is still output.
-                    for (int i = 0; i < ObjecName.Count; i++)
+                    for (int i = 0; i < ObjecName.Count && (ItemType != 2 || i == 0); i++)
                     {
                         int indice1 = Array.IndexOf(PointNames, ObjecName[i]);
                         int indice2 = Array.IndexOf(GroupName, ObjecName[i]);
 
-                        // For SelectedObjects (2), neither name check applies, so each listed name
-                        // still triggers one assignment to the selection.
+                        // For SelectedObjects (2), neither name check applies, and the selection
+                        // is assigned once whatever the names.
                         if (ItemType == 0 & indice1 == -1)
                         {
                             Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be assigned");

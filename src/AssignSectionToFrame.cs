@@ -196,28 +196,16 @@ namespace GH_SAFE
 
                     int ExistGroupName = Array.IndexOf(GroupList, FrameNames[i]);
 
-                    // A name missing from the frame list only raises a warning. SetSection is
-                    // still called with it, and a nonzero return code stops the loop, leaving
-                    // earlier frames already assigned.
+                    // A name missing from the frame list only raises a warning and is skipped. A
+                    // nonzero return code below stops the loop, leaving earlier frames already
+                    // assigned.
                     if (ItemType == 0 & ExistFrameName == -1)
                     {
                         Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be assigned");
-                        RET = MyCSIModel.FrameObj.SetSection(FrameNames[i], SectionName, myItemType, 0, 0);
-                        if (RET != 0)
-                        {
-                            Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");
-                            return;
-                        }
                     }
                     else if (ItemType == 1 & ExistGroupName == -1)
                     {
                         Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned");
-                        RET = MyCSIModel.FrameObj.SetSection(FrameNames[i], SectionName, myItemType, 0, 0);
-                        if (RET != 0)
-                        {
-                            Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");
-                            return;
-                        }
                     }
                     else 
                     {

@@ -88,7 +88,8 @@ namespace GH_SAFE
                 {
                     pManager.AddNumberParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.list);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
-                    parameter.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
+                    // Three zero offsets while the input is unwired.
+                    for (int k = 0; k < 3; k++) parameter.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
                 }
                 else if ("List<string>" == VariableStorage[i])
                 {
@@ -238,30 +239,16 @@ namespace GH_SAFE
                     int ExistFrameName = Array.IndexOf(FrameList, FrameNames[i]);
                     int ExistGroupName = Array.IndexOf(GroupList, FrameNames[i]);
 
-                    // A name missing from the frame list only raises a warning, and the call is
-                    // still made with it. A nonzero return code stops the loop, leaving frames
-                    // already processed with their new insertion point.
+                    // A name missing from the frame list only raises a warning and is skipped. A
+                    // nonzero return code below stops the loop, leaving frames already processed
+                    // with their new insertion point.
                     if (ItemType == 0 & ExistFrameName == -1)
                     {
                         Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing unique names will be assigned");
-                        RET = MyCSIModel.FrameObj.SetInsertionPoint(FrameNames[i], CardinalPoint, Mirror2, TransformFrameStiffness, ref OffsetiArray, ref OffsetjArray, CoordinateSystem, myItemType);
-
-                        if (RET != 0)
-                        {
-                            Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");
-                            return;
-                        }
                     }
                     else if (ItemType == 1 & ExistGroupName == -1)
                     {
                         Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned");
-                        RET = MyCSIModel.FrameObj.SetInsertionPoint(FrameNames[i], CardinalPoint, Mirror2, TransformFrameStiffness, ref OffsetiArray, ref OffsetjArray, CoordinateSystem, myItemType);
-
-                        if (RET != 0)
-                        {
-                            Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");
-                            return;
-                        }
                     }
                     else
                     {
@@ -279,9 +266,8 @@ namespace GH_SAFE
                 
                 // One refresh after the loop updates the display for every assignment made.
                 RET = MyCSIModel.View.RefreshView(0, true);
-                // Outputs every frame name read from the model before the loop, not only the names
-                // that were passed in.
-                DA.SetDataList(0, FrameList);
+                // Outputs the requested names as given, including any that produced warnings.
+                DA.SetDataList(0, FrameNames);
                 DA.SetData(1, MyCSIModel);
             } 
         }

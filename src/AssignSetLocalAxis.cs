@@ -22,7 +22,7 @@ namespace GH_SAFE
     public AssignSetLocalAxis()
       : base("Local Axis", "LA",
           "Assigns a local axis angle to frame objects",
-          "LorleVik", " Assign")
+          "CondorShell", " Assign")
     {
     }
     public override Guid ComponentGuid
@@ -220,9 +220,8 @@ namespace GH_SAFE
           // The view is refreshed only after all names are processed, so repeated assignments do
           // not each redraw.
           ret = modelo.View.RefreshView(0, true);
-          // This outputs every frame name in the model as fetched before the loop, not only the
-          // ones assigned.
-          DA.SetDataList(0, names1);
+          // Outputs the requested names as given, including any that produced warnings.
+          DA.SetDataList(0, var_List_string_ObjectName);
           DA.SetData(1, modelo);
         }
         #endregion

@@ -15,7 +15,7 @@ namespace GH_SAFE
 {
     /// <summary>
     /// Grasshopper component that adds objects to, or removes them from, a named SAFE group. Object
-    /// kind comes from input 3 and selection mode from input 6; only modes 0 and 2 are acted on.
+    /// kind comes from input 3 and selection mode from input 6.
     /// </summary>
     public class AssignToGroup : GH_Component
     {
@@ -203,15 +203,15 @@ namespace GH_SAFE
                     // The mode integer is passed to SAFE as eItemType without a range check.
                     eItemType itemType = (eItemType)IT;
                     int ret = 0;
-                    // Mode 1 (Group) has no branch for any kind, so it leaves the model unchanged.
-                    if (T == 0 && IT == 0)
+                    // Modes 0 (Object) and 1 (Group) share the by-name branch of each kind.
+                    if (T == 0 && IT != 2)
                     {
                         int pIndRead = 0;
                         string[] pOldNmRead = new string[0];
 
-                        // Fetches all existing point names so each input name can be checked
-                        // before assignment.
-                        ret = SapModel.PointObj.GetNameList(ref pIndRead, ref pOldNmRead);
+                        // Fetches all existing point (or group) names so each input name can be
+                        // checked before assignment.
+                        ret = IT == 1 ? SapModel.GroupDef.GetNameList(ref pIndRead, ref pOldNmRead) : SapModel.PointObj.GetNameList(ref pIndRead, ref pOldNmRead);
                        
                         for (int i = 0; i < ON.Count; i++)
                         {
@@ -229,6 +229,7 @@ namespace GH_SAFE
                             {
 
                                 ret = SapModel.PointObj.SetGroupAssign(ON[i], GN, R, itemType);
+                                if (ret != 0) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
                             }
                         }
                     }
@@ -247,17 +248,18 @@ namespace GH_SAFE
                         for (int i = 0; i < pCountRead; i++)
                         {
                             ret = SapModel.PointObj.SetGroupAssign(pAreaNameRead[i], GN, R, itemType);
+                            if (ret != 0) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
                         }
                     }
 
                     // Starts a new if chain; since kinds are mutually exclusive only one branch
                     // runs.
-                    if (T == 1 && IT == 0)
+                    if (T == 1 && IT != 2)
                     {
                         int pIndRead = 0;
                         string[] pOldNmRead = new string[0];
 
-                        ret = SapModel.FrameObj.GetNameList(ref pIndRead, ref pOldNmRead);
+                        ret = IT == 1 ? SapModel.GroupDef.GetNameList(ref pIndRead, ref pOldNmRead) : SapModel.FrameObj.GetNameList(ref pIndRead, ref pOldNmRead);
 
                         for (int i = 0; i < ON.Count; i++)
                         {
@@ -272,7 +274,7 @@ namespace GH_SAFE
                             {
 
                                 ret = SapModel.FrameObj.SetGroupAssign(ON[i], GN, R, itemType);
-
+                                if (ret != 0) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
                             }
 
                         }
@@ -288,16 +290,17 @@ namespace GH_SAFE
                         for (int i = 0; i < pCountRead; i++)
                         {
                             ret = SapModel.FrameObj.SetGroupAssign(pAreaNameRead[i], GN, R, itemType);
+                            if (ret != 0) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
                         }
                     }
-                    // Area-by-name is the only path that checks the return code, and it stops at
-                    // the first failure, leaving earlier names already assigned.
-                    if (T == 2 && IT == 0)
+                    // Each path stops at the first failed assignment, leaving earlier names already
+                    // assigned.
+                    if (T == 2 && IT != 2)
                     {
                         int pIndRead = 0;
                         string[] pOldNmRead = new string[0];
 
-                        ret = SapModel.AreaObj.GetNameList(ref pIndRead, ref pOldNmRead);
+                        ret = IT == 1 ? SapModel.GroupDef.GetNameList(ref pIndRead, ref pOldNmRead) : SapModel.AreaObj.GetNameList(ref pIndRead, ref pOldNmRead);
                         
                         for (int i = 0; i < ON.Count; i++)
                         {
@@ -334,6 +337,7 @@ namespace GH_SAFE
                         for (int i = 0; i < pCountRead; i++)
                         {
                             ret = SapModel.AreaObj.SetGroupAssign(pAreaNameRead[i], GN, R, itemType);
+                            if (ret != 0) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
                         }
                     }                    
                     DA.SetData(0, SapModel);

@@ -24,7 +24,7 @@ namespace GH_SAFE
     public AssignsRestraints()
       : base("Assign Joint Restraint", "AJR",
           "Assigns the restraint assignments for a point object",
-          "LorleVik", " Assign")
+          "CondorShell", " Assign")
     {
     }
     public override Guid ComponentGuid
@@ -96,9 +96,9 @@ namespace GH_SAFE
         {
           pManager.AddBooleanParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.list);
           Param_Boolean param = (Param_Boolean)pManager[i];
-          // The Restraint default is a single true. The whole list is passed as-is to
-          // SetRestraint, and its length is not checked here.
-          param.PersistentData.Append(new GH_Boolean(true));
+          // The Restraint default is six trues, one per degree of freedom. A wired list is
+          // passed as-is to SetRestraint, and its length is not checked here.
+          for (int k = 0; k < 6; k++) param.PersistentData.Append(new GH_Boolean(true));
         }
       }
     }
@@ -122,7 +122,7 @@ namespace GH_SAFE
       Component = this;
       GrasshopperDocument = OnPingDocument();
       // Execute and Item Type get helper sources when unwired. Restraint does not, so an unwired
-      // Restraint falls back to its stored single true.
+      // Restraint falls back to its stored six trues.
       if (Component.Params.Input[0].SourceCount == 0)
       {
         CapsulasDeAsistencia.ParamBoolean(false, ref Component, ref GrasshopperDocument, 0);

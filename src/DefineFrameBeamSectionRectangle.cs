@@ -25,7 +25,7 @@ namespace GH_SAFE
         public DefineFrameBeamSectionRectangle()
             : base("Define Frame Beam", "DFB",
                   "Define a beam section",
-                  "LorleVik", "    Define")
+                  "CondorShell", "    Define")
         {
         }
 

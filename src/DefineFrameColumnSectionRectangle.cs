@@ -25,7 +25,7 @@ namespace GH_SAFE
         public DefineFrameColumnSectionRectangle()
             : base("Define Frame Column", "DFC",
                   "Define a column section",
-                  "LorleVik", "    Define")
+                  "CondorShell", "    Define")
         {
         }
 

@@ -25,7 +25,7 @@ namespace GH_SAFE
         public DefineSlabWaffle()
           : base("Define Waffle Slab", "DWS",
               "Define a waffle slab",
-              "LorleVik", "    Define")
+              "CondorShell", "    Define")
         {
             
 
@@ -324,10 +324,10 @@ new List<string>{ "Area Modifiers", "AM","Property/Stiffness modifiers for analy
                 };
 
                 // SetModifiers takes the array by ref, so the list is copied into an array first.
-                // The default input is a list with a single zero, and it is handed to SAFE as
-                // given, without any length check.
+                // It is written only when the input is wired, so the default single zero never
+                // reaches SAFE.
                 double[] modifiers_a = modifiers.ToArray();
-                returnInt = csiSapModel.PropArea.SetModifiers(nombreCategoria, ref modifiers_a);
+                returnInt = Component.Params.Input[12].SourceCount == 0 ? 0 : csiSapModel.PropArea.SetModifiers(nombreCategoria, ref modifiers_a);
                 if (returnInt != 0) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
 
 
@@ -354,7 +354,7 @@ new List<string>{ "Area Modifiers", "AM","Property/Stiffness modifiers for analy
         public DefineSolidDeckSlabSection()
           : base("Define Solid Slab Deck", "DSSD",
               "Define a solid-slab deck",
-              "LorleVik", "    Define")
+              "CondorShell", "    Define")
         {
         }
         private GH_Document GrasshopperDocument;
@@ -598,10 +598,11 @@ new List<string>{ "Area Modifiers", "AM","Property/Stiffness modifiers for analy
                 if (returnInt != 0) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; 
                 };
 
-                // The list is copied to an array because SetModifiers takes it by ref. The list is
-                // passed without any length check.
+                // The list is copied to an array because SetModifiers takes it by ref. It is
+                // written only when the input is wired, so the default single zero never reaches
+                // SAFE.
                 double[] modifiers_a = modifiers.ToArray();
-                returnInt = csiSapModel.PropArea.SetModifiers(nombreCategoria, ref modifiers_a);
+                returnInt = Component.Params.Input[9].SourceCount == 0 ? 0 : csiSapModel.PropArea.SetModifiers(nombreCategoria, ref modifiers_a);
                 if (returnInt != 0) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
 
 

@@ -15,7 +15,7 @@ namespace GH_SAFE
         public DrawColumnFrame()
              : base("Draw Column", "DC",
                   "Draw a column given a line",
-                  "LorleVik", "   Draw")
+                  "CondorShell", "   Draw")
         {
         }
 

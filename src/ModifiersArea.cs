@@ -19,7 +19,7 @@ namespace GH_SAFE
         public ModifiersArea()
           : base("Area Property Modifiers", "APM",
             "Sets shell property/stiffness modifiers for analysis",
-            "LorleVik", "    Define")
+            "CondorShell", "    Define")
         {
         }
 

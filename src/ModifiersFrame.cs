@@ -18,7 +18,7 @@ namespace GH_SAFE
         public ModifiersFrame()
           : base("Frame Property Modifiers", "FPM",
             "Sets frame property/stiffness modifiers for analysis",
-            "LorleVik", "    Define")
+            "CondorShell", "    Define")
         {
         }
 

@@ -20,7 +20,7 @@ namespace GH_SAFE
         public Offset_End_Insertion_Point()
           : base("Offset End Insertion Point", "DRM",
             "This is a list of three joint offset distances, in the coordinate directions specified by Coordinate System input parameter, at the i end or j end of the frame object",
-            "LorleVik", " Assign")
+            "CondorShell", " Assign")
         {
         }
         public override Guid ComponentGuid

@@ -82,9 +82,9 @@ namespace GH_SAFE.Tests
         private static IEnumerable<cItem> Objects(cSapModel m) => m.Points.Values.Concat<cItem>(m.Frames.Values).Concat(m.Areas.Values);
 
         /// <summary>What the assign and select calls change, for comparing before and after.</summary>
-        private static string State(cSapModel m) => string.Join(";",
-            Objects(m).Select(o => o.Name + string.Join(",", o.Given.Keys)
-                + (o as cFrame)?.Section + (o as cArea)?.Property + o.Selected + string.Join(",", o.Groups)));
+        private static string State(cSapModel m) => string.Join(";", Objects(m).Select(State));
+        private static string State(cItem o) => o.Name + string.Join(",", o.Given.Keys)
+            + (o as cFrame)?.Section + (o as cArea)?.Property + o.Selected + string.Join(",", o.Groups);
 
         [Theory, InlineData(0), InlineData(1), InlineData(2)]
         public void RestraintSetsTheFlagsOnThePointsReached(int t)
@@ -92,6 +92,10 @@ namespace GH_SAFE.Tests
             cSapModel m = Model();
             Assign(new AssignsRestraints(), m, t, "1", 2, 4, (3, Bools(true, true, true, false, false, false)));
             Assert.Equal(new object[] { new[] { true, true, true, false, false, false } }, Given(m.Points, t, "SetRestraint"));
+
+            // Unwired, all six degrees of freedom are restrained.
+            Assign(new AssignsRestraints(), m, t, "1", 2, 4);
+            Assert.Equal(new object[] { Enumerable.Repeat(true, 6).ToArray() }, Given(m.Points, t, "SetRestraint"));
         }
 
         [Theory, InlineData(0), InlineData(1), InlineData(2)]
@@ -104,6 +108,10 @@ namespace GH_SAFE.Tests
                 new double[] { 0, 0, 0, 0, 1, 2 }, new double[] { 0, 0, 0, 0, 0, 3 } }, Given(m.Frames, t, "SetReleases"));
             Assert.Equal(eUnits.kN_m_C, m.GetPresentUnits());
             Assert.Same(m, Host.Out(c, 1).Single());
+
+            // Unwired releases and springs give six values per end: nothing released, no springs.
+            Assign(new AssignFrameReleases(), m, t, "F1", 3, 8);
+            Assert.Equal(new object[] { new bool[6], new bool[6], new double[6], new double[6] }, Given(m.Frames, t, "SetReleases"));
         });
 
         [Theory, InlineData(0), InlineData(1), InlineData(2)]
@@ -137,24 +145,28 @@ namespace GH_SAFE.Tests
         });
 
         [Theory, InlineData(0), InlineData(1), InlineData(2)]
-        public void InsertionPointIsSetOnTheFramesReachedAndAllFrameNamesOutput(int t)
+        public void InsertionPointIsSetOnTheFramesReachedAndTheNamesOutput(int t)
         {
             cSapModel m = Model();
             var c = new AssignSetInsertionPoint();
             Assign(c, m, t, "F1", 3, 10, (2, Host.Panel("6")), (4, Host.Panel("8")), (5, Host.Toggle(true)), (7, Nums(1, 2, 3)), (8, Nums(4, 5, 6)));
             Assert.Equal(new object[] { 8, true, true, new double[] { 1, 2, 3 }, new double[] { 4, 5, 6 }, "Local" },
                 Given(m.Frames, t, "SetInsertionPoint"));
-            Assert.Equal(new object[] { "F1", "F2", "F3" }, Host.Out(c, 0));
+            Assert.Equal(new object[] { t == 0 ? "F1" : t == 1 ? "G" : "" }, Host.Out(c, 0));
             Assert.Same(m, Host.Out(c, 1).Single());
+
+            // Unwired offsets are three zeros at each end.
+            Assign(new AssignSetInsertionPoint(), m, t, "F1", 3, 10);
+            Assert.Equal(new object[] { new double[3], new double[3] }, Given(m.Frames, t, "SetInsertionPoint").Skip(3).Take(2));
         }
 
         [Theory, InlineData(0), InlineData(1), InlineData(2)]
-        public void LocalAxisAngleIsSetOnTheFramesReachedAndAllFrameNamesOutput(int t) => Pro(m =>
+        public void LocalAxisAngleIsSetOnTheFramesReachedAndTheNamesOutput(int t) => Pro(m =>
         {
             var c = new AssignSetLocalAxis();
             Assign(c, m, t, "F1", 2, 4, (3, Host.Panel("30")));
             Assert.Equal(new object[] { 30.0 }, Given(m.Frames, t, "SetLocalAxes"));
-            Assert.Equal(new object[] { "F1", "F2", "F3" }, Host.Out(c, 0));
+            Assert.Equal(new object[] { t == 0 ? "F1" : t == 1 ? "G" : "" }, Host.Out(c, 0));
             Assert.Same(m, Host.Out(c, 1).Single());
         });
 
@@ -169,6 +181,12 @@ namespace GH_SAFE.Tests
             Run(areas, m, (2, Texts("A2")), (3, Host.Panel("2")), (4, Host.Panel("G")), (5, Host.Toggle(true)), (6, Host.Panel("0")));
             Assert.Equal(new[] { "1", "2", "F2", "F3" }, Objects(m).Where(o => o.Groups.Contains("G")).Select(o => o.Name).OrderBy(n => n));
             Assert.Same(m, Host.Out(areas, 0).Single());
+
+            // Item type Group adds the frames of group G to H.
+            m.Groups["H"] = new cItem("H");
+            var members = new AssignToGroup();
+            Run(members, m, (2, Texts("G")), (3, Host.Panel("1")), (4, Host.Panel("H")), (6, Host.Panel("1")));
+            Assert.Equal(new[] { "F2", "F3" }, Objects(m).Where(o => o.Groups.Contains("H")).Select(o => o.Name).OrderBy(n => n));
         });
 
         [Theory, InlineData(0), InlineData(1), InlineData(2)]
@@ -228,6 +246,19 @@ namespace GH_SAFE.Tests
         });
 
         [Fact]
+        public void SelectedObjectsTakeALoadOnceWhateverTheNames() => Pro(m =>
+        {
+            foreach (var (c, replace, it, key, kind) in new (GH_Component, int, int, string, IEnumerable<cItem>)[] {
+                (new AssignLoadForcePoint(), 6, 7, "SetLoadForce Dead", m.Points.Values), (new AssignPointLoadDisplacement(), 6, 7, "SetLoadDispl Dead", m.Points.Values),
+                (new AssignAreaLoadUniform(), 8, 9, "SetLoadUniform Dead", m.Areas.Values), (new AssignFrameLoadDistributed(), 13, 14, "SetLoadDistributed Dead", m.Frames.Values),
+                (new AssignFrameLoadPoint(), 11, 12, "SetLoadPoint Dead", m.Frames.Values) })
+            {
+                Run(c, m, (3, Texts("1", "F1", "A1")), (replace, Host.Toggle(false)), (it, Host.Panel("2")));
+                Assert.Single(kind.Single(o => o.Selected).Given[key]);
+            }
+        });
+
+        [Fact]
         public void SelectComponentsSelectTheNamedObjectsAndSkipMissingNames() => Pro(m =>
         {
             foreach (cItem o in Objects(m)) o.Selected = false;
@@ -262,23 +293,23 @@ namespace GH_SAFE.Tests
             Assert.Equal(before, State(m));
         });
 
-        [Fact]
-        public void MissingObjectNamesWarnAndAreSkippedOrStopTheRun() => Pro(m =>
+        [Theory, InlineData(0), InlineData(1)]
+        public void MissingObjectOrGroupNamesWarnAndTheNamesAfterThemAreAssigned(int t)
         {
-            foreach (var (c, on, target) in new (GH_Component, int, cItem)[] {
-                (new AssignsRestraints(), 2, m.Points["1"]), (new AssignSetLocalAxis(), 2, m.Frames["F1"]), (new AssignAreaLoadUniform(), 3, m.Areas["A1"]) })
+            foreach (var (c, on, it, kind) in new (GH_Component, int, int, Func<cSapModel, IEnumerable<cItem>>)[] {
+                (new AssignsRestraints(), 2, 4, m => m.Points.Values), (new AssignSetLocalAxis(), 2, 4, m => m.Frames.Values),
+                (new AssignAreaLoadUniform(), 3, 9, m => m.Areas.Values), (new AssignFrameReleases(), 3, 8, m => m.Frames.Values),
+                (new AssignSectionToFrame(), 2, 4, m => m.Frames.Values), (new AssignSetInsertionPoint(), 3, 10, m => m.Frames.Values) })
             {
-                Run(c, m, (on, Texts("nope", target.Name)));
-                Assert.Contains(Host.Warnings(c), w => w.StartsWith("Some unique names in the inputs do not exist in SAFE Model."));
+                cSapModel m = Model();
+                string[] before = Objects(m).Select(State).ToArray();
+                var section = c is AssignSectionToFrame ? new[] { (3, (IGH_Param)Host.Panel("ConcCol")) } : new (int, IGH_Param)[0];
+                Host.Pro(() => Run(c, m, section.Concat(new[] { (on, Texts("nope", t == 0 ? kind(m).First().Name : "G")), (it, (IGH_Param)Host.Panel("" + t)) }).ToArray()));
+                Assert.NotEmpty(Host.Warnings(c));
                 Assert.Empty(Host.Errors(c));
-                Assert.NotEmpty(target.Given);
+                Assert.Equal(new[] { kind(m).ElementAt(t) }, Objects(m).Where((o, i) => State(o) != before[i]));
             }
-            // Frame sections still send a missing name; its refusal stops the run after the names before it.
-            var section = new AssignSectionToFrame();
-            Run(section, m, (2, Texts("F1", "nope", "F2")), (3, Host.Panel("ConcCol")));
-            Assert.Contains("Data entry error", Host.Errors(section));
-            Assert.Equal(new[] { "ConcCol", "ConcBm" }, new[] { m.Frames["F1"].Section, m.Frames["F2"].Section });
-        });
+        }
 
         [Fact]
         public void ExecuteFalseChangesNothing() => Pro(m =>

@@ -17,7 +17,11 @@ namespace GH_SAFE.Tests
             Assert.Equal("no", MyCategoryIcon.typeEULA);
             Assert.Equal("free", MyCategoryIcon.typeLicense);
             foreach (var type in typeof(MyCategoryIcon).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(Grasshopper.Kernel.GH_Component))))
-                Assert.NotNull(((Grasshopper.Kernel.GH_Component)System.Activator.CreateInstance(type)).Icon_24x24);
+            {
+                var component = (Grasshopper.Kernel.GH_Component)System.Activator.CreateInstance(type);
+                Assert.NotNull(component.Icon_24x24);
+                Assert.Equal("CondorShell", component.Category);
+            }
 
             var attach = new GralFunctions_AttachToInstance();
             Host.Solve(attach, (0, Host.Toggle(true)));
