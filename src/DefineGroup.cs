@@ -144,12 +144,12 @@ namespace GH_SAFE
                     int ret = 0;
                     int numberNames = 0;
                     string[] Names = new string[0];
-                    // The name list is read before SetGroup, so a group created in this run is not
-                    // in the output until the next solve.
-                    ret = CSIMODEL.GroupDef.GetNameList(ref numberNames, ref Names);
                     // A nonzero return from the SAFE API means failure; an existing name is
                     // modified, a new one is added.
                     ret = CSIMODEL.GroupDef.SetGroup(groupName, -1, true, true, true, true, true, true, true, true, false, false, true);
+                    // The name list is read after SetGroup, so the output holds the group
+                    // created in this run.
+                    CSIMODEL.GroupDef.GetNameList(ref numberNames, ref Names);
                     if (ret != 0)
                     {
                         Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");

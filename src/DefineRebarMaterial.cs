@@ -255,7 +255,7 @@ namespace GH_SAFE
               var MyName = new string[] { };
               // This fills MyName with every existing material name. If the model has no
               // materials, the array stays empty and the lookup below returns -1.
-              ret = CSIModelCapsule.PropMaterial.GetNameList(ref NumberNames, ref MyName);
+              ret |= CSIModelCapsule.PropMaterial.GetNameList(ref NumberNames, ref MyName);
               // Array.IndexOf uses default string equality, which is exact and case-sensitive. For
               // example, "Rebar1" and "rebar1" are treated as different names.
               int index = Array.IndexOf(MyName, name);
@@ -270,17 +270,17 @@ namespace GH_SAFE
               {
                 // The name is passed by ref, so any value AddMaterial writes back is the one used
                 // by the following calls and sent to output 0.
-                ret = CSIModelCapsule.PropMaterial.AddMaterial(ref name, (eMatType.Rebar), region, standard, grade, name);
+                ret |= CSIModelCapsule.PropMaterial.AddMaterial(ref name, (eMatType.Rebar), region, standard, grade, name);
                 // SetWeightAndMass, SetMPIsotropic and SetORebar_1 must follow AddMaterial,
                 // because they address the material by the name it returned.
-                ret = CSIModelCapsule.PropMaterial.SetWeightAndMass(name, weight, weightValue);
-                ret = CSIModelCapsule.PropMaterial.SetMPIsotropic(name, E, U, A);
+                ret |= CSIModelCapsule.PropMaterial.SetWeightAndMass(name, weight, weightValue);
+                ret |= CSIModelCapsule.PropMaterial.SetMPIsotropic(name, E, U, A);
                 // The trailing zeros and false are passed unchanged for the remaining rebar
                 // options. Only Fy, Fu, Fye and Fue come from inputs.
-                ret = CSIModelCapsule.PropMaterial.SetORebar_1(name, Fy, Fu, FYe, FUe, 0, 0, 0, 0, 0, false, 0);
+                ret |= CSIModelCapsule.PropMaterial.SetORebar_1(name, Fy, Fu, FYe, FUe, 0, 0, 0, 0, 0, false, 0);
 
 
-                // ret is reassigned by each call, so this test sees the code from SetORebar_1.
+                // ret gathers every code from the unit change on, so any failure is reported.
                 if (ret != 0)
                 {
                   AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");

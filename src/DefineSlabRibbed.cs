@@ -114,8 +114,8 @@ namespace GH_SAFE
                 {
                     pManager.AddNumberParameter(Parametros_de_entrada[i, 0], Parametros_de_entrada[i, 1], Parametros_de_entrada[i, 2], GH_ParamAccess.list);
                     Param_Number p = (Param_Number)pManager[i];
-                    // The list input gets a single 0 as persistent data, so an unconnected
-                    // modifier input yields a one-item list rather than an empty one.
+                    // The list input gets a single 0 as persistent data, so GetDataList succeeds
+                    // while the modifier input is unconnected; that 0 is never written.
                     p.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
                 }
                 i++;
@@ -331,9 +331,9 @@ namespace GH_SAFE
                 }
 
 				double[] modifiers = ModList.ToArray();
-				// Modifiers are always written here, even when the input is unconnected and holds
-				// only its default single 0.
-				ret = mySapModel.PropArea.SetModifiers(slabName, ref modifiers);
+				// Modifiers are written only when the input is wired, so the default single 0
+				// never reaches the model and the section keeps the model's own modifiers.
+				ret = Component.Params.Input[12].SourceCount == 0 ? 0 : mySapModel.PropArea.SetModifiers(slabName, ref modifiers);
 
 				if (ret != 0){
 					Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");

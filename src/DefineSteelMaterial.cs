@@ -280,7 +280,7 @@ namespace GH_SAFE
                 // Passing default(eMatType) as the type filter; the duplicate check relies on the
                 // returned list holding every material name in the model, not just steel ones, so
                 // a clash with any existing material is caught.
-                ret = cSI.PropMaterial.GetNameList(ref NumberNames, ref MyName, default(eMatType));
+                ret |= cSI.PropMaterial.GetNameList(ref NumberNames, ref MyName, default(eMatType));
                 // Array.IndexOf compares with ordinal string equality, so a name that differs only
                 // in case or trailing spaces is not treated as a duplicate here.
                 var SearchIndex = Array.IndexOf(MyName, nameMaterial);
@@ -297,15 +297,14 @@ namespace GH_SAFE
                     // nameMaterial is passed by ref and may be replaced by the name the model
                     // actually assigns, so the later setters and the output must use this variable
                     // after the call rather than the input value.
-                    ret = cSI.PropMaterial.AddMaterial(ref nameMaterial, MyType, region, standard, grade, nameMaterial);
-                    ret = cSI.PropMaterial.SetWeightAndMass(nameMaterial, matWeightAndMassInt, weightmassv, 0);
-                    ret = cSI.PropMaterial.SetMPIsotropic(nameMaterial, matMaterialELSInt, materialPoissonInt,
+                    ret |= cSI.PropMaterial.AddMaterial(ref nameMaterial, MyType, region, standard, grade, nameMaterial);
+                    ret |= cSI.PropMaterial.SetWeightAndMass(nameMaterial, matWeightAndMassInt, weightmassv, 0);
+                    ret |= cSI.PropMaterial.SetMPIsotropic(nameMaterial, matMaterialELSInt, materialPoissonInt,
                           materialTempCoefInt, 0);
-                    ret = cSI.PropMaterial.SetOSteel_1(nameMaterial, math6Fys, matSteelFuInt, matSteelexpFye,
+                    ret |= cSI.PropMaterial.SetOSteel_1(nameMaterial, math6Fys, matSteelFuInt, matSteelexpFye,
                           matSteelexpFu, 0, 0, 0, 0, 0, 0, 0);
-                    // Only the return code of SetOSteel_1 is checked, because each earlier call
-                    // overwrites ret; a failure in AddMaterial, SetWeightAndMass or SetMPIsotropic
-                    // goes unreported unless this last call also fails.
+                    // ret gathers the codes of the unit change and every material call, so a
+                    // failure in any of them is reported.
                     if (ret != 0)
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");

@@ -17,7 +17,7 @@ namespace GH_SAFE
         public DrawDesignStripsMultipleSpan()
             : base("Draw Design Strips", "DDS",
                 " Draw a design strip",
-                "LorleVik", "   Draw")
+                "CondorShell", "   Draw")
         {
         }
 
@@ -259,10 +259,10 @@ namespace GH_SAFE
                                 Array.Resize(ref TableData, SizeCounter);
                                 int myJSizeCounter = SizeCounter - Size;
                                 // The strip name is the existing strip count plus the branch
-                                // index. For example, 4 existing strips and branch 2 give "6".
-                                // Names can collide with existing ones if those are not numbered 0
-                                // to count-1.
-                                TableData[myJSizeCounter] = (Values.Count + i).ToString();
+                                // index, from 1. For example, 4 existing strips and branch 2 give
+                                // "7". Names can collide with existing ones if those are not
+                                // numbered 1 to count.
+                                TableData[myJSizeCounter] = (Values.Count + i + 1).ToString();
                                 // Only the first row of a strip carries the start point, "No" and
                                 // the layer. Later rows leave these blank and give only the next
                                 // point.
@@ -284,7 +284,7 @@ namespace GH_SAFE
                                 int SizeCounter = Size * NumberRecords;
                                 Array.Resize(ref TableData, SizeCounter);
                                 int myJSizeCounter = SizeCounter - Size;
-                                TableData[myJSizeCounter] = (Values.Count + i).ToString();
+                                TableData[myJSizeCounter] = (Values.Count + i + 1).ToString();
                                 TableData[myJSizeCounter + 1] = "";
                                 TableData[myJSizeCounter + 2] = items[j + 1].Value;
                                 TableData[myJSizeCounter + 3] = StartWidthLeft.ToString();
@@ -304,9 +304,9 @@ namespace GH_SAFE
                     string ImportLog = "";
                     ret = SapModel.DatabaseTables.ApplyEditedTables(true, ref NumFatalErrors, ref NumErrorMsgs, ref NumWarnMsgs, ref NumInfoMsgs, ref ImportLog);
 
-                    // Only the apply call's return value is checked. The fatal error and message
-                    // counts and ImportLog are not inspected.
-                    if (ret != 0) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
+                    // The apply call's return value and its fatal error and error counts are
+                    // checked. ImportLog is not inspected.
+                    if (ret != 0 || NumFatalErrors + NumErrorMsgs > 0) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
                     //refrescar
                     ret = SapModel.View.RefreshView(0, true);
                     //Salida componente

@@ -180,8 +180,8 @@ namespace GH_SAFE
             List<Rhino.Geometry.Curve> Curve = new List<Rhino.Geometry.Curve>();
             if (!DA.GetDataList(3, Curve)) { return; }
             List<string> SystemID = new List<string>();
-            // SystemID is indexed by curve, so it must hold at least as many IDs as there are
-            // curves, or the loop below throws.
+            // SystemID is indexed by curve; curves past the last ID take the last ID, as
+            // Grasshopper matches lists of unequal length.
             if (!DA.GetDataList(4, SystemID)) { return; }
             int Bubble = -1;
             if (!DA.GetData(5, ref Bubble)) { return; }
@@ -250,7 +250,7 @@ namespace GH_SAFE
                     XYZ[p + 1] = "General (Cartesian)";
                     // This is written to the third field of the row, and the grid system name goes
                     // in the first.
-                    XYZ[p + 2] = SystemID[i];
+                    XYZ[p + 2] = SystemID[Math.Min(i, SystemID.Count - 1)];
                     XYZ[p + 3] = "";
                     XYZ[p + 4] = "";
 
@@ -275,21 +275,20 @@ namespace GH_SAFE
                     else if (Bubble == 2) { XYZ[p + 9] = "Both"; }
                     else { XYZ[p + 9] = "None"; }
 
-                    // Bool.ToString gives "True" or "False", whatever the field description says
-                    // about Yes or No.
-                    XYZ[p + 10] = Visible.ToString();
+                    // The field takes Yes or No, as its description says.
+                    XYZ[p + 10] = Visible ? "Yes" : "No";
                 }
                 // The count of rows passed includes both the old rows and the new ones, so the
                 // existing grid lines are written back along with the appended ones.
                 ret = SapModel.DatabaseTables.SetTableForEditingArray(TableName, ref TableVersion, ref FieldsKeysIncluded, NumberLines, ref XYZ);
-                // Only the return code of the apply step is checked; the results of the earlier
-                // table calls are overwritten without being checked, and the error counts and
-                // import log are not read.
+                // Only the apply step is checked, by its return code and its fatal and error
+                // counts; the results of the earlier table calls are overwritten without being
+                // checked, and the import log is not read.
                 ret = SapModel.DatabaseTables.ApplyEditedTables(ClearTableData, ref NumberFatalErrors, ref NumberErrorMsgs, ref NumberWarnMsgs, ref NumberInfoMsgs, ref ImportLog);
 
                 // An apply failure returns without setting the model output, so components
                 // downstream get no model.
-                if (ret != 0)
+                if (ret != 0 || NumberFatalErrors + NumberErrorMsgs > 0)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");
                     return;

@@ -18,7 +18,7 @@ namespace GH_SAFE
     public DrawPTTendonsMultPoint()
       : base("Draw Tendons", "DT",
       "Draw tendon objects to the model that can have a force and profile",
-      "LorleVik",
+      "CondorShell",
       "   Draw")
     { }
 
@@ -316,7 +316,7 @@ namespace GH_SAFE
                                        ref GrasshopperDocument, 2);
       }
       // Inputs that are left unconnected get a panel holding "0", which feeds the numeric profile
-      // inputs.
+      // inputs; Layer Type gets "A", one of its allowed layers.
       if (Component.Params.Input[6].SourceCount == 0)
         CapsulasDeAsistencia.ParamPanel("0", ref Component,
                                       ref GrasshopperDocument, 6);
@@ -342,7 +342,7 @@ namespace GH_SAFE
         CapsulasDeAsistencia.ParamPanel("0", ref Component,
                                       ref GrasshopperDocument, 13);
       if (Component.Params.Input[14].SourceCount == 0)
-        CapsulasDeAsistencia.ParamPanel("0", ref Component,
+        CapsulasDeAsistencia.ParamPanel("A", ref Component,
                                       ref GrasshopperDocument, 14);
 
       // Without a connected model there is nothing to cast to cSapModel, so the solve stops here
@@ -548,18 +548,16 @@ namespace GH_SAFE
             }
 
             // Every row of this branch carries the same tendon name: the count of existing tendons
-            // plus the branch index. With 3 tendons already in the table, branch 0 becomes "3".
-            TableData[RowStart + 0] = (ArrayEspessorStart.Count + i).ToString();
+            // plus the branch index, from 1. With 3 tendons already in the table, branch 0 becomes
+            // "4".
+            TableData[RowStart + 0] = (ArrayEspessorStart.Count + i + 1).ToString();
             // The point count and the segment count (field 10) are written only on the first row
             // of each tendon. The rows after it leave those fields blank.
             TableData[RowStart + 1] = (k == 0)
                                         ? PointNameArray.Length.ToString()
                                         : "";
-            // The point name is only written while k is less than the number of points. The later
-            // rows of a tendon get an empty name.
-            TableData[RowStart + 2] = (k < PointNameArray.Length)
-                                        ? PointNameArray[k].ToString()
-                                        : "";
+            // The point name follows the same vertex index as X and Y below.
+            TableData[RowStart + 2] = PointNameArray[indice1].ToString();
             TableData[RowStart + 3] = ControlValue.ToString();
             TableData[RowStart + 4] = IsSegmentStart ? "Straight" : "";
             TableData[RowStart + 5] = IsSegmentStart ? "2" : "";
@@ -624,9 +622,9 @@ namespace GH_SAFE
                                                       ref NumberInfoMessages,
                                                       ref ImportLog);
 
-        // Only the return code of ApplyEditedTables is checked. The counts of fatal errors and
-        // errors, and the import log, are filled in but never reported.
-        if (ret != 0)
+        // The return code of ApplyEditedTables and its counts of fatal errors and errors are
+        // checked. The import log is filled in but never reported.
+        if (ret != 0 || NumberFatalErrors + NumberErrors > 0)
         {
           Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");
           return;

@@ -256,9 +256,10 @@ namespace GH_SAFE
                             else
                             {
                                 // SetModifiers takes its array by ref, so the list is copied into
-                                // a local array first.
+                                // a local array first. It is written only when the input is wired,
+                                // so the default single 0 never reaches the model.
                                 double[] aModifiers = modifiers.ToArray();
-                                ret = SapModel.PropArea.SetModifiers(sectionName, ref aModifiers);
+                                ret = Component.Params.Input[11].SourceCount == 0 ? 0 : SapModel.PropArea.SetModifiers(sectionName, ref aModifiers);
                                 if (ret != 0)
                                 {
                                     Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");

@@ -204,9 +204,10 @@ namespace GH_SAFE
                         else
                         {
                             // The modifier list is copied to an array because SetModifiers takes
-                            // it by ref; its length is not checked here.
+                            // it by ref; it is written only when the input is wired, so the
+                            // default single 0 never reaches the model.
                             double[] aModifiers = modifiers.ToArray();
-                            ret = SapModel.PropArea.SetModifiers(sectionName, ref aModifiers);
+                            ret = Component.Params.Input[8].SourceCount == 0 ? 0 : SapModel.PropArea.SetModifiers(sectionName, ref aModifiers);
                             if (ret != 0)
                             {
                                 Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");

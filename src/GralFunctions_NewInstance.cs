@@ -119,11 +119,12 @@ namespace GH_SAFE
                         eUnits GH_Units = (eUnits)FUnits;
                         GH_cHelper = new Helper();
                         GH_cOAPI = GH_cHelper.CreateObjectProgID("CSI.SAFE.API.ETABSObject");
-                        // Return codes of ApplicationStart and InitializeNewModel are not checked,
-                        // so the model is output even if either fails.
+                        // The model is output only when ApplicationStart and InitializeNewModel
+                        // both return 0.
                         Ret = GH_cOAPI.ApplicationStart();
                         GH_cSapModel = GH_cOAPI.SapModel;
-                        Ret = GH_cSapModel.InitializeNewModel(GH_Units);
+                        Ret |= GH_cSapModel.InitializeNewModel(GH_Units);
+                        if (Ret != 0) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
                         var units = GH_cSapModel.GetPresentUnits();
                         DA.SetData(0, GH_cSapModel);
                         

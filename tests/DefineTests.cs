@@ -146,6 +146,7 @@ namespace GH_SAFE.Tests
                 cItem rib = m.AreaProps["Rib1"];
                 Assert.Equal(Args(eSlabType.Ribbed, eShellType.Membrane, "4000Psi", 0.1), rib.Given["SetSlab"].Take(4));
                 Assert.Equal(Args(0.4, 0.1, 0.15, 0.12, 0.8, 1), rib.Given["SetSlabRibbed"]);
+                Assert.False(rib.Given.ContainsKey("SetModifiers"));
             });
         }
 
@@ -178,6 +179,7 @@ namespace GH_SAFE.Tests
                 cItem deck = m.AreaProps["Deck1"];
                 Assert.Equal(Args(eDeckType.SolidSlab, eShellType.Membrane, "4000Psi"), deck.Given["SetDeck"].Take(3));
                 Assert.Equal(Args(0.09, 0.019, 0.15, 450000.0), deck.Given["SetDeckSolidSlab"]);
+                Assert.False(deck.Given.ContainsKey("SetModifiers"));
             });
         }
 
@@ -193,6 +195,7 @@ namespace GH_SAFE.Tests
                 cItem deck = m.AreaProps["Deck2"];
                 Assert.Equal(Args(eDeckType.Unfilled, eShellType.Membrane, "A992Fy50"), deck.Given["SetDeck"].Take(3));
                 Assert.Equal(Args(0.075, 0.12, 0.05, 0.3, 0.001, 0.1), deck.Given["SetDeckUnfilled"]);
+                Assert.False(deck.Given.ContainsKey("SetModifiers"));
             });
         }
 
@@ -204,6 +207,7 @@ namespace GH_SAFE.Tests
             var c = Run(new DefineWallSection(), m, true, "6", "W25", "2", "3", "4000Psi", "0.25");
             Defined(c, "W25", m);
             Assert.Equal(Args(eWallPropType.AutoSelectList, eShellType.Membrane, "4000Psi", 0.25), m.AreaProps["W25"].Given["SetWall"].Take(4));
+            Assert.False(m.AreaProps["W25"].Given.ContainsKey("SetModifiers"));
         }
 
         [Fact]
@@ -219,7 +223,7 @@ namespace GH_SAFE.Tests
         }
 
         [Fact]
-        public void GroupIsDefinedAndTheGroupsBeforeItAreOutput()
+        public void GroupIsDefinedAndAllGroupsAreOutput()
         {
             Host.Accepted();
             cSapModel m = Host.StartInstance();
@@ -230,7 +234,7 @@ namespace GH_SAFE.Tests
                 Assert.Same(m, Host.Out(first, 1).Single());
 
                 var second = Run(new DefineGroup(), m, true, "G2");
-                Assert.Equal(new object[] { "G1" }, Host.Out(second, 0));
+                Assert.Equal(new object[] { "G1", "G2" }, Host.Out(second, 0));
                 Assert.Equal(new[] { "G1", "G2" }, m.Groups.Keys);
             });
         }
@@ -277,6 +281,23 @@ namespace GH_SAFE.Tests
                 }
             });
             Assert.Equal(before, State(m));
+        }
+
+        [Fact]
+        public void AFailedMaterialCallIsReportedAndNothingIsOutput()
+        {
+            Host.Accepted();
+            cSapModel m = Host.StartInstance();
+            Pro(() =>
+            {
+                // Weight option 3 is neither weight (1) nor mass (2) per unit volume.
+                foreach (var c in new GH_Component[] { new DefineSteelMaterial(), new DefineRebarMaterial() })
+                {
+                    Run(c, m, true, "6", c.Name, "Europe", "EN", "G1", "3");
+                    Assert.Equal(new[] { "Data entry error" }, Host.Errors(c));
+                    Assert.Empty(Host.Out(c, 1));
+                }
+            });
         }
 
         [Fact]

@@ -28,8 +28,9 @@ namespace SAFEv1
             return 0;
         }
 
+        /// <summary>MyOption 1 gives weight per unit volume, 2 mass per unit volume; any other is refused.</summary>
         public int SetWeightAndMass(string Name, int MyOption, double Value, double Temp = 0) =>
-            Set(Name, nameof(SetWeightAndMass), MyOption, Value, Temp);
+            MyOption == 1 || MyOption == 2 ? Set(Name, nameof(SetWeightAndMass), MyOption, Value, Temp) : 1;
 
         public int SetMPIsotropic(string Name, double E, double U, double A, double Temp = 0) =>
             Set(Name, nameof(SetMPIsotropic), E, U, A, Temp);
