@@ -107,17 +107,16 @@ namespace GH_SAFE
         /// </summary>
         public static void ParamBoolean(bool boolContent, ref IGH_Component Component, ref GH_Document GrasshopperDocument, int index)
         {
-            var _boolean = boolContent;
             // Layout must be current before reading the input pivot, or the toggle lands at a
             // stale position.
             Component.Attributes.PerformLayout();
-            int _slidPosX = (int)Component.Params.Input[index].Attributes.Pivot.X - 300;
-            int _slidPosY = (int)Component.Params.Input[index].Attributes.Pivot.Y - 10;
+            int _togglePosX = (int)Component.Params.Input[index].Attributes.Pivot.X - 300;
+            int _togglePosY = (int)Component.Params.Input[index].Attributes.Pivot.Y - 10;
             GH_BooleanToggle BooleanToggle = new GH_BooleanToggle();
             BooleanToggle.CreateAttributes();
-            BooleanToggle.Attributes.Pivot = new System.Drawing.PointF(_slidPosX, _slidPosY);
+            BooleanToggle.Attributes.Pivot = new System.Drawing.PointF(_togglePosX, _togglePosY);
             BooleanToggle.Attributes.ExpireLayout();
-            BooleanToggle.Value = _boolean;
+            BooleanToggle.Value = boolContent;
 
             GrasshopperDocument.AddObject(BooleanToggle, false);
             Component.Params.Input[index].AddSource(BooleanToggle);

@@ -17,8 +17,6 @@ namespace Herramientas
         public static void ParamPanel(string panelContent, ref IGH_Component Component,
             ref GH_Document GrasshopperDocument, int index)
         {
-            var panel_content = panelContent;
-
             // Layout runs first so the input pivots read below reflect current positions, not
             // stale ones.
             Component.Attributes.PerformLayout();
@@ -35,7 +33,7 @@ namespace Herramientas
             panel.Attributes.Pivot = new PointF(pivX, pivY);
             panel.Attributes.ExpireLayout();
 
-            panel.UserText = panel_content;
+            panel.UserText = panelContent;
 
             // The panel is added to the document before it is wired as a source; the false flag
             // keeps it from being put on the undo stack as a user action.
@@ -76,22 +74,20 @@ namespace Herramientas
         public static void ParamBoolean(bool boolContent, ref IGH_Component Component, ref GH_Document GrasshopperDocument,
             int index)
         {
-            var boolValue = boolContent;
-
             Component.Attributes.PerformLayout();
 
             var pivX = (int)Component.Params.Input[index].Attributes.Pivot.X - 300;
             var pivY = (int)Component.Params.Input[index].Attributes.Pivot.Y - 10;
 
-            GH_BooleanToggle gh_true = new GH_BooleanToggle();
+            GH_BooleanToggle toggle = new GH_BooleanToggle();
 
-            gh_true.CreateAttributes();
-            gh_true.Attributes.Pivot = new PointF(pivX, pivY);
-            gh_true.Attributes.ExpireLayout();
-            gh_true.Value = boolValue;
+            toggle.CreateAttributes();
+            toggle.Attributes.Pivot = new PointF(pivX, pivY);
+            toggle.Attributes.ExpireLayout();
+            toggle.Value = boolContent;
 
-            GrasshopperDocument.AddObject(gh_true, false, int.MaxValue);
-            Component.Params.Input[index].AddSource(gh_true);
+            GrasshopperDocument.AddObject(toggle, false, int.MaxValue);
+            Component.Params.Input[index].AddSource(toggle);
             Component.Params.Input[index].CollectData();
         }
 
@@ -102,27 +98,27 @@ namespace Herramientas
         public static void ParamList(System.Collections.Generic.List<string> listContent, int listStartValue,
             int posItem, ref IGH_Component Component, ref GH_Document GrasshopperDocument, int index)
         {
-            var list_1 = new GH_ValueList();
-            list_1.CreateAttributes();
-            list_1.ListMode = GH_ValueListMode.DropDown;
+            var valueList = new GH_ValueList();
+            valueList.CreateAttributes();
+            valueList.ListMode = GH_ValueListMode.DropDown;
 
             Component.Attributes.PerformLayout();
 
             var pivX = (int)Component.Params.Input[index].Attributes.Pivot.X - 300;
             var pivY = (int)Component.Params.Input[index].Attributes.Pivot.Y - 10;
 
-            list_1.Attributes.Pivot = new PointF(pivX, pivY);
-            list_1.ListItems.Clear();
+            valueList.Attributes.Pivot = new PointF(pivX, pivY);
+            valueList.ListItems.Clear();
             var items = new System.Collections.Generic.List<GH_ValueListItem>();
 
             for (var i = 0; i < listContent.Count; i++)
                 items.Add(new GH_ValueListItem(listContent[i], (i + listStartValue).ToString()));
 
-            list_1.ListItems.AddRange(items);
-            list_1.SelectItem(posItem);
+            valueList.ListItems.AddRange(items);
+            valueList.SelectItem(posItem);
 
-            GrasshopperDocument.AddObject(list_1, false, int.MaxValue);
-            Component.Params.Input[index].AddSource(list_1);
+            GrasshopperDocument.AddObject(valueList, false, int.MaxValue);
+            Component.Params.Input[index].AddSource(valueList);
             Component.Params.Input[index].CollectData();
         }
 
