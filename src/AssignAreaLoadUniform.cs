@@ -73,20 +73,20 @@ namespace GH_SAFE
 
             for (int i = 0; i < varParam.Count; i++)
             {
-                if (varParamType[i] == "bool") { pManager.AddBooleanParameter(varParam[i][0], varParam[i][1], varParam[i][2], GH_ParamAccess.item); Grasshopper.Kernel.Parameters.Param_Boolean param_1 = (Grasshopper.Kernel.Parameters.Param_Boolean)this.Params.Input[i];  param_1.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Boolean(true)); }
-                else if (varParamType[i] == "generic") { pManager.AddGenericParameter(varParam[i][0], varParam[i][1], varParam[i][2], GH_ParamAccess.item); Grasshopper.Kernel.Parameters.Param_GenericObject param_1 = (Grasshopper.Kernel.Parameters.Param_GenericObject)this.Params.Input[i]; param_1.PersistentData.Append(new Grasshopper.Kernel.Types.GH_ObjectWrapper()); }
-                else if (varParamType[i] == "int") { pManager.AddIntegerParameter(varParam[i][0], varParam[i][1], varParam[i][2], GH_ParamAccess.item); Grasshopper.Kernel.Parameters.Param_Integer param_1 = (Grasshopper.Kernel.Parameters.Param_Integer)this.Params.Input[i]; param_1.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10)); }
-                else if (varParamType[i] == "string") { pManager.AddTextParameter(varParam[i][0], varParam[i][1], varParam[i][2], GH_ParamAccess.item); Grasshopper.Kernel.Parameters.Param_String param_1 = (Grasshopper.Kernel.Parameters.Param_String)this.Params.Input[i]; param_1.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test")); } 
-                else if (varParamType[i] == "double") { pManager.AddNumberParameter(varParam[i][0], varParam[i][1], varParam[i][2], GH_ParamAccess.item); Grasshopper.Kernel.Parameters.Param_Number param_1 = (Grasshopper.Kernel.Parameters.Param_Number)this.Params.Input[i]; param_1.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0.00)); } 
-                else if (varParamType[i] == "List<double>") { pManager.AddNumberParameter(varParam[i][0], varParam[i][1], varParam[i][2], GH_ParamAccess.list); Grasshopper.Kernel.Parameters.Param_Number param_1 = (Grasshopper.Kernel.Parameters.Param_Number)this.Params.Input[i]; param_1.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0.00)); }
+                if (varParamType[i] == "bool") { pManager.AddBooleanParameter(varParam[i][0], varParam[i][1], varParam[i][2], GH_ParamAccess.item); Grasshopper.Kernel.Parameters.Param_Boolean inputParam = (Grasshopper.Kernel.Parameters.Param_Boolean)this.Params.Input[i];  inputParam.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Boolean(true)); }
+                else if (varParamType[i] == "generic") { pManager.AddGenericParameter(varParam[i][0], varParam[i][1], varParam[i][2], GH_ParamAccess.item); Grasshopper.Kernel.Parameters.Param_GenericObject inputParam = (Grasshopper.Kernel.Parameters.Param_GenericObject)this.Params.Input[i]; inputParam.PersistentData.Append(new Grasshopper.Kernel.Types.GH_ObjectWrapper()); }
+                else if (varParamType[i] == "int") { pManager.AddIntegerParameter(varParam[i][0], varParam[i][1], varParam[i][2], GH_ParamAccess.item); Grasshopper.Kernel.Parameters.Param_Integer inputParam = (Grasshopper.Kernel.Parameters.Param_Integer)this.Params.Input[i]; inputParam.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10)); }
+                else if (varParamType[i] == "string") { pManager.AddTextParameter(varParam[i][0], varParam[i][1], varParam[i][2], GH_ParamAccess.item); Grasshopper.Kernel.Parameters.Param_String inputParam = (Grasshopper.Kernel.Parameters.Param_String)this.Params.Input[i]; inputParam.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test")); } 
+                else if (varParamType[i] == "double") { pManager.AddNumberParameter(varParam[i][0], varParam[i][1], varParam[i][2], GH_ParamAccess.item); Grasshopper.Kernel.Parameters.Param_Number inputParam = (Grasshopper.Kernel.Parameters.Param_Number)this.Params.Input[i]; inputParam.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0.00)); } 
+                else if (varParamType[i] == "List<double>") { pManager.AddNumberParameter(varParam[i][0], varParam[i][1], varParam[i][2], GH_ParamAccess.list); Grasshopper.Kernel.Parameters.Param_Number inputParam = (Grasshopper.Kernel.Parameters.Param_Number)this.Params.Input[i]; inputParam.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0.00)); }
                 else if (varParamType[i] == "List<string>")
                 {
                     pManager.AddTextParameter(varParam[i][0], varParam[i][1], varParam[i][2], GH_ParamAccess.list);
                     Grasshopper.Kernel.Parameters.Param_String
-                        param_1 = (Grasshopper.Kernel.Parameters.Param_String) this.Params.Input[i];
+                        inputParam = (Grasshopper.Kernel.Parameters.Param_String) this.Params.Input[i];
                     // The default is a single empty name. It gets no object match, so with Item
                     // Type 0 it is skipped with a warning.
-                    param_1.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String(""));
+                    inputParam.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String(""));
                 }
             }
         }
@@ -157,18 +157,18 @@ namespace GH_SAFE
                 // value is read.
                 if (Component.Params.Input[1].SourceCount == 0) { this.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "CSIModel could not be null, Please connnect to CSIModel"); return; }
 
-                bool RBool = false;                     if (!DA.GetData(0, ref RBool)) return;
+                bool execute = false;                     if (!DA.GetData(0, ref execute)) return;
                                                         GH_ObjectWrapper SapModel = null;                     if (!DA.GetData(1, ref SapModel)) return;
                 int cmbUnits = -1;                      if (!DA.GetData(2, ref cmbUnits)) return;
                 List<string> Name = new List<string>();                     if (!DA.GetDataList(3, Name)) return;
                 string LTPatternName = "";                          if (!DA.GetData(4, ref LTPatternName)) return;
-                double FT = -1;                          if (!DA.GetData(5, ref FT)) return;
-                int intValue = -1;                          if (!DA.GetData(6, ref intValue)) return;
+                double loadValue = -1;                          if (!DA.GetData(5, ref loadValue)) return;
+                int direction = -1;                          if (!DA.GetData(6, ref direction)) return;
                 string CSys = "";                              if (!DA.GetData(7, ref CSys)) return;
-                bool itemBool = false;                          if (!DA.GetData(8, ref itemBool)) return;
+                bool replace = false;                          if (!DA.GetData(8, ref replace)) return;
                 int cmbItemType = -1;                   if (!DA.GetData(9, ref cmbItemType)) return;
 
-                if (RBool == true)
+                if (execute == true)
                 {
                     // The generic input must wrap a cSapModel; any other object makes this cast
                     // throw.
@@ -176,19 +176,19 @@ namespace GH_SAFE
                     eItemType    IType       = new eItemType();  IType = (eItemType)cmbItemType;
                     eUnits       Units       = new eUnits();     Units = (eUnits)cmbUnits;
                     int          rINT        = 0;
-                    int          NumberCNames= 0;                string[] CnameNames = new string[0];
+                    int          NumberPatterns= 0;                string[] PatternNames = new string[0];
                     int          NumberGroups= 0;                string[] GroupNames = new string[0];
                     int          nElements   = 0;                string[] Names = new string[0];
 
                     // Units are set before any assignment, so the load value is read in the chosen
                     // units.
                     rINT = SapObject.SetPresentUnits(Units);
-                    rINT = SapObject.LoadPatterns.GetNameList(ref NumberCNames, ref CnameNames);
+                    rINT = SapObject.LoadPatterns.GetNameList(ref NumberPatterns, ref PatternNames);
                     rINT = SapObject.AreaObj.GetNameList(ref nElements, ref Names);
                     rINT = SapObject.GroupDef.GetNameList(ref NumberGroups, ref GroupNames);
                     // Matching is exact and case-sensitive. An unknown pattern stops the run
                     // before any load is assigned.
-                    int lpIndex = Array.IndexOf(CnameNames, LTPatternName);
+                    int lpIndex = Array.IndexOf(PatternNames, LTPatternName);
                     if (lpIndex == -1) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Load pattern is not available on SAFE model"); return; }
 
                     // With SelectedObjects the names are ignored and the selection is loaded once.
@@ -204,9 +204,9 @@ namespace GH_SAFE
                         if (cmbItemType == 0 & objectIndex == -1) { this.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be assigned"); continue; }
                         else if (cmbItemType == 1 & groupIndex == -1) { this.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned"); continue; }
                         
-                        // The Replace input is passed as itemBool. A nonzero return code stops the
+                        // The Replace input is passed to SetLoadUniform. A nonzero return code stops the
                         // loop, and names later in the list are not assigned.
-                        rINT = SapObject.AreaObj.SetLoadUniform(Name[i], LTPatternName, FT, intValue, itemBool, CSys, IType);
+                        rINT = SapObject.AreaObj.SetLoadUniform(Name[i], LTPatternName, loadValue, direction, replace, CSys, IType);
                         if(rINT != 0)   {this.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return;}
                     }
 

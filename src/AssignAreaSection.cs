@@ -62,46 +62,46 @@ namespace GH_SAFE
                 if ("bool" == DataType[z])
                 {
                     pManager.AddBooleanParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.item);
-                    Param_Boolean A = (Param_Boolean)pManager[z];
+                    Param_Boolean InputParam = (Param_Boolean)pManager[z];
                     // Persistent defaults apply only while an input has neither a wire nor a
                     // capsule.
-                    A.PersistentData.Append(new GH_Boolean(true));
+                    InputParam.PersistentData.Append(new GH_Boolean(true));
                 }
                 else if ("generic" == DataType[z])
                 {
                     pManager.AddGenericParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.item);
-                    Param_GenericObject A = (Param_GenericObject)pManager[z];
-                    A.PersistentData.Append(new GH_ObjectWrapper());
+                    Param_GenericObject InputParam = (Param_GenericObject)pManager[z];
+                    InputParam.PersistentData.Append(new GH_ObjectWrapper());
                 }
                 else if ("int" == DataType[z])
                 {
                     pManager.AddIntegerParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.item);
-                    Param_Integer A = (Param_Integer)pManager[z];
-                    A.PersistentData.Append(new GH_Integer(10));
+                    Param_Integer InputParam = (Param_Integer)pManager[z];
+                    InputParam.PersistentData.Append(new GH_Integer(10));
                 }
                 else if ("string" == DataType[z])
                 {
                     pManager.AddTextParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.item);
-                    Param_String A = (Param_String)pManager[z];
-                    A.PersistentData.Append(new GH_String("This is a Test"));
+                    Param_String InputParam = (Param_String)pManager[z];
+                    InputParam.PersistentData.Append(new GH_String("This is a Test"));
                 }
                 else if ("double" == DataType[z])
                 {
                     pManager.AddNumberParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.item);
-                    Param_Number A = (Param_Number)pManager[z];
-                    A.PersistentData.Append(new GH_Number(0));
+                    Param_Number InputParam = (Param_Number)pManager[z];
+                    InputParam.PersistentData.Append(new GH_Number(0));
                 }
                 else if ("List<double>" == DataType[z])
                 {
                     pManager.AddNumberParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.list);
-                    Param_Number A = (Param_Number)pManager[z];
-                    A.PersistentData.Append(new GH_Number(0));
+                    Param_Number InputParam = (Param_Number)pManager[z];
+                    InputParam.PersistentData.Append(new GH_Number(0));
                 }
                 else if ("List<string>" == DataType[z])
                 {
                     pManager.AddTextParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.list);
-                    Param_String A = (Param_String)pManager[z];
-                    A.PersistentData.Append(new GH_String(""));
+                    Param_String InputParam = (Param_String)pManager[z];
+                    InputParam.PersistentData.Append(new GH_String(""));
                 }
             }
 
@@ -154,39 +154,39 @@ namespace GH_SAFE
                 {
                     // If any input lacks data, the method returns before touching the model, and
                     // the outputs stay empty.
-                    bool Execute_2 = false; if (!DA.GetData(0, ref Execute_2)) { return; }
-                    GH_ObjectWrapper CSIModel_2 = null; if (!DA.GetData(1, ref CSIModel_2)) { return; }
-                    List<string> ObjectName_2 = new List<string>(); if (!DA.GetDataList(2, ObjectName_2)) { return; }
-                    string SectionName_2 = ""; if (!DA.GetData(3, ref SectionName_2)) { return; }
-                    int ItemType_2 = -1; if (!DA.GetData(4, ref ItemType_2)) { return; }
+                    bool Execute = false; if (!DA.GetData(0, ref Execute)) { return; }
+                    GH_ObjectWrapper CSIModel = null; if (!DA.GetData(1, ref CSIModel)) { return; }
+                    List<string> ObjectName = new List<string>(); if (!DA.GetDataList(2, ObjectName)) { return; }
+                    string SectionName = ""; if (!DA.GetData(3, ref SectionName)) { return; }
+                    int ItemTypeIndex = -1; if (!DA.GetData(4, ref ItemTypeIndex)) { return; }
 
                     // When Execute is false, the model is neither read nor changed, and both
                     // outputs stay empty.
-                    if (Execute_2 != false)
+                    if (Execute != false)
                     {
                         // The wrapper on the CSI Model input must hold a cSapModel. Any other
                         // value makes this cast throw.
-                        cSapModel SapModel = (cSapModel)CSIModel_2.Value;
+                        cSapModel SapModel = (cSapModel)CSIModel.Value;
                         // The integer comes from the Item Type list capsule, whose entries are
                         // Object, Group and SelectedObjects at indices 0, 1 and 2. The cast relies
                         // on that order matching the eItemType numbering.
-                        eItemType ItemType = (eItemType)ItemType_2;
+                        eItemType ItemType = (eItemType)ItemTypeIndex;
                         int ret = 0;
-                        int num1 = 0;
-                        string[] Prop1 = new string[0];
-                        int num3 = 0;
-                        string[] AreaName1 = new string[0];
-                        int num4 = 0;
-                        string[] GroupName1 = new string[0];
+                        int NumberProps = 0;
+                        string[] PropNames = new string[0];
+                        int NumberAreas = 0;
+                        string[] AreaNames = new string[0];
+                        int NumberGroups = 0;
+                        string[] GroupNames = new string[0];
                         // The return codes of these three name-list calls are not checked. The
                         // arrays start empty, so if nothing is returned every lookup below gives
                         // -1.
-                        ret = SapModel.PropArea.GetNameList(ref num1, ref Prop1);
-                        ret = SapModel.AreaObj.GetNameList(ref num3, ref AreaName1);
-                        ret = SapModel.GroupDef.GetNameList(ref num4, ref GroupName1);
+                        ret = SapModel.PropArea.GetNameList(ref NumberProps, ref PropNames);
+                        ret = SapModel.AreaObj.GetNameList(ref NumberAreas, ref AreaNames);
+                        ret = SapModel.GroupDef.GetNameList(ref NumberGroups, ref GroupNames);
                         // The match is exact and case-sensitive. A section name that differs only
                         // in case is reported as unavailable, and no object is touched.
-                        int SectionMatch = Array.IndexOf(Prop1, SectionName_2);
+                        int SectionMatch = Array.IndexOf(PropNames, SectionName);
 
                         if (SectionMatch == -1)
                         {
@@ -195,20 +195,20 @@ namespace GH_SAFE
 
                         else
                         {
-                            for (int i = 0; i < ObjectName_2.Count; i++)
+                            for (int i = 0; i < ObjectName.Count; i++)
                             {
-                                int AreaExist = Array.IndexOf(AreaName1, ObjectName_2[i]);
-                                int GroupExist = Array.IndexOf(GroupName1, ObjectName_2[i]);
+                                int AreaExist = Array.IndexOf(AreaNames, ObjectName[i]);
+                                int GroupExist = Array.IndexOf(GroupNames, ObjectName[i]);
 
                                 // Only Object (0) and Group (1) are checked against the model's
                                 // name lists. For SelectedObjects (2), or any other value, every
                                 // name goes straight to SetProperty. The warning is raised once
                                 // for each missing name.
-                                if (ItemType_2 == 0 & AreaExist == -1) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be assigned"); }
-                                else if (ItemType_2 == 1 & GroupExist == -1) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned"); }
+                                if (ItemTypeIndex == 0 & AreaExist == -1) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be assigned"); }
+                                else if (ItemTypeIndex == 1 & GroupExist == -1) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned"); }
                                 else
                                 {
-                                    ret = SapModel.AreaObj.SetProperty(ObjectName_2[i], SectionName_2, ItemType);
+                                    ret = SapModel.AreaObj.SetProperty(ObjectName[i], SectionName, ItemType);
 
                                     // The first failing call stops the loop with no refresh and no
                                     // outputs. Assignments already made to earlier names stay in
@@ -226,7 +226,7 @@ namespace GH_SAFE
                             ret = SapModel.View.RefreshView(0, true);
                             // The output repeats the input names, including any that were skipped
                             // as missing.
-                            DA.SetDataList(0, ObjectName_2);
+                            DA.SetDataList(0, ObjectName);
                             DA.SetData(1, SapModel);
                         }
                     }

@@ -62,58 +62,58 @@ namespace GH_SAFE
             // [8] int/selectionType
             //--------------------------------------------------
 
-            List<List<string>> TreeAccess = new List<List<string>>();
+            List<List<string>> Inputs = new List<List<string>>();
 
-            TreeAccess.Add(new List<string> { "Execute", "E","Execute the operation" });
-            TreeAccess.Add(new List<string> { "CSI Model", "CSI", "CSI Safe model attached to Grasshopper" });
-            TreeAccess.Add(new List<string> { "Units", "U", "Units used to to define the end length offset" });
-            TreeAccess.Add(new List<string> { "Object Name", "ON", "Name of frame objects or group name in SAFE that the end length offset will be assigned" });
-            TreeAccess.Add(new List<string> { "Auto Offset", "AO", "If this input parameter is True, the end length offsets are automatically determined by the program from object connectivity, and the Length i End, Length j End and Rigid Zone Factor input are ignored" });
-            TreeAccess.Add(new List<string> { "Length i End", "LE-i", "The offset length along the 1-axis of the frame object at the i end of the frame object" });
-            TreeAccess.Add(new List<string> { "Length j End", "LE-j", "The offset length along the 1-axis of the frame object at the j end of the frame object" });
-            TreeAccess.Add(new List<string> { "Rigid Zone Factor", "RZF", "This is the fraction of the end offset length assumed to be rigid for bending and shear deformations" });
-            TreeAccess.Add(new List<string> { "Item Type", "IT", "If this item is Object, the assignment is made to the frame object specified by the Object Name input parameter. If this item is Group, the assignment is made to all frame objects in the group specified by the Object Name input parameter. If this item is SelectedObjects, assignment is made to all selected frame objects, and the Object Name input parameter is ignored" });
+            Inputs.Add(new List<string> { "Execute", "E","Execute the operation" });
+            Inputs.Add(new List<string> { "CSI Model", "CSI", "CSI Safe model attached to Grasshopper" });
+            Inputs.Add(new List<string> { "Units", "U", "Units used to to define the end length offset" });
+            Inputs.Add(new List<string> { "Object Name", "ON", "Name of frame objects or group name in SAFE that the end length offset will be assigned" });
+            Inputs.Add(new List<string> { "Auto Offset", "AO", "If this input parameter is True, the end length offsets are automatically determined by the program from object connectivity, and the Length i End, Length j End and Rigid Zone Factor input are ignored" });
+            Inputs.Add(new List<string> { "Length i End", "LE-i", "The offset length along the 1-axis of the frame object at the i end of the frame object" });
+            Inputs.Add(new List<string> { "Length j End", "LE-j", "The offset length along the 1-axis of the frame object at the j end of the frame object" });
+            Inputs.Add(new List<string> { "Rigid Zone Factor", "RZF", "This is the fraction of the end offset length assumed to be rigid for bending and shear deformations" });
+            Inputs.Add(new List<string> { "Item Type", "IT", "If this item is Object, the assignment is made to the frame object specified by the Object Name input parameter. If this item is Group, the assignment is made to all frame objects in the group specified by the Object Name input parameter. If this item is SelectedObjects, assignment is made to all selected frame objects, and the Object Name input parameter is ignored" });
 
-            // Must match TreeAccess entry for entry; index i in both lists describes input i.
-            List<string> TreeData = new List<string> { "bool", "generic", "int", "List<string>","bool", "double", "double", "double", "int" };
+            // Must match Inputs entry for entry; index i in both lists describes input i.
+            List<string> InputTypes = new List<string> { "bool", "generic", "int", "List<string>","bool", "double", "double", "double", "int" };
 
-            for (int i = 0; i < TreeAccess.Count; i++)
+            for (int i = 0; i < Inputs.Count; i++)
             {
-                if (TreeData[i] == "bool")
+                if (InputTypes[i] == "bool")
                 {
-                    pManager.AddBooleanParameter(TreeAccess[i][0], TreeAccess[i][1], TreeAccess[i][2], GH_ParamAccess.item);
-                    Param_Boolean mode = (Param_Boolean)pManager[i];
-                    mode.PersistentData.Append(new GH_Boolean(true));
+                    pManager.AddBooleanParameter(Inputs[i][0], Inputs[i][1], Inputs[i][2], GH_ParamAccess.item);
+                    Param_Boolean InputParam = (Param_Boolean)pManager[i];
+                    InputParam.PersistentData.Append(new GH_Boolean(true));
                 }
-                else if (TreeData[i] == "generic")
+                else if (InputTypes[i] == "generic")
                 {
-                    pManager.AddGenericParameter(TreeAccess[i][0], TreeAccess[i][1], TreeAccess[i][2], GH_ParamAccess.item);
-                    Param_GenericObject mode = (Param_GenericObject)pManager[i];
-                    mode.PersistentData.Append(new GH_ObjectWrapper());
+                    pManager.AddGenericParameter(Inputs[i][0], Inputs[i][1], Inputs[i][2], GH_ParamAccess.item);
+                    Param_GenericObject InputParam = (Param_GenericObject)pManager[i];
+                    InputParam.PersistentData.Append(new GH_ObjectWrapper());
                 }
-                else if (TreeData[i] == "int")
+                else if (InputTypes[i] == "int")
                 {
-                    pManager.AddIntegerParameter(TreeAccess[i][0], TreeAccess[i][1], TreeAccess[i][2], GH_ParamAccess.item);
-                    Param_Integer mode = (Param_Integer)pManager[i];
-                    mode.PersistentData.Append(new GH_Integer(10));
+                    pManager.AddIntegerParameter(Inputs[i][0], Inputs[i][1], Inputs[i][2], GH_ParamAccess.item);
+                    Param_Integer InputParam = (Param_Integer)pManager[i];
+                    InputParam.PersistentData.Append(new GH_Integer(10));
                 }
-                else if (TreeData[i] == "string")
+                else if (InputTypes[i] == "string")
                 {
-                    pManager.AddTextParameter(TreeAccess[i][0], TreeAccess[i][1], TreeAccess[i][2], GH_ParamAccess.item);
-                    Param_String mode = (Param_String)pManager[i];
-                    mode.PersistentData.Append(new GH_String("This is a Test"));
+                    pManager.AddTextParameter(Inputs[i][0], Inputs[i][1], Inputs[i][2], GH_ParamAccess.item);
+                    Param_String InputParam = (Param_String)pManager[i];
+                    InputParam.PersistentData.Append(new GH_String("This is a Test"));
                 }
-                else if (TreeData[i] == "double")
+                else if (InputTypes[i] == "double")
                 {
-                    pManager.AddNumberParameter(TreeAccess[i][0], TreeAccess[i][1], TreeAccess[i][2], GH_ParamAccess.item);
-                    Param_Number mode = (Param_Number)pManager[i];
-                    mode.PersistentData.Append(new GH_Number(0));
+                    pManager.AddNumberParameter(Inputs[i][0], Inputs[i][1], Inputs[i][2], GH_ParamAccess.item);
+                    Param_Number InputParam = (Param_Number)pManager[i];
+                    InputParam.PersistentData.Append(new GH_Number(0));
                 }
-                else if(TreeData[i] == "List<string>")
+                else if(InputTypes[i] == "List<string>")
                 {
-                    pManager.AddTextParameter(TreeAccess[i][0], TreeAccess[i][1], TreeAccess[i][2], GH_ParamAccess.list);
-                    Param_String mode = (Param_String)pManager[i];
-                    mode.PersistentData.Append(new GH_String(""));
+                    pManager.AddTextParameter(Inputs[i][0], Inputs[i][1], Inputs[i][2], GH_ParamAccess.list);
+                    Param_String InputParam = (Param_String)pManager[i];
+                    InputParam.PersistentData.Append(new GH_String(""));
                 }
             }
         }
@@ -193,8 +193,8 @@ namespace GH_SAFE
                 {
                     return;
                 }
-                GH_ObjectWrapper X = null;
-                if (!DA.GetData(1, ref X))
+                GH_ObjectWrapper model = null;
+                if (!DA.GetData(1, ref model))
                 {
                     return;
                 }
@@ -205,8 +205,8 @@ namespace GH_SAFE
                     return;
                 }
 
-                List<string> AreaName = new List<string>();
-                if (!DA.GetDataList(3, AreaName))
+                List<string> ObjectName = new List<string>();
+                if (!DA.GetDataList(3, ObjectName))
                 {
                     return;
                 }
@@ -242,7 +242,7 @@ namespace GH_SAFE
 
                 if (exec)
                 {
-                    cSapModel mySapObject = (cSapModel)X.Value;
+                    cSapModel mySapObject = (cSapModel)model.Value;
                     eItemType ItemTyp = (eItemType)ItemType;
                     int ret = 0;
                     eUnits uni = (eUnits)iUnit;
@@ -250,44 +250,44 @@ namespace GH_SAFE
                     // read in the chosen units.
                     ret = mySapObject.SetPresentUnits(uni);
 
-                    int framNumberItemsP = 0;
+                    int numberFrames = 0;
                     string[] FrameNames = new string[0];
-                    int groupNuberItemsSap = 0;
+                    int numberGroups = 0;
                     string[] GroupNameListSapModel = new string[0];
 
 
 
                     // Both name lists are read once up front, so one lookup serves each input name
                     // in the loop.
-                    ret = mySapObject.FrameObj.GetNameList(ref framNumberItemsP, ref FrameNames);
-                    ret = mySapObject.GroupDef.GetNameList(ref groupNuberItemsSap, ref GroupNameListSapModel);
+                    ret = mySapObject.FrameObj.GetNameList(ref numberFrames, ref FrameNames);
+                    ret = mySapObject.GroupDef.GetNameList(ref numberGroups, ref GroupNameListSapModel);
 
                     // With Object (0) or Group (1) selected, a name missing from the matching list
                     // is skipped with a warning and the loop goes on. Any other item type skips
                     // both checks and every entry is sent.
-                    for (int i = 0; i < AreaName.Count; i++)
+                    for (int i = 0; i < ObjectName.Count; i++)
                     {
-                        int FrameIndex = Array.IndexOf(FrameNames, AreaName[i]);
-                        int GroupIndex = Array.IndexOf(GroupNameListSapModel, AreaName[i]);
+                        int FrameIndex = Array.IndexOf(FrameNames, ObjectName[i]);
+                        int GroupIndex = Array.IndexOf(GroupNameListSapModel, ObjectName[i]);
 
                         if (ItemType == 0 && FrameIndex == -1)
                         {
-                            ((IGH_ActiveObject)Component).AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing unique names will be assigned");
+                            Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing unique names will be assigned");
                         }
                         else if (ItemType == 1 && GroupIndex == -1)
                         {
-                            ((IGH_ActiveObject)Component).AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned");
+                            Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned");
                         }
                         else
                         {
                             // When auto is true the model works out the offsets from connectivity
                             // and ILength, JLength and RigidF are ignored.
-                            ret = mySapObject.FrameObj.SetEndLengthOffset(AreaName[i], auto, ILength, JLength, RigidF, ItemTyp);
+                            ret = mySapObject.FrameObj.SetEndLengthOffset(ObjectName[i], auto, ILength, JLength, RigidF, ItemTyp);
                             // Stops at the first rejected name; names handled earlier keep their
                             // offsets.
                             if (ret != 0)
                             {
-                                ((IGH_ActiveObject)Component).AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");
+                                Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");
                                 return;
                             }
                         }
@@ -297,7 +297,7 @@ namespace GH_SAFE
 
                     // Outputs the input names as given, skipped names included, not only the ones
                     // that were assigned.
-                    DA.SetDataList(0, AreaName);
+                    DA.SetDataList(0, ObjectName);
                     DA.SetData(1, mySapObject);
                 }
             }

@@ -70,44 +70,44 @@ namespace GH_SAFE
                 if ("bool" == DataType[z])
                 {
                     pManager.AddBooleanParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.item);
-                    Param_Boolean A = (Param_Boolean)pManager[z];
-                    A.PersistentData.Append(new GH_Boolean(true));
+                    Param_Boolean InputParam = (Param_Boolean)pManager[z];
+                    InputParam.PersistentData.Append(new GH_Boolean(true));
                 }
                 else if ("generic" == DataType[z])
                 {
                     pManager.AddGenericParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.item);
-                    Param_GenericObject A = (Param_GenericObject)pManager[z];
-                    A.PersistentData.Append(new GH_ObjectWrapper());
+                    Param_GenericObject InputParam = (Param_GenericObject)pManager[z];
+                    InputParam.PersistentData.Append(new GH_ObjectWrapper());
                 }
                 else if ("int" == DataType[z])
                 {
                     pManager.AddIntegerParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.item);
-                    Param_Integer A = (Param_Integer)pManager[z];
-                    A.PersistentData.Append(new GH_Integer(10));
+                    Param_Integer InputParam = (Param_Integer)pManager[z];
+                    InputParam.PersistentData.Append(new GH_Integer(10));
                 }
                 else if ("string" == DataType[z])
                 {
                     pManager.AddTextParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.item);
-                    Param_String A = (Param_String)pManager[z];
-                    A.PersistentData.Append(new GH_String("This is a Test"));
+                    Param_String InputParam = (Param_String)pManager[z];
+                    InputParam.PersistentData.Append(new GH_String("This is a Test"));
                 }
                 else if ("double" == DataType[z])
                 {
                     pManager.AddNumberParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.item);
-                    Param_Number A = (Param_Number)pManager[z];
-                    A.PersistentData.Append(new GH_Number(0));
+                    Param_Number InputParam = (Param_Number)pManager[z];
+                    InputParam.PersistentData.Append(new GH_Number(0));
                 }
                 else if ("List<double>" == DataType[z])
                 {
                     pManager.AddNumberParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.list);
-                    Param_Number A = (Param_Number)pManager[z];
-                    A.PersistentData.Append(new GH_Number(0));
+                    Param_Number InputParam = (Param_Number)pManager[z];
+                    InputParam.PersistentData.Append(new GH_Number(0));
                 }
                 else if ("List<string>" == DataType[z])
                 {
                     pManager.AddTextParameter(Data[z][0], Data[z][1], Data[z][2], GH_ParamAccess.list);
-                    Param_String A = (Param_String)pManager[z];
-                    A.PersistentData.Append(new GH_String(""));
+                    Param_String InputParam = (Param_String)pManager[z];
+                    InputParam.PersistentData.Append(new GH_String(""));
                 }
             }
 
@@ -151,7 +151,7 @@ namespace GH_SAFE
                 // index as the integer input.
                 if (Component.Params.Input[2].SourceCount == 0) { List<string> list = new List<string>(new[] { "lb_in_F", "lb_ft_F", "kip_in_F", "kip_ft_F", "kN_mm_C", "kN_m_C", "kgf_mm_C", "kgf_m_C", "N_mm_C", "N_m_C ", "Ton_mm_C", "Ton_m_C", "kN_cm_C", "kgf_cm_C", "N_cm_C", "Ton_cm_C" }); Herramientas.CapsulasDeAsistencia.ParamList(list, 1, 0, ref Component, ref GrasshopperDocument, 2); }
                 if (Component.Params.Input[4].SourceCount == 0) { Herramientas.CapsulasDeAsistencia.ParamPanel("Dead", ref Component, ref GrasshopperDocument, 4); }
-                if (Component.Params.Input[5].SourceCount == 0) { List<string> ItemType = new List<string>(new[] { "Force", "Moment" }); Herramientas.CapsulasDeAsistencia.ParamList(ItemType, 1, 0, ref Component, ref GrasshopperDocument, 5); }
+                if (Component.Params.Input[5].SourceCount == 0) { List<string> LoadTypes = new List<string>(new[] { "Force", "Moment" }); Herramientas.CapsulasDeAsistencia.ParamList(LoadTypes, 1, 0, ref Component, ref GrasshopperDocument, 5); }
                 // The default index 5 selects "Z direction" from the direction list.
                 if (Component.Params.Input[6].SourceCount == 0) { List<string> ItemDirection = new List<string>(new[] { "Local 1 axis", "Local 2 axis", "Local 3 axis", "X direction", "Y direction", "Z direction" }); Herramientas.CapsulasDeAsistencia.ParamList(ItemDirection, 1, 5, ref Component, ref GrasshopperDocument, 6); }
                 // The defaults D1 = 0 and D2 = 1 with Relative Distance true spread the load over
@@ -170,7 +170,7 @@ namespace GH_SAFE
                 if (Component.Params.Input[13].SourceCount == 0) { Herramientas.CapsulasDeAsistencia.ParamBoolean(true, ref Component, ref GrasshopperDocument, 13); }
                 // The selected index becomes the item type, so the three entries keep the
                 // positions 0, 1 and 2 used by the checks below.
-                if (Component.Params.Input[14].SourceCount == 0) { List<string> list4 = new List<string> { "Object", "Group (NOT AVAILABLE)", "SelectedObjects" }; Herramientas.CapsulasDeAsistencia.ParamList(list4, 0, 0, ref Component, ref GrasshopperDocument, 14); }
+                if (Component.Params.Input[14].SourceCount == 0) { List<string> ItemTypes = new List<string> { "Object", "Group (NOT AVAILABLE)", "SelectedObjects" }; Herramientas.CapsulasDeAsistencia.ParamList(ItemTypes, 0, 0, ref Component, ref GrasshopperDocument, 14); }
 
 
                 // Define output capsule to show the specified message if an especific condition is presented for the component execution.
@@ -179,55 +179,55 @@ namespace GH_SAFE
                 else
                 {
                     // Any input without data ends the run here, before the units are changed.
-                    bool Execute_5 = false; if (!DA.GetData(0, ref Execute_5)) { return; }
-                    GH_ObjectWrapper CSIModel_5 = null; if (!DA.GetData(1, ref CSIModel_5)) { return; }
-                    int Units_5 = -1; if (!DA.GetData(2, ref Units_5)) { return; }
-                    List<string> ObjectName_5 = new List<string>(); if (!DA.GetDataList(3, ObjectName_5)) { return; }
-                    string Pat_5 = ""; if (!DA.GetData(4, ref Pat_5)) { return; }
-                    int ItemDirection_5 = -1; if (!DA.GetData(5, ref ItemDirection_5)) { return; }
-                    int Dir_5 = -1; if (!DA.GetData(6, ref Dir_5)) { return; }
-                    double D1_5 = -1; if (!DA.GetData(7, ref D1_5)) { return; }
-                    double D2_5 = -1; if (!DA.GetData(8, ref D2_5)) { return; }
-                    double V1_5 = -1; if (!DA.GetData(9, ref V1_5)) { return; }
-                    double V2_5 = -1; if (!DA.GetData(10, ref V2_5)) { return; }
-                    string CSys_5 = ""; if (!DA.GetData(11, ref CSys_5)) { return; }
-                    bool RD_5 = false; if (!DA.GetData(12, ref RD_5)) { return; }
-                    bool Replace_5 = false; if (!DA.GetData(13, ref Replace_5)) { return; }
-                    int ItemType_5 = -1; if (!DA.GetData(14, ref ItemType_5)) { return; }
+                    bool Execute = false; if (!DA.GetData(0, ref Execute)) { return; }
+                    GH_ObjectWrapper CSIModel = null; if (!DA.GetData(1, ref CSIModel)) { return; }
+                    int Units = -1; if (!DA.GetData(2, ref Units)) { return; }
+                    List<string> ObjectName = new List<string>(); if (!DA.GetDataList(3, ObjectName)) { return; }
+                    string LoadPattern = ""; if (!DA.GetData(4, ref LoadPattern)) { return; }
+                    int LoadType = -1; if (!DA.GetData(5, ref LoadType)) { return; }
+                    int Direction = -1; if (!DA.GetData(6, ref Direction)) { return; }
+                    double D1 = -1; if (!DA.GetData(7, ref D1)) { return; }
+                    double D2 = -1; if (!DA.GetData(8, ref D2)) { return; }
+                    double V1 = -1; if (!DA.GetData(9, ref V1)) { return; }
+                    double V2 = -1; if (!DA.GetData(10, ref V2)) { return; }
+                    string CSys = ""; if (!DA.GetData(11, ref CSys)) { return; }
+                    bool RelativeDist = false; if (!DA.GetData(12, ref RelativeDist)) { return; }
+                    bool Replace = false; if (!DA.GetData(13, ref Replace)) { return; }
+                    int ItemTypeIndex = -1; if (!DA.GetData(14, ref ItemTypeIndex)) { return; }
 
 
                     // When Execute is false, the units, loads and view of the model are left
                     // unchanged, and the output stays empty.
-                    if (Execute_5 != false)
+                    if (Execute != false)
                     {
-                        cSapModel SapModel = (cSapModel)CSIModel_5.Value;
-                        eItemType ItemType = (eItemType)ItemType_5;
+                        cSapModel SapModel = (cSapModel)CSIModel.Value;
+                        eItemType ItemType = (eItemType)ItemTypeIndex;
                         // The Units picklist index is cast straight to eUnits, so the order of the
                         // list on the capsule must match the enum numbering.
-                        eUnits U = (eUnits)Units_5;
+                        eUnits PresentUnits = (eUnits)Units;
                         int ret = 0;
 
                         // Set units
-                        ret = SapModel.SetPresentUnits(U);
+                        ret = SapModel.SetPresentUnits(PresentUnits);
 
                         // read load pattern list
-                        int num1 = 0;
-                        string[] PatName1 = new string[0];
-                        ret = SapModel.LoadPatterns.GetNameList(ref num1, ref PatName1);
+                        int NumberPatterns = 0;
+                        string[] PatternNames = new string[0];
+                        ret = SapModel.LoadPatterns.GetNameList(ref NumberPatterns, ref PatternNames);
 
                         // read frame and group objects
-                        int num3 = 0;
-                        int num5 = 0;
-                        string[] FrameName1 = new string[0];
-                        string[] GroupName1 = new string[0];
+                        int NumberFrames = 0;
+                        int NumberGroups = 0;
+                        string[] FrameNames = new string[0];
+                        string[] GroupNames = new string[0];
                         // The return codes are not checked. The arrays start empty, so if nothing
                         // is returned, every Object or Group name is reported missing.
-                        ret = SapModel.FrameObj.GetNameList(ref num3, ref FrameName1);
-                        ret = SapModel.GroupDef.GetNameList(ref num5, ref GroupName1);
+                        ret = SapModel.FrameObj.GetNameList(ref NumberFrames, ref FrameNames);
+                        ret = SapModel.GroupDef.GetNameList(ref NumberGroups, ref GroupNames);
 
                         // The load pattern must match exactly, case included. If it does not,
                         // nothing is assigned and no refresh or output happens.
-                        int LP_match = Array.IndexOf(PatName1, Pat_5);
+                        int LP_match = Array.IndexOf(PatternNames, LoadPattern);
 
                         if (LP_match == -1)
                         {
@@ -236,21 +236,21 @@ namespace GH_SAFE
 
                         else
                         {
-                            for (int i = 0; i < ObjectName_5.Count && (ItemType_5 != 2 || i == 0); i++)
+                            for (int i = 0; i < ObjectName.Count && (ItemTypeIndex != 2 || i == 0); i++)
                             {
-                                int Frame_exist = Array.IndexOf(FrameName1, ObjectName_5[i]);
-                                int Group_exist = Array.IndexOf(GroupName1, ObjectName_5[i]);
+                                int Frame_exist = Array.IndexOf(FrameNames, ObjectName[i]);
+                                int Group_exist = Array.IndexOf(GroupNames, ObjectName[i]);
 
                                 // Only Object (0) and Group (1) names are checked. SelectedObjects
                                 // ignores the names and loads the selection once.
-                                if (ItemType_5 == 0 & Frame_exist == -1) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be assigned"); }
-                                else if (ItemType_5 == 1 & Group_exist == -1) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned"); }
+                                if (ItemTypeIndex == 0 & Frame_exist == -1) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be assigned"); }
+                                else if (ItemTypeIndex == 1 & Group_exist == -1) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned"); }
                                 else
                                 {
                                     // Input 5 (Force or Moment index) goes in the load-type
                                     // argument, and input 6 goes in the direction argument.
                                     // Neither value is range-checked here.
-                                    ret = SapModel.FrameObj.SetLoadDistributed(ObjectName_5[i], Pat_5, ItemDirection_5, Dir_5, D1_5, D2_5, V1_5, V2_5, CSys_5, RD_5, Replace_5, ItemType);
+                                    ret = SapModel.FrameObj.SetLoadDistributed(ObjectName[i], LoadPattern, LoadType, Direction, D1, D2, V1, V2, CSys, RelativeDist, Replace, ItemType);
 
                                     // The first non-zero return ends the run without a refresh or
                                     // output. Loads already written to earlier names remain in the

@@ -199,8 +199,8 @@ namespace GH_SAFE
             {
                 // The trailing space in "N_m_C " is part of the displayed name; the value sent on
                 // is what matters.
-                List<string> fuerzas = new List<string>() { "lb_in_F", "lb_ft_F", "kip_in_F", "kip_ft_F", "kN_mm_C", "kN_m_C", "kgf_mm_C", "kgf_m_C", "N_mm_C", "N_m_C ", "Ton_mm_C", "Ton_m_C", "kN_cm_C", "kgf_cm_C", "N_cm_C", "Ton_cm_C" };
-                CapsulasDeAsistencia.ParamList(fuerzas, 1, 0, ref Component, ref GrasshopperDocument, 2);
+                List<string> unitNames = new List<string>() { "lb_in_F", "lb_ft_F", "kip_in_F", "kip_ft_F", "kN_mm_C", "kN_m_C", "kgf_mm_C", "kgf_m_C", "N_mm_C", "N_m_C ", "Ton_mm_C", "Ton_m_C", "kN_cm_C", "kgf_cm_C", "N_cm_C", "Ton_cm_C" };
+                CapsulasDeAsistencia.ParamList(unitNames, 1, 0, ref Component, ref GrasshopperDocument, 2);
             }
             // Unwired inputs get helper panels or lists holding a default, so the component runs
             // with sensible values as soon as the model is connected.
@@ -269,23 +269,23 @@ namespace GH_SAFE
                     // before SetLoadPoint.
                     ret = SapModel.SetPresentUnits(presentUnits);
 
-                    int NumberItems = 0;
-                    int NumberItems2 = 0;
-                    int NumberItems3 = 0;
+                    int NumberPatterns = 0;
+                    int NumberFrames = 0;
+                    int NumberGroups = 0;
 
-                    string[] Names = new string[0];
+                    string[] PatternNames = new string[0];
                     string[] GroupNames = new string[0];
                     string[] FrameNames = new string[0];
 
                     // The return codes of these three lookups are not checked; on failure the
                     // arrays stay empty and every name counts as missing.
-                    ret = SapModel.LoadPatterns.GetNameList(ref NumberItems, ref Names);
-                    ret = SapModel.FrameObj.GetNameList(ref NumberItems2, ref FrameNames);
-                    ret = SapModel.GroupDef.GetNameList(ref NumberItems3, ref GroupNames);
+                    ret = SapModel.LoadPatterns.GetNameList(ref NumberPatterns, ref PatternNames);
+                    ret = SapModel.FrameObj.GetNameList(ref NumberFrames, ref FrameNames);
+                    ret = SapModel.GroupDef.GetNameList(ref NumberGroups, ref GroupNames);
 
                     // Checked once up front, since one missing pattern would fail every assignment
                     // in the loop.
-                    if (Array.IndexOf(Names, loadpattern) == -1)
+                    if (Array.IndexOf(PatternNames, loadpattern) == -1)
                     { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Load pattern is not available on SAFE model"); }
 
                     else
@@ -295,18 +295,18 @@ namespace GH_SAFE
                         // ignored and the call runs once.
                         for (int j = 0; j < objectname.Count && (itemType != 2 || j == 0); j++)
                         {
-                            int index = Array.IndexOf(FrameNames, objectname[j]);
-                            int index2 = Array.IndexOf(GroupNames, objectname[j]);
+                            int frameIndex = Array.IndexOf(FrameNames, objectname[j]);
+                            int groupIndex = Array.IndexOf(GroupNames, objectname[j]);
 
                             // Unknown names are skipped with a warning while the rest are still
                             // assigned; the non-short-circuit & still evaluates both sides, both
                             // of them cheap.
-                            if (itemType == 0 & index == -1)
+                            if (itemType == 0 & frameIndex == -1)
                             {
                                 Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be assigned");
                             }
 
-                            else if (itemType == 1 & index2 == -1)
+                            else if (itemType == 1 & groupIndex == -1)
                             {
                                 Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned");
                             }

@@ -186,8 +186,8 @@ namespace GH_SAFE
             // starting at 1.
             if (Component.Params.Input[2].SourceCount == 0)
             {
-                List<string> fuerzas = new List<string>() { "lb_in_F", "lb_ft_F", "kip_in_F", "kip_ft_F", "kN_mm_C", "kN_m_C", "kgf_mm_C", "kgf_m_C", "N_mm_C", "N_m_C ", "Ton_mm_C", "Ton_m_C", "kN_cm_C", "kgf_cm_C", "N_cm_C", "Ton_cm_C" };
-                CapsulasDeAsistencia.ParamList(fuerzas, 1, 0, ref Component, ref GrasshopperDocument, 2);
+                List<string> unitNames = new List<string>() { "lb_in_F", "lb_ft_F", "kip_in_F", "kip_ft_F", "kN_mm_C", "kN_m_C", "kgf_mm_C", "kgf_m_C", "N_mm_C", "N_m_C ", "Ton_mm_C", "Ton_m_C", "kN_cm_C", "kgf_cm_C", "N_cm_C", "Ton_cm_C" };
+                CapsulasDeAsistencia.ParamList(unitNames, 1, 0, ref Component, ref GrasshopperDocument, 2);
             }
             // Item type 0 is Object and 1 is Group, which the missing-name checks below rely on.
             if (Component.Params.Input[8].SourceCount == 0) { List<string> SourceVariable = new List<string>() { "Object", "Group", "SelectedObjects" }; CapsulasDeAsistencia.ParamList(SourceVariable, 0, 0, ref Component, ref GrasshopperDocument, 8); }
@@ -230,14 +230,14 @@ namespace GH_SAFE
                     // before SetReleases.
                     ret = SapModel.SetPresentUnits((SAFEv1.eUnits)unidades);
 
-                    int NumberItems = 0;
-                    int NumberItems2 = 0;
+                    int NumberFrames = 0;
+                    int NumberGroups = 0;
 
                     string[] FrameNames = new string[0];
                     string[] GroupNames = new string[0];
 
-                    ret = SapModel.FrameObj.GetNameList(ref NumberItems, ref FrameNames);
-                    ret = SapModel.GroupDef.GetNameList(ref NumberItems2, ref GroupNames);
+                    ret = SapModel.FrameObj.GetNameList(ref NumberFrames, ref FrameNames);
+                    ret = SapModel.GroupDef.GetNameList(ref NumberGroups, ref GroupNames);
 
                     // Arrays are built once and passed by ref to each call, so a value the API
                     // writes back on one call carries into the next name.
@@ -250,16 +250,16 @@ namespace GH_SAFE
                     // supported.
                     for (int j = 0; j < objectname.Count; j++)
                     {
-                        int index = Array.IndexOf(FrameNames, objectname[j]);
-                        int index2 = Array.IndexOf(GroupNames, objectname[j]);
+                        int frameIndex = Array.IndexOf(FrameNames, objectname[j]);
+                        int groupIndex = Array.IndexOf(GroupNames, objectname[j]);
 
                         // A missing name is skipped after the warning, and the loop goes on.
-                        if (itemType == 0 & index == -1)
+                        if (itemType == 0 & frameIndex == -1)
                         {
                             Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be assigned");
                         }
 
-                        else if (itemType == 1 & index2 == -1)
+                        else if (itemType == 1 & groupIndex == -1)
                         {
                             Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing groups will be assigned");
                         }

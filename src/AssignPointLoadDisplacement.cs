@@ -239,14 +239,14 @@ namespace GH_SAFE
                 string[] Nombres = new string[0];
 
                 int Tam1 = 0;
-                string[] GroupName = new string[0];
+                string[] GroupNames = new string[0];
 
                 int Tam5 = 0;
                 string[] PointNames = new string[0];
 
                 ret = SapModel.LoadPatterns.GetNameList(ref Tam3, ref Nombres);//Trae los nombres de los casos
                 ret = SapModel.PointObj.GetNameList(ref Tam5, ref PointNames); //Trae los nombres de Puntos
-                ret = SapModel.GroupDef.GetNameList(ref Tam1, ref GroupName);  //Trae los nombres de Grupos
+                ret = SapModel.GroupDef.GetNameList(ref Tam1, ref GroupNames);  //Trae los nombres de Grupos
 
                 // An empty pattern list, or a name that differs by case or spacing, gives -1, and
                 // then nothing is assigned.
@@ -261,7 +261,7 @@ namespace GH_SAFE
                     for (int i = 0; i < ObjecName.Count && (ItemType != 2 || i == 0); i++)
                     {
                         int indice1 = Array.IndexOf(PointNames, ObjecName[i]);
-                        int indice2 = Array.IndexOf(GroupName, ObjecName[i]);
+                        int indice2 = Array.IndexOf(GroupNames, ObjecName[i]);
 
                         // For SelectedObjects (2), neither name check applies, and the selection
                         // is assigned once whatever the names.

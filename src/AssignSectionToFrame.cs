@@ -42,10 +42,10 @@ namespace GH_SAFE
 
             // Type tags run parallel to InputData by index, and both lists must keep the same
             // length. An unmatched tag adds no parameter and shifts every later index.
-            List<string> VariableStorage = new List<string>() { "bool", "generic", "List<string>","string","int"};
+            List<string> InputTypes = new List<string>() { "bool", "generic", "List<string>","string","int"};
             for (int i = 0; i < InputData.Count; i++)
             {
-                if ("bool"==VariableStorage[i]) 
+                if ("bool"==InputTypes[i]) 
                 {
                     pManager.AddBooleanParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.item);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_Boolean)pManager[i];
@@ -54,31 +54,31 @@ namespace GH_SAFE
                     // it with a false toggle once nothing is connected.
                     parameter.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Boolean(true));
                 }
-                else if ("generic" == VariableStorage[i])
+                else if ("generic" == InputTypes[i])
                 {
                     pManager.AddGenericParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.item);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_GenericObject)pManager[i];
                     parameter.PersistentData.Append(new Grasshopper.Kernel.Types.GH_ObjectWrapper());
                 }
-                else if ("int" == VariableStorage[i])
+                else if ("int" == InputTypes[i])
                 {
                     pManager.AddIntegerParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.item);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_Integer)pManager[i];
                     parameter.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10));
                 }
-                else if ("string" == VariableStorage[i])
+                else if ("string" == InputTypes[i])
                 {
                     pManager.AddTextParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.item);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
                     parameter.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test"));
                 }
-                else if ("double" == VariableStorage[i])
+                else if ("double" == InputTypes[i])
                 {
                     pManager.AddNumberParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.item);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
                     parameter.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
                 }
-                else if ("List<string>" == VariableStorage[i])
+                else if ("List<string>" == InputTypes[i])
                 {
                     pManager.AddTextParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.list);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
@@ -122,9 +122,9 @@ namespace GH_SAFE
             {
                 // Placeholder section name shown in the panel until the user types a real one. It
                 // must still exist in the model, or the section check below stops the run.
-                string VariableUnitName = "ConcBm";
+                string DefaultSectionName = "ConcBm";
 
-                Herramientas.CapsulasDeAsistencia.ParamPanel(VariableUnitName, ref Component, ref GrasshopperDocument, 3);
+                Herramientas.CapsulasDeAsistencia.ParamPanel(DefaultSectionName, ref Component, ref GrasshopperDocument, 3);
             }
 
             if (Component.Params.Input[4].SourceCount == 0)
@@ -132,9 +132,9 @@ namespace GH_SAFE
                 // List order maps to the integer index read from input 4 and cast to eItemType, so
                 // Object is 0, Group is 1 and SelectedObjects is 2. The name checks in the loop
                 // rely on this mapping.
-                List<string> ListElements = new List<string>() { "Object", "Group", "SelectedObjects" };
+                List<string> ItemTypeNames = new List<string>() { "Object", "Group", "SelectedObjects" };
 
-                Herramientas.CapsulasDeAsistencia.ParamList(ListElements, 0, 0, ref Component, ref GrasshopperDocument, 4);
+                Herramientas.CapsulasDeAsistencia.ParamList(ItemTypeNames, 0, 0, ref Component, ref GrasshopperDocument, 4);
             }
 
             // Without a wired model the cast below would have nothing to work on, so the run stops

@@ -48,22 +48,22 @@ namespace GH_SAFE
             // One type tag for each InputData row, kept at the same index. The two "List<double>"
             // entries make the offset inputs list-access, so each offset arrives as a list and is
             // later passed as an array.
-            List<string> VariableStorage = new List<string>() { "bool", "generic", "int", "List<string>","int","bool", "bool", "List<double>", "List<double>","string" ,"int"};
+            List<string> InputTypes = new List<string>() { "bool", "generic", "int", "List<string>","int","bool", "bool", "List<double>", "List<double>","string" ,"int"};
             for (int i = 0; i < InputData.Count; i++)
             {
-                if ("bool"==VariableStorage[i]) 
+                if ("bool"==InputTypes[i]) 
                 {
                     pManager.AddBooleanParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.item);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_Boolean)pManager[i];
                     parameter.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Boolean(true));
                 }
-                else if ("generic" == VariableStorage[i])
+                else if ("generic" == InputTypes[i])
                 {
                     pManager.AddGenericParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.item);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_GenericObject)pManager[i];
                     parameter.PersistentData.Append(new Grasshopper.Kernel.Types.GH_ObjectWrapper());
                 }
-                else if ("int" == VariableStorage[i])
+                else if ("int" == InputTypes[i])
                 {
                     pManager.AddIntegerParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.item);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_Integer)pManager[i];
@@ -72,26 +72,26 @@ namespace GH_SAFE
                     // SolveInstance attaches when the input is unwired.
                     parameter.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10));
                 }
-                else if ("string" == VariableStorage[i])
+                else if ("string" == InputTypes[i])
                 {
                     pManager.AddTextParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.item);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
                     parameter.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test"));
                 }
-                else if ("double" == VariableStorage[i])
+                else if ("double" == InputTypes[i])
                 {
                     pManager.AddNumberParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.item);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
                     parameter.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
                 }
-                else if ("List<double>" == VariableStorage[i])
+                else if ("List<double>" == InputTypes[i])
                 {
                     pManager.AddNumberParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.list);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
                     // Three zero offsets while the input is unwired.
                     for (int k = 0; k < 3; k++) parameter.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
                 }
-                else if ("List<string>" == VariableStorage[i])
+                else if ("List<string>" == InputTypes[i])
                 {
                     pManager.AddTextParameter(InputData[i][0], InputData[i][1], InputData[i][2], GH_ParamAccess.list);
                     var parameter = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
@@ -129,10 +129,10 @@ namespace GH_SAFE
                 // Entry order follows the integer that is later cast to eUnits, and list position
                 // and enum value must stay aligned. The second argument, 1, sets the starting
                 // value shown, separate from that ordering.
-                List<string> InputFrom = new List<string>() { "lb_in_F","lb_ft_F","kip_in_F","kip_ft_F","kN_mm_C","kN_m_C","kgf_mm_C","kgf_m_C","N_mm_C",
+                List<string> UnitNames = new List<string>() { "lb_in_F","lb_ft_F","kip_in_F","kip_ft_F","kN_mm_C","kN_m_C","kgf_mm_C","kgf_m_C","N_mm_C",
                 "N_m_C ","Ton_mm_C","Ton_m_C","kN_cm_C","kgf_cm_C","N_cm_C","Ton_cm_C"};
 
-                Herramientas.CapsulasDeAsistencia.ParamList(InputFrom, 1, 0, ref Component, ref GrasshopperDocument, 2);
+                Herramientas.CapsulasDeAsistencia.ParamList(UnitNames, 1, 0, ref Component, ref GrasshopperDocument, 2);
             }
 
             if (Component.Params.Input[4].SourceCount == 0)
@@ -140,11 +140,11 @@ namespace GH_SAFE
                 // Eleven labels in the order used by the cardinal point input, which the
                 // description numbers from 1 to 11. How a list position maps to that number
                 // depends on the ParamList helper.
-                List<string> InputFrom = new List<string>() { "bottom left", "bottom center", "bottom right",
+                List<string> CardinalPointNames = new List<string>() { "bottom left", "bottom center", "bottom right",
                                                               "middle left", "middle center", "middle right",
                                                               "top left","top center", "top right", "centroid", "shear center"};
 
-                Herramientas.CapsulasDeAsistencia.ParamList(InputFrom, 1, 0, ref Component, ref GrasshopperDocument, 4);
+                Herramientas.CapsulasDeAsistencia.ParamList(CardinalPointNames, 1, 0, ref Component, ref GrasshopperDocument, 4);
             }
 
             if (Component.Params.Input[5].SourceCount == 0)
@@ -162,18 +162,18 @@ namespace GH_SAFE
             {
                 // "Local" selects each frame's local axes for the offsets. Any other value must
                 // name a coordinate system defined in the model.
-                string VariableUnitName = "Local";
+                string DefaultCoordinateSystem = "Local";
 
-                Herramientas.CapsulasDeAsistencia.ParamPanel(VariableUnitName, ref Component, ref GrasshopperDocument, 9);
+                Herramientas.CapsulasDeAsistencia.ParamPanel(DefaultCoordinateSystem, ref Component, ref GrasshopperDocument, 9);
             }
 
             if (Component.Params.Input[10].SourceCount == 0)
             {
                 // Index order maps to eItemType: 0 is Object, 1 is Group, 2 is SelectedObjects.
                 // The name checks in the loop compare against 0 and 1.
-                List<string> ListElements = new List<string>() { "Object", "Group", "SelectedObjects" };
+                List<string> ItemTypeNames = new List<string>() { "Object", "Group", "SelectedObjects" };
 
-                Herramientas.CapsulasDeAsistencia.ParamList(ListElements, 0, 0, ref Component, ref GrasshopperDocument,10);
+                Herramientas.CapsulasDeAsistencia.ParamList(ItemTypeNames, 0, 0, ref Component, ref GrasshopperDocument,10);
             }
             if (Component.Params.Input[1].SourceCount == 0)
             {

@@ -40,26 +40,26 @@ namespace GH_SAFE
     protected override void RegisterInputParams(GH_InputParamManager pManager)
     {
 
-      List<List<string>> myList_A = new List<List<string>>();
-      myList_A.Add(new List<string> { "Execute", "E", "Execute the operation" });
-      myList_A.Add(new List<string> { "CSI Model", "CSI", "CSI Safe model attached to Grasshopper" });
-      myList_A.Add(new List<string> { "Object Name", "ON", "Name of frame objects or group name in SAFE that the local axis angle will be assigned" });
-      myList_A.Add(new List<string> { "Angle", "A", "This is the angle that the local 2 and 3 axes are rotated about the positive local 1 axis, from the default orientation or, if the Advanced item is True, from the orientation determined by the plane reference vector. The rotation for a positive angle appears counter clockwise when the local 1 axis is pointing toward you" });
-      myList_A.Add(new List<string> { "Item Type", "IT", "If this item is Object, the assignment is made to the frame object specified by the Object Name input parameter. If this item is Group, the assignment is made to all frame objects in the group specified by the Object Name input parameter. If this item is SelectedObjects, assignment is made to all selected frame objects, and the Object Name input parameter is ignored" });
+      List<List<string>> inputItems = new List<List<string>>();
+      inputItems.Add(new List<string> { "Execute", "E", "Execute the operation" });
+      inputItems.Add(new List<string> { "CSI Model", "CSI", "CSI Safe model attached to Grasshopper" });
+      inputItems.Add(new List<string> { "Object Name", "ON", "Name of frame objects or group name in SAFE that the local axis angle will be assigned" });
+      inputItems.Add(new List<string> { "Angle", "A", "This is the angle that the local 2 and 3 axes are rotated about the positive local 1 axis, from the default orientation or, if the Advanced item is True, from the orientation determined by the plane reference vector. The rotation for a positive angle appears counter clockwise when the local 1 axis is pointing toward you" });
+      inputItems.Add(new List<string> { "Item Type", "IT", "If this item is Object, the assignment is made to the frame object specified by the Object Name input parameter. If this item is Group, the assignment is made to all frame objects in the group specified by the Object Name input parameter. If this item is SelectedObjects, assignment is made to all selected frame objects, and the Object Name input parameter is ignored" });
 
 
 
 
-      // One type tag per entry of myList_A, matched by index, so both lists must stay the same
+      // One type tag per entry of inputItems, matched by index, so both lists must stay the same
       // length and order. There is no "string" entry here, so the "string" branch below never runs
       // for this component.
       List<string> TipoDato = new List<string> { "bool", "generic", "List<string>", "double", "int" };
 
-      for (int i = 0; i < myList_A.Count; i++)
+      for (int i = 0; i < inputItems.Count; i++)
       {
         if ("bool" == TipoDato[i])
         {
-          pManager.AddBooleanParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          pManager.AddBooleanParameter(inputItems[i][0], inputItems[i][1], inputItems[i][2], GH_ParamAccess.item);
           Param_Boolean param = (Param_Boolean)pManager[i];
           // Execute defaults to true when nothing is wired, but SolveInstance attaches a false
           // toggle to an unwired Execute first, so a fresh component does nothing until it is
@@ -68,13 +68,13 @@ namespace GH_SAFE
         }
         if ("generic" == TipoDato[i])
         {
-          pManager.AddGenericParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          pManager.AddGenericParameter(inputItems[i][0], inputItems[i][1], inputItems[i][2], GH_ParamAccess.item);
           Param_GenericObject param = (Param_GenericObject)pManager[i];
           param.PersistentData.Append(new GH_ObjectWrapper());
         }
         if ("int" == TipoDato[i])
         {
-          pManager.AddIntegerParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          pManager.AddIntegerParameter(inputItems[i][0], inputItems[i][1], inputItems[i][2], GH_ParamAccess.item);
           Param_Integer param = (Param_Integer)pManager[i];
           // Item Type gets 10 as its stored value; SolveInstance attaches a value list starting at
           // index 0 when this input is unwired, and that wired value is what gets read.
@@ -82,19 +82,19 @@ namespace GH_SAFE
         }
         if ("string" == TipoDato[i])
         {
-          pManager.AddTextParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          pManager.AddTextParameter(inputItems[i][0], inputItems[i][1], inputItems[i][2], GH_ParamAccess.item);
           Param_String param = (Param_String)pManager[i];
           param.PersistentData.Append(new GH_String("This is a Test"));
         }
         if ("double" == TipoDato[i])
         {
-          pManager.AddNumberParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          pManager.AddNumberParameter(inputItems[i][0], inputItems[i][1], inputItems[i][2], GH_ParamAccess.item);
           Param_Number param = (Param_Number)pManager[i];
           param.PersistentData.Append(new GH_Number(0));
         }
         if ("List<string>" == TipoDato[i])
         {
-          pManager.AddTextParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.list);
+          pManager.AddTextParameter(inputItems[i][0], inputItems[i][1], inputItems[i][2], GH_ParamAccess.list);
           Param_String param = (Param_String)pManager[i];
           param.PersistentData.Append(new GH_String(""));
         }
@@ -138,8 +138,8 @@ namespace GH_SAFE
       {
         // Order matters: the list index is cast straight to SAFEv1.eItemType, so Object=0,
         // Group=1, SelectedObjects=2 must match that enum.
-        List<string> myList_A = new List<string>() { "Object", "Group", "SelectedObjects" };
-        CapsulasDeAsistencia.ParamList(myList_A, 0, 0, ref Component, ref GrasshopperDocument, 4);
+        List<string> itemTypeNames = new List<string>() { "Object", "Group", "SelectedObjects" };
+        CapsulasDeAsistencia.ParamList(itemTypeNames, 0, 0, ref Component, ref GrasshopperDocument, 4);
       }
 
       if (Component.Params.Input[1].SourceCount == 0)
@@ -152,62 +152,62 @@ namespace GH_SAFE
         bool A_ejecutar = false;
         if (!DA.GetData(0, ref A_ejecutar)) { return; }
 
-        GH_ObjectWrapper var_GH_ObjectWrapper_modelo = null;
-        if (!DA.GetData(1, ref var_GH_ObjectWrapper_modelo)) { return; }
+        GH_ObjectWrapper ghModel = null;
+        if (!DA.GetData(1, ref ghModel)) { return; }
 
-        List<string> var_List_string_ObjectName = new List<string>();
-        if (!DA.GetDataList(2, var_List_string_ObjectName)) { return; }
+        List<string> objectNames = new List<string>();
+        if (!DA.GetDataList(2, objectNames)) { return; }
 
         // The -1 start values are replaced by GetData on success and are never used, because a
         // failed read returns first.
-        double var_double_ang = -1;
-        if (!DA.GetData(3, ref var_double_ang)) { return; }
+        double angle = -1;
+        if (!DA.GetData(3, ref angle)) { return; }
 
-        int var_int_myItemType = -1;
-        if (!DA.GetData(4, ref var_int_myItemType)) { return; }
+        int itemType = -1;
+        if (!DA.GetData(4, ref itemType)) { return; }
         #region Code
         if (A_ejecutar == true)
         {
           // The wrapper must hold a SAFEv1.cSapModel; anything else throws an invalid cast here.
-          SAFEv1.cSapModel modelo = (SAFEv1.cSapModel)var_GH_ObjectWrapper_modelo.Value;
-          SAFEv1.eItemType myItemType = (SAFEv1.eItemType)(var_int_myItemType);
+          SAFEv1.cSapModel modelo = (SAFEv1.cSapModel)ghModel.Value;
+          SAFEv1.eItemType myItemType = (SAFEv1.eItemType)(itemType);
 
 
           int ret = 0;
-          int NumberNames1 = 0;
-          int NumberNames2 = 0;
+          int NumberFrameNames = 0;
+          int NumberGroupNames = 0;
 
 
 
-          string[] names1 = new string[0];
-          string[] names2 = new string[0];
+          string[] frameNames = new string[0];
+          string[] groupNames = new string[0];
 
 
           // Both name lists are fetched once, before the loop, so each input name is checked
           // against the model as it was before any assignment. The return codes of these two calls
           // are overwritten and not checked.
-          ret = modelo.FrameObj.GetNameList(ref NumberNames1, ref names1);
-          ret = modelo.GroupDef.GetNameList(ref NumberNames2, ref names2);
+          ret = modelo.FrameObj.GetNameList(ref NumberFrameNames, ref frameNames);
+          ret = modelo.GroupDef.GetNameList(ref NumberGroupNames, ref groupNames);
 
 
-          for (int i = 0; i < var_List_string_ObjectName.Count; i++)
+          for (int i = 0; i < objectNames.Count; i++)
           {
-            int indNameFrame = Array.IndexOf(names1, var_List_string_ObjectName[i]);
-            int indNameGroup = Array.IndexOf(names2, var_List_string_ObjectName[i]);
+            int indNameFrame = Array.IndexOf(frameNames, objectNames[i]);
+            int indNameGroup = Array.IndexOf(groupNames, objectNames[i]);
             // A missing name only adds a warning and the loop continues with the next name. With
             // SelectedObjects (2) no name is checked and SetLocalAxes runs once per input entry.
             // An empty Object Name list (the stored default is a single "") still gives one pass.
-            if (var_int_myItemType == 0 & indNameFrame == -1)
+            if (itemType == 0 & indNameFrame == -1)
             {
               AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing unique names will be assigned");
             }
-            else if (var_int_myItemType == 1 & indNameGroup == -1)
+            else if (itemType == 1 & indNameGroup == -1)
             {
               AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned");
             }
             else
             {
-              ret = modelo.FrameObj.SetLocalAxes(var_List_string_ObjectName[i], var_double_ang, myItemType);
+              ret = modelo.FrameObj.SetLocalAxes(objectNames[i], angle, myItemType);
               if (ret != 0)
               {
                 // The first nonzero API result stops the loop, so names after it are not assigned
@@ -221,7 +221,7 @@ namespace GH_SAFE
           // not each redraw.
           ret = modelo.View.RefreshView(0, true);
           // Outputs the requested names as given, including any that produced warnings.
-          DA.SetDataList(0, var_List_string_ObjectName);
+          DA.SetDataList(0, objectNames);
           DA.SetData(1, modelo);
         }
         #endregion

@@ -160,13 +160,13 @@ namespace GH_SAFE
             GrasshopperDocument = OnPingDocument();
             if (Component.Params.Input[0].SourceCount == 0) { Herramientas.CapsulasDeAsistencia.ParamBoolean(false, ref Component, ref GrasshopperDocument, 0); }
             // Value list order gives the integer values: Node 0, Frame 1, Area 2.
-            if (Component.Params.Input[3].SourceCount == 0) { List<string> indx = new List<string>() { "Node", "Frame", "Area" }; Herramientas.CapsulasDeAsistencia.ParamList(indx, 0, 0, ref Component, ref GrasshopperDocument, 3); }
+            if (Component.Params.Input[3].SourceCount == 0) { List<string> objectKinds = new List<string>() { "Node", "Frame", "Area" }; Herramientas.CapsulasDeAsistencia.ParamList(objectKinds, 0, 0, ref Component, ref GrasshopperDocument, 3); }
             if (Component.Params.Input[4].SourceCount == 0) { Herramientas.CapsulasDeAsistencia.ParamPanel("Group1", ref Component, ref GrasshopperDocument, 4); }
             if (Component.Params.Input[5].SourceCount == 0) { Herramientas.CapsulasDeAsistencia.ParamBoolean(false, ref Component, ref GrasshopperDocument, 5); }
             // Value list order gives Object 0, Group 1, SelectedObjects 2, the same values later
             // cast to eItemType.
             if (Component.Params.Input[6].SourceCount == 0)
-            {List<string> indx = new List<string>() { "Object", "Group", "SelectedObjects" };Herramientas.CapsulasDeAsistencia.ParamList(indx, 0, 0, ref Component, ref GrasshopperDocument, 6);}
+            {List<string> itemTypeNames = new List<string>() { "Object", "Group", "SelectedObjects" };Herramientas.CapsulasDeAsistencia.ParamList(itemTypeNames, 0, 0, ref Component, ref GrasshopperDocument, 6);}
 
 
             // The model input is checked by connection count alone; a connected but non-model
@@ -206,12 +206,12 @@ namespace GH_SAFE
                     // Modes 0 (Object) and 1 (Group) share the by-name branch of each kind.
                     if (T == 0 && IT != 2)
                     {
-                        int pIndRead = 0;
+                        int pNameCountRead = 0;
                         string[] pOldNmRead = new string[0];
 
                         // Fetches all existing point (or group) names so each input name can be
                         // checked before assignment.
-                        ret = IT == 1 ? SapModel.GroupDef.GetNameList(ref pIndRead, ref pOldNmRead) : SapModel.PointObj.GetNameList(ref pIndRead, ref pOldNmRead);
+                        ret = IT == 1 ? SapModel.GroupDef.GetNameList(ref pNameCountRead, ref pOldNmRead) : SapModel.PointObj.GetNameList(ref pNameCountRead, ref pOldNmRead);
                        
                         for (int i = 0; i < ON.Count; i++)
                         {
@@ -237,17 +237,17 @@ namespace GH_SAFE
                     {
                         int pCountRead = 0;
                         int[] pObjTypeRead = new int[0];
-                        string[] pAreaNameRead = new string[0];
+                        string[] pObjNameRead = new string[0];
 
                         // Selection mode ignores the Object Name input; GetSelected returns every
                         // selected object regardless of kind, and all of them go to PointObj.
-                        ret = SapModel.SelectObj.GetSelected(ref pCountRead, ref pObjTypeRead, ref pAreaNameRead);
+                        ret = SapModel.SelectObj.GetSelected(ref pCountRead, ref pObjTypeRead, ref pObjNameRead);
 
                         // Loop bound is the count SAFE reports, which is expected to match the
                         // returned array lengths.
                         for (int i = 0; i < pCountRead; i++)
                         {
-                            ret = SapModel.PointObj.SetGroupAssign(pAreaNameRead[i], GN, R, itemType);
+                            ret = SapModel.PointObj.SetGroupAssign(pObjNameRead[i], GN, R, itemType);
                             if (ret != 0) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
                         }
                     }
@@ -256,10 +256,10 @@ namespace GH_SAFE
                     // runs.
                     if (T == 1 && IT != 2)
                     {
-                        int pIndRead = 0;
+                        int pNameCountRead = 0;
                         string[] pOldNmRead = new string[0];
 
-                        ret = IT == 1 ? SapModel.GroupDef.GetNameList(ref pIndRead, ref pOldNmRead) : SapModel.FrameObj.GetNameList(ref pIndRead, ref pOldNmRead);
+                        ret = IT == 1 ? SapModel.GroupDef.GetNameList(ref pNameCountRead, ref pOldNmRead) : SapModel.FrameObj.GetNameList(ref pNameCountRead, ref pOldNmRead);
 
                         for (int i = 0; i < ON.Count; i++)
                         {
@@ -283,13 +283,13 @@ namespace GH_SAFE
                     {
                         int pCountRead = 0;
                         int[] pObjTypeRead = new int[0];
-                        string[] pAreaNameRead = new string[0];
+                        string[] pObjNameRead = new string[0];
 
-                        ret = SapModel.SelectObj.GetSelected(ref pCountRead, ref pObjTypeRead, ref pAreaNameRead);
+                        ret = SapModel.SelectObj.GetSelected(ref pCountRead, ref pObjTypeRead, ref pObjNameRead);
 
                         for (int i = 0; i < pCountRead; i++)
                         {
-                            ret = SapModel.FrameObj.SetGroupAssign(pAreaNameRead[i], GN, R, itemType);
+                            ret = SapModel.FrameObj.SetGroupAssign(pObjNameRead[i], GN, R, itemType);
                             if (ret != 0) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
                         }
                     }
@@ -297,10 +297,10 @@ namespace GH_SAFE
                     // assigned.
                     if (T == 2 && IT != 2)
                     {
-                        int pIndRead = 0;
+                        int pNameCountRead = 0;
                         string[] pOldNmRead = new string[0];
 
-                        ret = IT == 1 ? SapModel.GroupDef.GetNameList(ref pIndRead, ref pOldNmRead) : SapModel.AreaObj.GetNameList(ref pIndRead, ref pOldNmRead);
+                        ret = IT == 1 ? SapModel.GroupDef.GetNameList(ref pNameCountRead, ref pOldNmRead) : SapModel.AreaObj.GetNameList(ref pNameCountRead, ref pOldNmRead);
                         
                         for (int i = 0; i < ON.Count; i++)
                         {
@@ -328,15 +328,15 @@ namespace GH_SAFE
                     {
                         int pCountRead = 0;
                         int[] pObjTypeRead = new int[0];
-                        string[] pAreaNameRead = new string[0];
+                        string[] pObjNameRead = new string[0];
 
                         // As with points and frames, every selected object is passed to AreaObj,
                         // whatever its own type.
-                        ret = SapModel.SelectObj.GetSelected(ref pCountRead, ref pObjTypeRead, ref pAreaNameRead);
+                        ret = SapModel.SelectObj.GetSelected(ref pCountRead, ref pObjTypeRead, ref pObjNameRead);
 
                         for (int i = 0; i < pCountRead; i++)
                         {
-                            ret = SapModel.AreaObj.SetGroupAssign(pAreaNameRead[i], GN, R, itemType);
+                            ret = SapModel.AreaObj.SetGroupAssign(pObjNameRead[i], GN, R, itemType);
                             if (ret != 0) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
                         }
                     }                    

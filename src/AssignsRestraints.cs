@@ -40,61 +40,61 @@ namespace GH_SAFE
     protected override void RegisterInputParams(GH_InputParamManager pManager)
     {
 
-      List<List<string>> myList_A = new List<List<string>>();
-      myList_A.Add(new List<string> { "Execute", "E", "Execute the operation" });
-      myList_A.Add(new List<string> { "CSI Model", "CSI", "CSI Safe model attached to Grasshopper" });
-      myList_A.Add(new List<string> { "Object Name", "ON", "Name of point objects or group name in SAFE that the point restraint will be assigned" });
-      myList_A.Add(new List<string> { "Restraint", "R", "Restraint" });
-      myList_A.Add(new List<string> { "Item Type", "IT", "If this item is Object, the assignment is made to the point object specified by the Object Name input parameter. If this item is Group, the assignment is made to all point objects in the group specified by the Object Name input parameter. If this item is SelectedObjects, assignment is made to all selected point objects, and the Object Name input parameter is ignored" });
+      List<List<string>> inputItems = new List<List<string>>();
+      inputItems.Add(new List<string> { "Execute", "E", "Execute the operation" });
+      inputItems.Add(new List<string> { "CSI Model", "CSI", "CSI Safe model attached to Grasshopper" });
+      inputItems.Add(new List<string> { "Object Name", "ON", "Name of point objects or group name in SAFE that the point restraint will be assigned" });
+      inputItems.Add(new List<string> { "Restraint", "R", "Restraint" });
+      inputItems.Add(new List<string> { "Item Type", "IT", "If this item is Object, the assignment is made to the point object specified by the Object Name input parameter. If this item is Group, the assignment is made to all point objects in the group specified by the Object Name input parameter. If this item is SelectedObjects, assignment is made to all selected point objects, and the Object Name input parameter is ignored" });
 
 
 
 
-      // Tags are matched to myList_A by index and must stay the same length. Restraint uses the
+      // Tags are matched to inputItems by index and must stay the same length. Restraint uses the
       // "List<bool>" branch, so it is read as a list of flags.
       List<string> TipoDato = new List<string> { "bool", "generic", "List<string>", "List<bool>", "int" };
 
-      for (int i = 0; i < myList_A.Count; i++)
+      for (int i = 0; i < inputItems.Count; i++)
       {
         if ("bool" == TipoDato[i])
         {
-          pManager.AddBooleanParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          pManager.AddBooleanParameter(inputItems[i][0], inputItems[i][1], inputItems[i][2], GH_ParamAccess.item);
           Param_Boolean param = (Param_Boolean)pManager[i];
           param.PersistentData.Append(new GH_Boolean(true));
         }
         if ("generic" == TipoDato[i])
         {
-          pManager.AddGenericParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          pManager.AddGenericParameter(inputItems[i][0], inputItems[i][1], inputItems[i][2], GH_ParamAccess.item);
           Param_GenericObject param = (Param_GenericObject)pManager[i];
           param.PersistentData.Append(new GH_ObjectWrapper());
         }
         if ("int" == TipoDato[i])
         {
-          pManager.AddIntegerParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          pManager.AddIntegerParameter(inputItems[i][0], inputItems[i][1], inputItems[i][2], GH_ParamAccess.item);
           Param_Integer param = (Param_Integer)pManager[i];
           param.PersistentData.Append(new GH_Integer(10));
         }
         if ("string" == TipoDato[i])
         {
-          pManager.AddTextParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          pManager.AddTextParameter(inputItems[i][0], inputItems[i][1], inputItems[i][2], GH_ParamAccess.item);
           Param_String param = (Param_String)pManager[i];
           param.PersistentData.Append(new GH_String("This is a Test"));
         }
         if ("double" == TipoDato[i])
         {
-          pManager.AddNumberParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.item);
+          pManager.AddNumberParameter(inputItems[i][0], inputItems[i][1], inputItems[i][2], GH_ParamAccess.item);
           Param_Number param = (Param_Number)pManager[i];
           param.PersistentData.Append(new GH_Number(0));
         }
         if ("List<string>" == TipoDato[i])
         {
-          pManager.AddTextParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.list);
+          pManager.AddTextParameter(inputItems[i][0], inputItems[i][1], inputItems[i][2], GH_ParamAccess.list);
           Param_String param = (Param_String)pManager[i];
           param.PersistentData.Append(new GH_String(""));
         }
         if ("List<bool>" == TipoDato[i])
         {
-          pManager.AddBooleanParameter(myList_A[i][0], myList_A[i][1], myList_A[i][2], GH_ParamAccess.list);
+          pManager.AddBooleanParameter(inputItems[i][0], inputItems[i][1], inputItems[i][2], GH_ParamAccess.list);
           Param_Boolean param = (Param_Boolean)pManager[i];
           // The Restraint default is six trues, one per degree of freedom. A wired list is
           // passed as-is to SetRestraint, and its length is not checked here.
@@ -131,8 +131,8 @@ namespace GH_SAFE
       {
         // Index order Object=0, Group=1, SelectedObjects=2 must match SAFEv1.eItemType, because
         // the index is cast to that enum.
-        List<string> myList_A = new List<string>() { "Object", "Group", "SelectedObjects" };
-        CapsulasDeAsistencia.ParamList(myList_A, 0, 0, ref Component, ref GrasshopperDocument, 4);
+        List<string> itemTypeNames = new List<string>() { "Object", "Group", "SelectedObjects" };
+        CapsulasDeAsistencia.ParamList(itemTypeNames, 0, 0, ref Component, ref GrasshopperDocument, 4);
       }
 
       if (Component.Params.Input[1].SourceCount == 0)
@@ -145,52 +145,52 @@ namespace GH_SAFE
         bool A_ejecutar = false;
         if (!DA.GetData(0, ref A_ejecutar)) { return; }
 
-        GH_ObjectWrapper var_GH_ObjectWrapper_modelo = null;
-        if (!DA.GetData(1, ref var_GH_ObjectWrapper_modelo)) { return; }
+        GH_ObjectWrapper ghModel = null;
+        if (!DA.GetData(1, ref ghModel)) { return; }
 
-        List<string> var_List_string_stPointName = new List<string>();
-        if (!DA.GetDataList(2, var_List_string_stPointName)) { return; }
+        List<string> objectNames = new List<string>();
+        if (!DA.GetDataList(2, objectNames)) { return; }
 
-        List<bool> var_List_bool_spRestraint = new List<bool>();
-        if (!DA.GetDataList(3, var_List_bool_spRestraint)) { return; }
+        List<bool> restraintFlags = new List<bool>();
+        if (!DA.GetDataList(3, restraintFlags)) { return; }
 
-        int var_int_myItemType = -1;
-        if (!DA.GetData(4, ref var_int_myItemType)) { return; }
+        int itemType = -1;
+        if (!DA.GetData(4, ref itemType)) { return; }
         #region Code
         if (A_ejecutar == true)
         {
-          SAFEv1.cSapModel modelo = (SAFEv1.cSapModel)var_GH_ObjectWrapper_modelo.Value;
-          SAFEv1.eItemType myItemType = (SAFEv1.eItemType)(var_int_myItemType);
+          SAFEv1.cSapModel modelo = (SAFEv1.cSapModel)ghModel.Value;
+          SAFEv1.eItemType myItemType = (SAFEv1.eItemType)(itemType);
 
 
           int ret = 0;
-          int NumberNames1 = 0;
-          int NumberNames2 = 0;
+          int NumberPointNames = 0;
+          int NumberGroupNames = 0;
           // One array is built once and passed by ref for every name. Any change the API makes
           // through ref would carry into later names.
-          bool[] restraintInput = var_List_bool_spRestraint.ToArray();
+          bool[] restraintInput = restraintFlags.ToArray();
 
-          string[] names1 = new string[0];
-          string[] names2 = new string[0];
+          string[] pointNames = new string[0];
+          string[] groupNames = new string[0];
 
 
           // Point and group names are read once before the loop. Their return codes are not
           // checked.
-          ret = modelo.PointObj.GetNameList(ref NumberNames1, ref names1);
-          ret = modelo.GroupDef.GetNameList(ref NumberNames2, ref names2);
+          ret = modelo.PointObj.GetNameList(ref NumberPointNames, ref pointNames);
+          ret = modelo.GroupDef.GetNameList(ref NumberGroupNames, ref groupNames);
 
-          for (int i = 0; i < var_List_string_stPointName.Count; i++)
+          for (int i = 0; i < objectNames.Count; i++)
           {
-            int indNamePt = Array.IndexOf(names1, var_List_string_stPointName[i]);
-            int indNameGroup = Array.IndexOf(names2, var_List_string_stPointName[i]);
+            int indNamePt = Array.IndexOf(pointNames, objectNames[i]);
+            int indNameGroup = Array.IndexOf(groupNames, objectNames[i]);
             // An unknown name adds only a warning and is skipped. For SelectedObjects no lookup
             // applies, and SetRestraint runs once per input entry.
-            if (var_int_myItemType == 0 & indNamePt == -1)
+            if (itemType == 0 & indNamePt == -1)
             {
               AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be assigned");
             }
 
-            else if (var_int_myItemType == 1 & indNameGroup == -1)
+            else if (itemType == 1 & indNameGroup == -1)
             {
               AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some group names in the inputs do not exist in SAFE Model. Only the existing group names will be assigned");
 
@@ -199,7 +199,7 @@ namespace GH_SAFE
 
             else
             {
-              ret = modelo.PointObj.SetRestraint(var_List_string_stPointName[i], ref restraintInput, myItemType);
+              ret = modelo.PointObj.SetRestraint(objectNames[i], ref restraintInput, myItemType);
               if (ret != 0)
               {
                 // The first nonzero result stops the loop and skips the view refresh. Names
