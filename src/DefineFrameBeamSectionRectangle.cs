@@ -141,8 +141,8 @@ namespace GH_SAFE
             if (!DA.GetData(0, ref _execute)) { return; }
             GH_ObjectWrapper gH_Wrapper = null;
             if (!DA.GetData(1, ref gH_Wrapper)) { return; }
-            int __unit = -1;
-            if (!DA.GetData(2, ref __unit)) { return; }
+            int _unitNumber = -1;
+            if (!DA.GetData(2, ref _unitNumber)) { return; }
             string _name = "";
             if (!DA.GetData(3, ref _name)) { return; }
             string _MatProperty = "";
@@ -166,32 +166,32 @@ namespace GH_SAFE
             {
                 cSapModel myModel;
                 int ret = 0;
-                eUnits _unit = (eUnits)__unit;
+                eUnits _unit = (eUnits)_unitNumber;
                 myModel = (cSapModel)gH_Wrapper.Value;
                 // Units must be set before SetRectangle and SetRebarBeam, because depth, width and
                 // covers are read in the present units.
                 ret = myModel.SetPresentUnits(_unit);                
-                int Count_Use = 0;
-                string[] Vector_Use = new string[] { };
+                int Count_Mat = 0;
+                string[] Vector_Mat = new string[] { };
                 // default(eMatType) is passed as the type filter, and all three material names are
                 // matched against this one list.
-                ret = myModel.PropMaterial.GetNameList(ref Count_Use, ref Vector_Use, default(eMatType));
+                ret = myModel.PropMaterial.GetNameList(ref Count_Mat, ref Vector_Mat, default(eMatType));
                 // Array.IndexOf is exact and case-sensitive, so a name that differs only in case
                 // or spacing is reported as undefined.
-                int idx2 = Array.IndexOf(Vector_Use, _MatProperty);
-                if (idx2 == -1)
+                int idxMat = Array.IndexOf(Vector_Mat, _MatProperty);
+                if (idxMat == -1)
                 {
                     Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, _MatProperty + " is not defined in the model");
                     return;
                 }
-                int idx = Array.IndexOf(Vector_Use, _LongProperty);
-                if (idx == -1)
+                int idxLong = Array.IndexOf(Vector_Mat, _LongProperty);
+                if (idxLong == -1)
                 {
                     Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, _LongProperty + " is not defined in the model");
                     return;
                 }
-                int idx1 = Array.IndexOf(Vector_Use, _TiesProperty);
-                if (idx1 == -1)
+                int idxTies = Array.IndexOf(Vector_Mat, _TiesProperty);
+                if (idxTies == -1)
                 {
                     Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, _TiesProperty + " is not defined in the model");
                     return;

@@ -118,8 +118,8 @@ namespace GH_SAFE
             if (!DA.GetData(0, ref _execute)) { return; }
             GH_ObjectWrapper gH_Wrapper = null;
             if (!DA.GetData(1, ref gH_Wrapper)) { return; }
-            int __unit = -1;
-            if (!DA.GetData(2, ref __unit)) { return; }
+            int _unitNumber = -1;
+            if (!DA.GetData(2, ref _unitNumber)) { return; }
             string _name = "";
             if (!DA.GetData(3, ref _name)) { return; }
             string _MatProperty = "";
@@ -135,18 +135,18 @@ namespace GH_SAFE
             {
                 cSapModel myModel;
                 int ret = 0;
-                eUnits _unit = (eUnits)__unit;
+                eUnits _unit = (eUnits)_unitNumber;
                 myModel = (cSapModel)gH_Wrapper.Value;
                 // Units are set before the section is created, so that depth and width are read in
                 // these units.
                 ret = myModel.SetPresentUnits(_unit);
-                int Count_Use = 0;
-                string[] Vector_Use = new string[] { };
-                ret = myModel.PropMaterial.GetNameList(ref Count_Use, ref Vector_Use, default(eMatType));
+                int Count_Mat = 0;
+                string[] Vector_Mat = new string[] { };
+                ret = myModel.PropMaterial.GetNameList(ref Count_Mat, ref Vector_Mat, default(eMatType));
                 // Only the concrete material is checked here; the match is exact and
                 // case-sensitive.
-                int idx2 = Array.IndexOf(Vector_Use, _MatProperty);
-                if (idx2 == -1)
+                int idxMat = Array.IndexOf(Vector_Mat, _MatProperty);
+                if (idxMat == -1)
                 {
                     Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, _MatProperty + " is not defined in the model");
                     return;

@@ -140,16 +140,16 @@ namespace GH_SAFE
 
                 if (Execute == true)
                 {
-                    cSapModel CSIMODEL = (cSapModel)CSIModel.Value;
+                    cSapModel SapModel = (cSapModel)CSIModel.Value;
                     int ret = 0;
                     int numberNames = 0;
                     string[] Names = new string[0];
                     // A nonzero return from the SAFE API means failure; an existing name is
                     // modified, a new one is added.
-                    ret = CSIMODEL.GroupDef.SetGroup(groupName, -1, true, true, true, true, true, true, true, true, false, false, true);
+                    ret = SapModel.GroupDef.SetGroup(groupName, -1, true, true, true, true, true, true, true, true, false, false, true);
                     // The name list is read after SetGroup, so the output holds the group
                     // created in this run.
-                    CSIMODEL.GroupDef.GetNameList(ref numberNames, ref Names);
+                    SapModel.GroupDef.GetNameList(ref numberNames, ref Names);
                     if (ret != 0)
                     {
                         Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");
@@ -158,11 +158,11 @@ namespace GH_SAFE
                     {
                         // The view is refreshed and outputs are set only on success, so downstream
                         // components get no model after an error.
-                        ret = CSIMODEL.View.RefreshView(0, true);
+                        ret = SapModel.View.RefreshView(0, true);
                         // The output is registered with item access yet receives the whole array
                         // through SetDataList.
                         DA.SetDataList(0, Names);
-                        DA.SetData(1, CSIMODEL);
+                        DA.SetData(1, SapModel);
                     }
                 }
               }

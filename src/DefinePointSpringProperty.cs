@@ -129,8 +129,8 @@ namespace GH_SAFE
             }
             if (Component.Params.Input[4].SourceCount == 0)
             {
-                List<string> Whatnames = new List<string> { "User Specified", "Based on Soil" };
-                CapsulasDeAsistencia.ParamList(Whatnames, 1, 0, ref Component, ref GrasshopperDocument, 4);
+                List<string> OptionNames = new List<string> { "User Specified", "Based on Soil" };
+                CapsulasDeAsistencia.ParamList(OptionNames, 1, 0, ref Component, ref GrasshopperDocument, 4);
             }
             if (Component.Params.Input[1].SourceCount == 0)
             {
@@ -161,17 +161,17 @@ namespace GH_SAFE
                     // The integer from the units input is cast to eUnits without a range check, so
                     // a bad number reaches SetPresentUnits.
                     eUnits eSelectedUnits = (eUnits)Units;
-                    cSapModel CSIMODEL = (cSapModel)CSIModel.Value;
+                    cSapModel SapModel = (cSapModel)CSIModel.Value;
                     double[] k = SpringStiffness.ToArray();
                     // The units must be set before the spring is defined so the stiffness values
                     // are read in those units; this call's return value is overwritten and never
                     // checked.
-                    ret = CSIMODEL.SetPresentUnits(eSelectedUnits);
+                    ret = SapModel.SetPresentUnits(eSelectedUnits);
 
                     // The empty strings and zeros fill the soil-profile and footing arguments,
                     // which matter only for option 2; k is passed by ref, so SAFE may write back
                     // into it.
-                    ret = CSIMODEL.PropPointSpring.SetPointSpringProp(springName, springOption, ref k, "", "", "", 0, 0, "", "");
+                    ret = SapModel.PropPointSpring.SetPointSpringProp(springName, springOption, ref k, "", "", "", 0, 0, "", "");
                     // Only the SetPointSpringProp return code decides whether outputs are set.
                     if (ret != 0)
                     {
@@ -180,7 +180,7 @@ namespace GH_SAFE
                     else
                     {
                         DA.SetData(0, springName);
-                        DA.SetData(1, CSIMODEL);
+                        DA.SetData(1, SapModel);
                     }
                 }
                 }

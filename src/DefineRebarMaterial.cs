@@ -136,8 +136,8 @@ namespace GH_SAFE
             // The position of each entry in this list feeds the units input, which is later cast
             // straight to eUnits. Changing the order or adding entries changes which unit enum
             // value is sent to the model.
-            List<string> list = new List<string>() { "lb_in_F", "lb_ft_F", "kip_in_F", "kip_ft_F", "kN_mm_C", "kN_m_C", "kgf_mm_C", "kgf_m_C", "N_mm_C", "N_m_C ", "Ton_mm_C", "Ton_m_C", "kN_cm_C", "kgf_cm_C", "N_cm_C", "Ton_cm_C"};
-            Herramientas.CapsulasDeAsistencia.ParamList(list, 1, 0, ref Component, ref GrasshopperDocument, 2);
+            List<string> unitNames = new List<string>() { "lb_in_F", "lb_ft_F", "kip_in_F", "kip_ft_F", "kN_mm_C", "kN_m_C", "kgf_mm_C", "kgf_m_C", "N_mm_C", "N_m_C ", "Ton_mm_C", "Ton_m_C", "kN_cm_C", "kgf_cm_C", "N_cm_C", "Ton_cm_C"};
+            Herramientas.CapsulasDeAsistencia.ParamList(unitNames, 1, 0, ref Component, ref GrasshopperDocument, 2);
           }
           if (Component.Params.Input[3].SourceCount == 0)
           {
@@ -159,8 +159,8 @@ namespace GH_SAFE
           {
             // The weight-or-mass choice is passed to SetWeightAndMass as a plain integer, so this
             // list's order sets the value that reaches the API.
-            List<string> list = new List<string>() { "Weight per unit volume", "Mass per unit volume"};
-            Herramientas.CapsulasDeAsistencia.ParamList(list, 1, 0, ref Component, ref GrasshopperDocument, 7);
+            List<string> weightOrMassNames = new List<string>() { "Weight per unit volume", "Mass per unit volume"};
+            Herramientas.CapsulasDeAsistencia.ParamList(weightOrMassNames, 1, 0, ref Component, ref GrasshopperDocument, 7);
           }
           if (Component.Params.Input[8].SourceCount == 0)
           {
@@ -202,12 +202,12 @@ namespace GH_SAFE
           }
           else
           {
-            bool _bool = false;
+            bool execute = false;
             // If any input read fails, the solve stops with no outputs and without a runtime
             // message.
-            if (!DA.GetData(0, ref _bool)) { return; }
-            Grasshopper.Kernel.Types.GH_ObjectWrapper OW = null;
-            if (!DA.GetData(1, ref OW)) { return; }
+            if (!DA.GetData(0, ref execute)) { return; }
+            Grasshopper.Kernel.Types.GH_ObjectWrapper modelWrapper = null;
+            if (!DA.GetData(1, ref modelWrapper)) { return; }
             int units = -1;
             if (!DA.GetData(2, ref units)) { return; }
             string name = "";
@@ -218,8 +218,8 @@ namespace GH_SAFE
             if (!DA.GetData(5, ref standard)) { return; }
             string grade = "";
             if (!DA.GetData(6, ref grade)) { return; }
-            int weight = -1;
-            if (!DA.GetData(7, ref weight)) { return; }
+            int weightOrMass = -1;
+            if (!DA.GetData(7, ref weightOrMass)) { return; }
             double weightValue = -1;
             if (!DA.GetData(8, ref weightValue)) { return; }
             double E = -1;
@@ -237,19 +237,19 @@ namespace GH_SAFE
             double FUe = -1;
             if (!DA.GetData(15, ref FUe)) { return; }
             // While Execute is false, nothing is sent to the model and both outputs stay empty.
-            if (_bool)
+            if (execute)
             {
               // This cast assumes the wrapper holds a cSapModel. Any other object, or the empty
               // default wrapper, throws here.
-              var CSIModelCapsule = (cSapModel)OW.Value;
+              var CSIModelCapsule = (cSapModel)modelWrapper.Value;
               // The integer is cast without a range check, so a value outside eUnits still reaches
               // SetPresentUnits.
-              eUnits units1 = ((eUnits)units);
+              eUnits selectedUnits = ((eUnits)units);
               var ret = 0;
               // Units are set before any material call, so every value after this point is read in
               // these units. The default 0.28356, 29000000 and 60000 are only consistent with the
               // units that default selection maps to.
-              ret = CSIModelCapsule.SetPresentUnits(units1);
+              ret = CSIModelCapsule.SetPresentUnits(selectedUnits);
 
               var NumberNames = 0;
               var MyName = new string[] { };
@@ -273,7 +273,7 @@ namespace GH_SAFE
                 ret |= CSIModelCapsule.PropMaterial.AddMaterial(ref name, (eMatType.Rebar), region, standard, grade, name);
                 // SetWeightAndMass, SetMPIsotropic and SetORebar_1 must follow AddMaterial,
                 // because they address the material by the name it returned.
-                ret |= CSIModelCapsule.PropMaterial.SetWeightAndMass(name, weight, weightValue);
+                ret |= CSIModelCapsule.PropMaterial.SetWeightAndMass(name, weightOrMass, weightValue);
                 ret |= CSIModelCapsule.PropMaterial.SetMPIsotropic(name, E, U, A);
                 // The trailing zeros and false are passed unchanged for the remaining rebar
                 // options. Only Fy, Fu, Fye and Fue come from inputs.

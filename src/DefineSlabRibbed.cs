@@ -184,9 +184,9 @@ namespace GH_SAFE
             {
                 // The selected index is cast to SAFEv1.eShellType, so this order must follow that
                 // enum.
-                List<string> sList = new List<string>
+                List<string> shellTypeNames = new List<string>
                 {"ShellThin", "ShellThick", "Membrane", "Layered",};
-                CapsulasDeAsistencia.ParamList(sList, 1, 0, ref Component, ref GrasshopperDocument, 4);
+                CapsulasDeAsistencia.ParamList(shellTypeNames, 1, 0, ref Component, ref GrasshopperDocument, 4);
             }
 
             if (Component.Params.Input[5].SourceCount == 0)
@@ -238,9 +238,9 @@ namespace GH_SAFE
                 return;
             }
 
-            bool _modify = false;
+            bool _execute = false;
             // Any input that cannot be read ends the solve with no outputs set.
-            if (!DA.GetData(0, ref _modify)) return;
+            if (!DA.GetData(0, ref _execute)) return;
 
             Grasshopper.Kernel.Types.GH_ObjectWrapper ghModel = null;
             if (!DA.GetData(1, ref ghModel)) return;
@@ -282,7 +282,7 @@ namespace GH_SAFE
 
 			// With execute false the inputs are read but nothing is written and the outputs stay
 			// empty.
-			if (_modify)
+			if (_execute)
             {
                 int ret = 0;
                 SAFEv1.cSapModel mySapModel = default(SAFEv1.cSapModel);

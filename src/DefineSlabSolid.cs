@@ -61,33 +61,33 @@ namespace GH_SAFE
             pManager.AddNumberParameter("Slab Thickness", "h", "Depth of the slab", GH_ParamAccess.item);
             pManager.AddNumberParameter("Area Modifiers", "AM", "Property/Stiffness modifiers for analysis", GH_ParamAccess.list);
 
-            Param_Boolean p1 = (Param_Boolean)pManager[0];
+            Param_Boolean pExecute = (Param_Boolean)pManager[0];
             // Execute defaults to false so the component does nothing until enabled.
-            p1.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Boolean(false));
+            pExecute.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Boolean(false));
 
-            Param_GenericObject p2 = (Param_GenericObject)pManager[1];
-            p2.PersistentData.Append(new Grasshopper.Kernel.Types.GH_ObjectWrapper());
+            Param_GenericObject pModel = (Param_GenericObject)pManager[1];
+            pModel.PersistentData.Append(new Grasshopper.Kernel.Types.GH_ObjectWrapper());
 
-            Param_Integer p3 = (Param_Integer)pManager[2];
-            p3.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10));
+            Param_Integer pUnits = (Param_Integer)pManager[2];
+            pUnits.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10));
 
-            Param_String p4 = (Param_String)pManager[3];
-            p4.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test"));
+            Param_String pName = (Param_String)pManager[3];
+            pName.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test"));
 
-            Param_Integer p5 = (Param_Integer)pManager[4];
-            p5.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10));
+            Param_Integer pSlabType = (Param_Integer)pManager[4];
+            pSlabType.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10));
 
-            Param_Integer p6 = (Param_Integer)pManager[5];
-            p6.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10));
+            Param_Integer pShellType = (Param_Integer)pManager[5];
+            pShellType.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10));
 
-            Param_String p7 = (Param_String)pManager[6];
-            p7.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test"));
+            Param_String pMaterial = (Param_String)pManager[6];
+            pMaterial.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test"));
 
-            Param_Number p8 = (Param_Number)pManager[7];
-            p8.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
+            Param_Number pThickness = (Param_Number)pManager[7];
+            pThickness.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
 
-            Param_Number p9 = (Param_Number)pManager[8];
-            p9.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
+            Param_Number pModifiers = (Param_Number)pManager[8];
+            pModifiers.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
         }
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -176,8 +176,8 @@ namespace GH_SAFE
                 return;
             }
 
-            bool _modify = false;
-            if (!DA.GetData(0, ref _modify)) return;
+            bool _execute = false;
+            if (!DA.GetData(0, ref _execute)) return;
 
             Grasshopper.Kernel.Types.GH_ObjectWrapper ghModel = null;
             if (!DA.GetData(1, ref ghModel)) return;
@@ -188,8 +188,8 @@ namespace GH_SAFE
             string slabName = "";
             if (!DA.GetData(3, ref slabName)) return;
 
-            int type = -1;
-            if (!DA.GetData(4, ref type)) return;
+            int slabType = -1;
+            if (!DA.GetData(4, ref slabType)) return;
 
             int shellType = -1;
             if (!DA.GetData(5, ref shellType)) return;
@@ -206,16 +206,16 @@ namespace GH_SAFE
 
             // With execute false the inputs are read but nothing is written and the outputs stay
             // empty.
-            if (_modify)
+            if (_execute)
             {
                 int ret = 0;
                 SAFEv1.cSapModel mySapModel = default(SAFEv1.cSapModel);
-                SAFEv1.eSlabType eSlabType = default(SAFEv1.eSlabType);
+                SAFEv1.eSlabType slabTypeV = default(SAFEv1.eSlabType);
                 SAFEv1.eShellType shellTypeV = default(SAFEv1.eShellType);
                 SAFEv1.eUnits myunits = (SAFEv1.eUnits)unit;
                 mySapModel = (SAFEv1.cSapModel)ghModel.Value;
 
-                eSlabType = (SAFEv1.eSlabType)type;
+                slabTypeV = (SAFEv1.eSlabType)slabType;
                 shellTypeV = (SAFEv1.eShellType)shellType;
 
                 // Units are set first because the thickness passed afterwards is read by the model
@@ -236,7 +236,7 @@ namespace GH_SAFE
                 }
 
                 ret = mySapModel.PropArea.SetSlab(slabName,
-		            eSlabType,
+		            slabTypeV,
 		            shellTypeV, mat, h);
 
                 if (ret != 0){

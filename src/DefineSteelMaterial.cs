@@ -231,24 +231,24 @@ namespace GH_SAFE
             if (!DA.GetData(8, ref weightmassv))
                 return;
 
-            double matMaterialELSInt = -1;
-            if (!DA.GetData(9, ref matMaterialELSInt))
+            double matElasticModulus = -1;
+            if (!DA.GetData(9, ref matElasticModulus))
                 return;
 
-            double materialPoissonInt = -1;
-            if (!DA.GetData(10, ref materialPoissonInt))
+            double materialPoisson = -1;
+            if (!DA.GetData(10, ref materialPoisson))
                 return;
 
-            double materialTempCoefInt = -1;
-            if (!DA.GetData(11, ref materialTempCoefInt))
+            double materialTempCoef = -1;
+            if (!DA.GetData(11, ref materialTempCoef))
                 return;
 
-            double math6Fys = -1;
-            if (!DA.GetData(12, ref math6Fys))
+            double matSteelFy = -1;
+            if (!DA.GetData(12, ref matSteelFy))
                 return;
 
-            double matSteelFuInt = -1;
-            if (!DA.GetData(13, ref matSteelFuInt))
+            double matSteelFu = -1;
+            if (!DA.GetData(13, ref matSteelFu))
                 return;
 
             double matSteelexpFye = -1;
@@ -299,9 +299,9 @@ namespace GH_SAFE
                     // after the call rather than the input value.
                     ret |= cSI.PropMaterial.AddMaterial(ref nameMaterial, MyType, region, standard, grade, nameMaterial);
                     ret |= cSI.PropMaterial.SetWeightAndMass(nameMaterial, matWeightAndMassInt, weightmassv, 0);
-                    ret |= cSI.PropMaterial.SetMPIsotropic(nameMaterial, matMaterialELSInt, materialPoissonInt,
-                          materialTempCoefInt, 0);
-                    ret |= cSI.PropMaterial.SetOSteel_1(nameMaterial, math6Fys, matSteelFuInt, matSteelexpFye,
+                    ret |= cSI.PropMaterial.SetMPIsotropic(nameMaterial, matElasticModulus, materialPoisson,
+                          materialTempCoef, 0);
+                    ret |= cSI.PropMaterial.SetOSteel_1(nameMaterial, matSteelFy, matSteelFu, matSteelexpFye,
                           matSteelexpFu, 0, 0, 0, 0, 0, 0, 0);
                     // ret gathers the codes of the unit change and every material call, so a
                     // failure in any of them is reported.

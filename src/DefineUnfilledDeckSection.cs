@@ -171,10 +171,10 @@ namespace GH_SAFE
             }
             else
             {
-                bool _execute_ = false;
+                bool execute = false;
                 // Any input that cannot be read stops the solve without an error, leaving the
                 // outputs empty.
-                if (!DA.GetData(0, ref _execute_))
+                if (!DA.GetData(0, ref execute))
                 { return; }
                 GH_ObjectWrapper model = null;
                 if (!DA.GetData(1, ref model))
@@ -211,18 +211,18 @@ namespace GH_SAFE
                 };
                 if (!DA.GetDataList(11, modifiers))
                 { return; }
-                if (_execute_)
+                if (execute)
                 {
                     //SAP .NET
                     SAFEv1.cSapModel SapModel;
                     int ret = 0;
                     // The integer from the units list is cast straight to the enum, so a value
                     // outside its range is passed on as is.
-                    SAFEv1.eUnits UnitTemp = (SAFEv1.eUnits)units;
+                    SAFEv1.eUnits PresentUnits = (SAFEv1.eUnits)units;
                     SapModel = (SAFEv1.cSapModel)model.Value;
                     // Units are set before any geometry is sent, so depth, widths, spacing,
                     // thickness and unit weight are read by SAFE in these units.
-                    ret = SapModel.SetPresentUnits(UnitTemp);
+                    ret = SapModel.SetPresentUnits(PresentUnits);
 
                     //Verification of material property
                     int NumberNames = 0;

@@ -195,14 +195,14 @@ new List<string>{ "Area Modifiers", "AM","Property/Stiffness modifiers for analy
             if (Component.Params.Input[4].SourceCount == 0)
             {
 
-                var nombres_MAT_TYPE = new List<string>()
+                var nombres_shellType = new List<string>()
                 {
 "ShellThin",
 "ShellThick",
 "Membrane",
 "Layered"
                 };
-                Herramientas.CapsulasDeAsistencia.ParamList(nombres_MAT_TYPE, 1, 0, ref Component, ref GrasshopperDocument, 4);
+                Herramientas.CapsulasDeAsistencia.ParamList(nombres_shellType, 1, 0, ref Component, ref GrasshopperDocument, 4);
             }
             if (Component.Params.Input[5].SourceCount == 0)
             {
@@ -243,12 +243,12 @@ new List<string>{ "Area Modifiers", "AM","Property/Stiffness modifiers for analy
             {
             bool Ejecutar = false;
             if (!DA.GetData(0, ref Ejecutar)) { return; }
-            GH_ObjectWrapper P2 = null;
-            if (!DA.GetData(1, ref P2)) { return; }
+            GH_ObjectWrapper modelWrapper = null;
+            if (!DA.GetData(1, ref modelWrapper)) { return; }
             int unidades = -1;
             if (!DA.GetData(2, ref unidades)) { return; }
-            string nombreCategoria = "";
-            if (!DA.GetData(3, ref nombreCategoria)) { return; }
+            string nombreSeccion = "";
+            if (!DA.GetData(3, ref nombreSeccion)) { return; }
             int materialModelling_int = -1;
             if (!DA.GetData(4, ref materialModelling_int)) { return; }
             string material = "";
@@ -280,25 +280,25 @@ new List<string>{ "Area Modifiers", "AM","Property/Stiffness modifiers for analy
                 SAFEv1.eShellType materialModelling = (SAFEv1.eShellType)materialModelling_int;
 
                
-                   csiSapModel = (SAFEv1.cSapModel)P2.Value;
+                   csiSapModel = (SAFEv1.cSapModel)modelWrapper.Value;
 
                 // Units are set before any section call, so every dimension below is read by SAFE
                 // in the chosen unit system. Setting them after the section calls would store the
                 // same numbers under different units.
                 returnInt = csiSapModel.SetPresentUnits(units);
 
-                int NameCount_count = 0;
-                string[] NameCount_Name = { };
+                int materialCount = 0;
+                string[] materialNames = { };
                 // Lists material names to confirm the requested material exists. default(eMatType)
                 // is the enum value zero, so the set of names returned rests on what SAFE does
                 // with that filter value.
-                returnInt = csiSapModel.PropMaterial.GetNameList(ref NameCount_count, ref NameCount_Name, default(SAFEv1.eMatType));
+                returnInt = csiSapModel.PropMaterial.GetNameList(ref materialCount, ref materialNames, default(SAFEv1.eMatType));
                 // Array.IndexOf matches exact strings, so the name must match the SAFE material in
                 // case and spacing.
-                int materialExistTemp = Array.IndexOf(NameCount_Name, material);
+                int materialIndex = Array.IndexOf(materialNames, material);
                 // Stops before any section is written, so a missing material leaves the model
                 // unchanged.
-                if (materialExistTemp == -1)
+                if (materialIndex == -1)
                 {
                     Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, material + " is not defined in the model");
                     return;
@@ -308,14 +308,14 @@ new List<string>{ "Area Modifiers", "AM","Property/Stiffness modifiers for analy
                 // SetSlab creates or overwrites the named area property as a waffle slab. It must
                 // run before SetSlabWaffle, which only fills in the waffle geometry of a property
                 // that already exists.
-                returnInt = csiSapModel.PropArea.SetSlab(nombreCategoria, SAFEv1.eSlabType.Waffle, materialModelling, material, slabThickness, -1, "", "");
+                returnInt = csiSapModel.PropArea.SetSlab(nombreSeccion, SAFEv1.eSlabType.Waffle, materialModelling, material, slabThickness, -1, "", "");
                 // Any nonzero return from SAFE counts as failure. The component stops so the later
                 // calls never act on a section that was only half defined.
                 if (returnInt != 0) {  Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; };
 
                 // Slab thickness goes both to SetSlab and here as the waffle top slab, so the two
                 // calls agree on that value.
-                returnInt = csiSapModel.PropArea.SetSlabWaffle(nombreCategoria, overallDepth, slabThickness,
+                returnInt = csiSapModel.PropArea.SetSlabWaffle(nombreSeccion, overallDepth, slabThickness,
                     stemWidthTop, stemWidthBottom, ribSpacingDir1, ribSpacingDir2
                     );
                 // Returns before the modifiers are set, so after this failure the section exists
@@ -327,14 +327,14 @@ new List<string>{ "Area Modifiers", "AM","Property/Stiffness modifiers for analy
                 // It is written only when the input is wired, so the default single zero never
                 // reaches SAFE.
                 double[] modifiers_a = modifiers.ToArray();
-                returnInt = Component.Params.Input[12].SourceCount == 0 ? 0 : csiSapModel.PropArea.SetModifiers(nombreCategoria, ref modifiers_a);
+                returnInt = Component.Params.Input[12].SourceCount == 0 ? 0 : csiSapModel.PropArea.SetModifiers(nombreSeccion, ref modifiers_a);
                 if (returnInt != 0) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
 
 
 
                 // Outputs are written only after all three SAFE calls return zero. The model is
                 // passed on so later components can chain onto the same SAFE instance.
-                DA.SetData(0, nombreCategoria);
+                DA.SetData(0, nombreSeccion);
                 DA.SetData(1, csiSapModel);
             }
         }
@@ -536,22 +536,22 @@ new List<string>{ "Area Modifiers", "AM","Property/Stiffness modifiers for analy
             {
                 bool Ejecutar = false;
             if (!DA.GetData(0, ref Ejecutar)) { return; }
-            GH_ObjectWrapper P2 = null;
-            if (!DA.GetData(1, ref P2)) { return; }
+            GH_ObjectWrapper modelWrapper = null;
+            if (!DA.GetData(1, ref modelWrapper)) { return; }
             int unidades = -1;
             if (!DA.GetData(2, ref unidades)) { return; }
-            string nombreCategoria = "";
-            if (!DA.GetData(3, ref nombreCategoria)) { return; }
+            string nombreSeccion = "";
+            if (!DA.GetData(3, ref nombreSeccion)) { return; }
             string material = "";
             if (!DA.GetData(4, ref material)) { return; }
             double slabDepth = -1.0;
             if (!DA.GetData(5, ref slabDepth)) { return; }
-            double stuDeamter = -1.0;
-            if (!DA.GetData(6, ref stuDeamter)) { return; }
-            double stuHeight = -1.0;
-            if (!DA.GetData(7, ref stuHeight)) { return; }
-            double stuFu = -1.0;
-            if (!DA.GetData(8, ref stuFu)) { return; }
+            double studDiameter = -1.0;
+            if (!DA.GetData(6, ref studDiameter)) { return; }
+            double studHeight = -1.0;
+            if (!DA.GetData(7, ref studHeight)) { return; }
+            double studFu = -1.0;
+            if (!DA.GetData(8, ref studFu)) { return; }
             List<double> modifiers = new List<double>();
             if (!DA.GetDataList(9, modifiers)) { return; }
 
@@ -562,18 +562,18 @@ new List<string>{ "Area Modifiers", "AM","Property/Stiffness modifiers for analy
                 SAFEv1.eUnits units = (SAFEv1.eUnits)unidades;
                 
                 // The cast throws if the wrapper does not hold a SAFE model object.
-                csiSapModel = (SAFEv1.cSapModel)P2.Value;
+                csiSapModel = (SAFEv1.cSapModel)modelWrapper.Value;
 
                 // Units must be set before the material lookup and the section calls so that the
                 // dimensions are read in these units.
                 returnInt = csiSapModel.SetPresentUnits(units);
 
-                int NameCount_count = 0;
-                string[] NameCount_Name = { };
-                returnInt = csiSapModel.PropMaterial.GetNameList(ref NameCount_count, ref NameCount_Name, default(SAFEv1.eMatType));
+                int materialCount = 0;
+                string[] materialNames = { };
+                returnInt = csiSapModel.PropMaterial.GetNameList(ref materialCount, ref materialNames, default(SAFEv1.eMatType));
                 // The material name must match a SAFE material exactly.
-                int materialExistTemp = Array.IndexOf(NameCount_Name, material);
-                if (materialExistTemp == -1)
+                int materialIndex = Array.IndexOf(materialNames, material);
+                if (materialIndex == -1)
                 {
                     Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, material + " is not defined in the model");
                     return;
@@ -583,15 +583,15 @@ new List<string>{ "Area Modifiers", "AM","Property/Stiffness modifiers for analy
                 // SetDeck creates the deck property. Its thickness of 1.0 and Membrane type are
                 // fixed here, so this section ignores any thickness or modeling-type input; the
                 // deck geometry comes from SetDeckSolidSlab.
-                returnInt = csiSapModel.PropArea.SetDeck(nombreCategoria, SAFEv1.eDeckType.SolidSlab, SAFEv1.eShellType.Membrane, material,1.0, -1, "", "");
+                returnInt = csiSapModel.PropArea.SetDeck(nombreSeccion, SAFEv1.eDeckType.SolidSlab, SAFEv1.eShellType.Membrane, material,1.0, -1, "", "");
                 // Any nonzero return from SAFE stops the component before the solid-slab data is
                 // set.
                 if (returnInt != 0) {  Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; };
 
                 // Slab depth and the shear stud diameter, height and Fu are read in the units set
                 // above.
-                returnInt = csiSapModel.PropArea.SetDeckSolidSlab(nombreCategoria, slabDepth, stuDeamter,
-                    stuHeight, stuFu
+                returnInt = csiSapModel.PropArea.SetDeckSolidSlab(nombreSeccion, slabDepth, studDiameter,
+                    studHeight, studFu
                     );
                 // Returns before the modifiers are applied, leaving the section without the given
                 // modifiers.
@@ -602,13 +602,13 @@ new List<string>{ "Area Modifiers", "AM","Property/Stiffness modifiers for analy
                 // written only when the input is wired, so the default single zero never reaches
                 // SAFE.
                 double[] modifiers_a = modifiers.ToArray();
-                returnInt = Component.Params.Input[9].SourceCount == 0 ? 0 : csiSapModel.PropArea.SetModifiers(nombreCategoria, ref modifiers_a);
+                returnInt = Component.Params.Input[9].SourceCount == 0 ? 0 : csiSapModel.PropArea.SetModifiers(nombreSeccion, ref modifiers_a);
                 if (returnInt != 0) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
 
 
 
                 // Outputs are set only after every SAFE call has succeeded.
-                DA.SetData(0, nombreCategoria);
+                DA.SetData(0, nombreSeccion);
                 DA.SetData(1, csiSapModel);
             }
         }

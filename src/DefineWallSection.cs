@@ -112,15 +112,15 @@ namespace GH_SAFE
             {
                 // The selected position is later cast to SAFEv1.eWallPropType, so the order
                 // Specified then AutoSelectList must follow that enum.
-                List<string> units = new List<string> { "Specified", "AutoSelectList" };
-                Herramientas.CapsulasDeAsistencia.ParamList(units, 1, 0, ref Component, ref GrasshopperDocument, 4);
+                List<string> wallTypes = new List<string> { "Specified", "AutoSelectList" };
+                Herramientas.CapsulasDeAsistencia.ParamList(wallTypes, 1, 0, ref Component, ref GrasshopperDocument, 4);
             }
             if (Component.Params.Input[5].SourceCount == 0)
             {
                 // The selected position is later cast to SAFEv1.eShellType, so these three entries
                 // must keep the enum's order.
-                List<string> units = new List<string> { "ShellThin", "ShellThick", "Membrane" };
-                Herramientas.CapsulasDeAsistencia.ParamList(units, 1, 0, ref Component, ref GrasshopperDocument, 5);
+                List<string> shellTypes = new List<string> { "ShellThin", "ShellThick", "Membrane" };
+                Herramientas.CapsulasDeAsistencia.ParamList(shellTypes, 1, 0, ref Component, ref GrasshopperDocument, 5);
             }
             if (Component.Params.Input[6].SourceCount == 0)
             {
@@ -137,10 +137,10 @@ namespace GH_SAFE
             }
             else
             {
-                bool _execute_ = false;
+                bool execute = false;
                 // A missing or unreadable input ends the solve silently, before anything is sent
                 // to the model.
-                if (!DA.GetData(0, ref _execute_))
+                if (!DA.GetData(0, ref execute))
                 { return; }
                 GH_ObjectWrapper model = null;
                 if (!DA.GetData(1, ref model))
@@ -168,15 +168,15 @@ namespace GH_SAFE
                 };
                 if (!DA.GetDataList(8, modifiers))
                 { return; }
-                if (_execute_)
+                if (execute)
                 {
                     //SAP .NET
                     SAFEv1.cSapModel SapModel;
                     int ret = 0;
-                    SAFEv1.eUnits UnitTemp = (SAFEv1.eUnits)units;
+                    SAFEv1.eUnits PresentUnits = (SAFEv1.eUnits)units;
                     SapModel = (SAFEv1.cSapModel)model.Value;
                     // Units are set first so the thickness is read by SAFE in the chosen units.
-                    ret = SapModel.SetPresentUnits(UnitTemp);
+                    ret = SapModel.SetPresentUnits(PresentUnits);
 
                     //Verification of material property
                     int NumberNames = 0;
