@@ -73,30 +73,30 @@ namespace GH_SAFE
                 else if ("int" == ListType[i])
                 {
                     pManager.AddIntegerParameter(ListParameter[i][0], ListParameter[i][1], ListParameter[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_Integer param2 = (Grasshopper.Kernel.Parameters.Param_Integer)pManager[i];
+                    Grasshopper.Kernel.Parameters.Param_Integer param = (Grasshopper.Kernel.Parameters.Param_Integer)pManager[i];
                     // The integer default of 10 is the unit index that reaches
                     // SapModel.SetPresentUnits as an eUnits value when no unit list is connected.
-                    param2.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((10)));
+                    param.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((10)));
                 }
                 else if ("string" == ListType[i])
                 {
                     pManager.AddTextParameter(ListParameter[i][0], ListParameter[i][1], ListParameter[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_String param3 = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
-                    param3.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String(""));
+                    Grasshopper.Kernel.Parameters.Param_String param = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
+                    param.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String(""));
                 }
                 else if ("double" == ListType[i])
                 {
                     pManager.AddNumberParameter(ListParameter[i][0], ListParameter[i][1], ListParameter[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_Number param4 = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
-                    param4.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
+                    Grasshopper.Kernel.Parameters.Param_Number param = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
+                    param.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
                 }
                 else if ("List<Curve>" == ListType[i])
                 {
                     pManager.AddCurveParameter(ListParameter[i][0], ListParameter[i][1], ListParameter[i][2], GH_ParamAccess.list);
-                    Grasshopper.Kernel.Parameters.Param_Curve param5 = (Grasshopper.Kernel.Parameters.Param_Curve)pManager[i];
+                    Grasshopper.Kernel.Parameters.Param_Curve param = (Grasshopper.Kernel.Parameters.Param_Curve)pManager[i];
                     // An empty PolyCurve stands as the persistent default so the list input is
                     // never empty before geometry is connected.
-                    param5.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Curve(new Rhino.Geometry.PolyCurve()));
+                    param.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Curve(new Rhino.Geometry.PolyCurve()));
                 }
             }
         }
@@ -191,13 +191,13 @@ namespace GH_SAFE
                     //          Proceso             //
                     //                              //
                     //////////////////////////////////
-                    string myName1 = "";
-                    int Counter = 0;
-                    string[] Name = new string[0];
+                    string FrameName = "";
+                    int SectionCount = 0;
+                    string[] SectionNames = new string[0];
                     int ret = 0;
                     // The unit index is cast straight to eUnits with no range check, so it must
                     // match a member of the enumeration.
-                    eUnits IndexUU = (eUnits)IndexU;
+                    eUnits PresentUnits = (eUnits)IndexU;
 
                     ////////////////////////////////////////////////////
                     //                                                //
@@ -205,22 +205,22 @@ namespace GH_SAFE
                     //                                                //
                     ////////////////////////////////////////////////////
 
-                    ret = SapModel.SetPresentUnits(IndexUU);
+                    ret = SapModel.SetPresentUnits(PresentUnits);
                     //Definición de nombres de materiales y secciones existentes
-                    ret = SapModel.PropFrame.GetNameList(ref Counter, ref Name);
+                    ret = SapModel.PropFrame.GetNameList(ref SectionCount, ref SectionNames);
 
                     //Definición de Z existentes previamente
 
                     double BottomStory = 0;
                     double TopStory = 0;
-                    int myCount = 0;
-                    string[] myName = new string[0];
-                    // Stories are read by position: myName[1] is taken as the bottom story and
-                    // myName[0] as the top. This assumes the model has at least two stories listed
+                    int StoryCount = 0;
+                    string[] StoryNames = new string[0];
+                    // Stories are read by position: StoryNames[1] is taken as the bottom story and
+                    // StoryNames[0] as the top. This assumes the model has at least two stories listed
                     // top first. With fewer than two stories, indexing throws.
-                    ret = SapModel.Story.GetNameList(ref myCount, ref myName);
-                    ret = SapModel.Story.GetElevation(myName[1], ref BottomStory);
-                    ret = SapModel.Story.GetElevation(myName[0], ref TopStory);
+                    ret = SapModel.Story.GetNameList(ref StoryCount, ref StoryNames);
+                    ret = SapModel.Story.GetElevation(StoryNames[1], ref BottomStory);
+                    ret = SapModel.Story.GetElevation(StoryNames[0], ref TopStory);
                     // All lines are validated before any frame is added, so a single bad line
                     // stops the run and leaves the model unchanged.
                     for (int i = 0; i < Line.Count; i++)
@@ -257,8 +257,8 @@ namespace GH_SAFE
                     }
                     // The section must already exist in the model's frame property list. The match
                     // is exact and case sensitive.
-                    int item = Array.IndexOf(Name, PropName);
-                    if (item == -1)
+                    int SectionIndex = Array.IndexOf(SectionNames, PropName);
+                    if (SectionIndex == -1)
                     {
                         Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Section is not available on SAFE model");
                         return;
@@ -281,8 +281,8 @@ namespace GH_SAFE
                         // Only the start and end points are used, so a curved input is placed as
                         // the straight chord between its ends. When MyName is non-empty, the same
                         // user name is passed for every line.
-                        ret = SapModel.FrameObj.AddByCoord(Start.X, Start.Y, Start.Z, End.X, End.Y, End.Z, ref myName1, PropName, MyName);
-                        ListNames.Add(myName1);
+                        ret = SapModel.FrameObj.AddByCoord(Start.X, Start.Y, Start.Z, End.X, End.Y, End.Z, ref FrameName, PropName, MyName);
+                        ListNames.Add(FrameName);
                         // A failure here returns after earlier frames were already added, so a
                         // partial set can remain in the model and the view is not refreshed.
                         if (ret != 0) { Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }

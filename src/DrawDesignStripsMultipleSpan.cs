@@ -66,21 +66,21 @@ namespace GH_SAFE
                 else if ("int" == ListType[i])
                 {
                     pManager.AddIntegerParameter(ListParameter[i][0], ListParameter[i][1], ListParameter[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_Integer param2 = (Grasshopper.Kernel.Parameters.Param_Integer)pManager[i];
-                    param2.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((10)));
+                    Grasshopper.Kernel.Parameters.Param_Integer param = (Grasshopper.Kernel.Parameters.Param_Integer)pManager[i];
+                    param.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((10)));
                 }
                 else if ("string" == ListType[i])
                 {
                     pManager.AddTextParameter(ListParameter[i][0], ListParameter[i][1], ListParameter[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_String param3 = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
-                    param3.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test"));
+                    Grasshopper.Kernel.Parameters.Param_String param = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
+                    param.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test"));
                 }
 
                 else if ("double" == ListType[i])
                 {
                     pManager.AddNumberParameter(ListParameter[i][0], ListParameter[i][1], ListParameter[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_Number param4 = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
-                    param4.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
+                    Grasshopper.Kernel.Parameters.Param_Number param = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
+                    param.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0));
                 }
 
                 else if ("DataTree<string>" == ListType[i])
@@ -88,8 +88,8 @@ namespace GH_SAFE
                     // Vertices arrive as a tree: each branch is one strip, and its items are point
                     // names taken in order.
                     pManager.AddTextParameter(ListParameter[i][0], ListParameter[i][1], ListParameter[i][2], GH_ParamAccess.tree);
-                    Grasshopper.Kernel.Parameters.Param_String param6 = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
-                    param6.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String());
+                    Grasshopper.Kernel.Parameters.Param_String param = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
+                    param.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String());
                 }
             }
         }
@@ -197,9 +197,9 @@ namespace GH_SAFE
                     ///////////////////////////////////////////////
                     //DataTableLoadDefinitions
                     int ret = 0;
-                    eUnits IndexUU = (eUnits)IndexU;
-                    ret = SapModel.SetPresentUnits(IndexUU);
-                    int MyCount = 0;
+                    eUnits Units = (eUnits)IndexU;
+                    ret = SapModel.SetPresentUnits(Units);
+                    int TableVersion = 0;
                     int CountFields = 0;
                     string[] FieldsKeyName = new string[0];
                     string[] FieldName = new string[0];
@@ -208,15 +208,15 @@ namespace GH_SAFE
                     string[] Index = new string[0];
                     bool[] IsImportant = new bool[0];
                     string[] TableData = new string[0];
-                    string MYDATABASE = "";
+                    string GroupName = "";
                     string[] InputFieldsKeyList = new string[0];
                     int NumberRecords = 0;
                     // The strip connectivity table is edited as a flat string array, where each
                     // record spans InputFieldsKeyList.Length consecutive cells.
                     string TableKey = "Strip Object Connectivity";
                     //Obteniendo tablas existentes
-                    ret = SapModel.DatabaseTables.GetAllFieldsInTable(TableKey, ref MyCount, ref CountFields, ref FieldsKeyName, ref FieldName, ref Description, ref UniqueName, ref IsImportant);
-                    ret = SapModel.DatabaseTables.GetTableForEditingArray(TableKey, MYDATABASE, ref MyCount, ref InputFieldsKeyList, ref NumberRecords, ref TableData);
+                    ret = SapModel.DatabaseTables.GetAllFieldsInTable(TableKey, ref TableVersion, ref CountFields, ref FieldsKeyName, ref FieldName, ref Description, ref UniqueName, ref IsImportant);
+                    ret = SapModel.DatabaseTables.GetTableForEditingArray(TableKey, GroupName, ref TableVersion, ref InputFieldsKeyList, ref NumberRecords, ref TableData);
                     var Values = new List<String>();
                     for (int j = 0; j < NumberRecords; j++)
                     {
@@ -240,11 +240,11 @@ namespace GH_SAFE
                     for (int i = 0; i < Vertex.PathCount; i++)
                     {
 
-                        List<GH_String> S = new List<GH_String>();
+                        List<GH_String> Branch = new List<GH_String>();
                         // The cast assumes the branch is a List<GH_String>.
-                        S = (List<GH_String>)Vertex.get_Branch(i);
+                        Branch = (List<GH_String>)Vertex.get_Branch(i);
                         GH_String[] items = new GH_String[0];
-                        items = S.ToArray();
+                        items = Branch.ToArray();
                         // Setting up data.
                         for (int j = 0; j < items.Length - 1; j++)
                         {
@@ -257,25 +257,25 @@ namespace GH_SAFE
                                 int Size = InputFieldsKeyList.Length;
                                 int SizeCounter = Size * NumberRecords;
                                 Array.Resize(ref TableData, SizeCounter);
-                                int myJSizeCounter = SizeCounter - Size;
+                                int RowStart = SizeCounter - Size;
                                 // The strip name is the existing strip count plus the branch
                                 // index, from 1. For example, 4 existing strips and branch 2 give
                                 // "7". Names can collide with existing ones if those are not
                                 // numbered 1 to count.
-                                TableData[myJSizeCounter] = (Values.Count + i + 1).ToString();
+                                TableData[RowStart] = (Values.Count + i + 1).ToString();
                                 // Only the first row of a strip carries the start point, "No" and
                                 // the layer. Later rows leave these blank and give only the next
                                 // point.
-                                TableData[myJSizeCounter + 1] = items[j].Value;
-                                TableData[myJSizeCounter + 2] = items[j + 1].Value;
+                                TableData[RowStart + 1] = items[j].Value;
+                                TableData[RowStart + 2] = items[j + 1].Value;
                                 // Each width is written with ToString, so the text follows the
                                 // current culture's number format.
-                                TableData[myJSizeCounter + 3] = StartWidthLeft.ToString();
-                                TableData[myJSizeCounter + 4] = StartWidthRight.ToString();
-                                TableData[myJSizeCounter + 5] = EndWidthLeft.ToString();
-                                TableData[myJSizeCounter + 6] = EndWidthRight.ToString();
-                                TableData[myJSizeCounter + 7] = "No";
-                                TableData[myJSizeCounter + 8] = Layer;
+                                TableData[RowStart + 3] = StartWidthLeft.ToString();
+                                TableData[RowStart + 4] = StartWidthRight.ToString();
+                                TableData[RowStart + 5] = EndWidthLeft.ToString();
+                                TableData[RowStart + 6] = EndWidthRight.ToString();
+                                TableData[RowStart + 7] = "No";
+                                TableData[RowStart + 8] = Layer;
                             }
                             else
                             {
@@ -283,23 +283,23 @@ namespace GH_SAFE
                                 int Size = InputFieldsKeyList.Length;
                                 int SizeCounter = Size * NumberRecords;
                                 Array.Resize(ref TableData, SizeCounter);
-                                int myJSizeCounter = SizeCounter - Size;
-                                TableData[myJSizeCounter] = (Values.Count + i + 1).ToString();
-                                TableData[myJSizeCounter + 1] = "";
-                                TableData[myJSizeCounter + 2] = items[j + 1].Value;
-                                TableData[myJSizeCounter + 3] = StartWidthLeft.ToString();
-                                TableData[myJSizeCounter + 4] = StartWidthRight.ToString();
-                                TableData[myJSizeCounter + 5] = EndWidthLeft.ToString();
-                                TableData[myJSizeCounter + 6] = EndWidthRight.ToString();
-                                TableData[myJSizeCounter + 7] = "";
-                                TableData[myJSizeCounter + 8] = "";
+                                int RowStart = SizeCounter - Size;
+                                TableData[RowStart] = (Values.Count + i + 1).ToString();
+                                TableData[RowStart + 1] = "";
+                                TableData[RowStart + 2] = items[j + 1].Value;
+                                TableData[RowStart + 3] = StartWidthLeft.ToString();
+                                TableData[RowStart + 4] = StartWidthRight.ToString();
+                                TableData[RowStart + 5] = EndWidthLeft.ToString();
+                                TableData[RowStart + 6] = EndWidthRight.ToString();
+                                TableData[RowStart + 7] = "";
+                                TableData[RowStart + 8] = "";
 
                             }
                         }
                     }
 
                     //asignando parficionómetro
-                    ret = SapModel.DatabaseTables.SetTableForEditingArray(TableKey, ref MyCount, ref InputFieldsKeyList, NumberRecords, ref TableData);
+                    ret = SapModel.DatabaseTables.SetTableForEditingArray(TableKey, ref TableVersion, ref InputFieldsKeyList, NumberRecords, ref TableData);
                     int NumFatalErrors = default, NumErrorMsgs = default, NumWarnMsgs = default, NumInfoMsgs = default;
                     string ImportLog = "";
                     ret = SapModel.DatabaseTables.ApplyEditedTables(true, ref NumFatalErrors, ref NumErrorMsgs, ref NumWarnMsgs, ref NumInfoMsgs, ref ImportLog);

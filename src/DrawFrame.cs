@@ -45,7 +45,7 @@ namespace GH_SAFE
         {
             // Each entry here must stay in step by position with TypesDatainput below, and those
             // positions are the indices that SolveInstance reads.
-            List<List<string>> StruturePageRC_InputParams = new List<List<string>>
+            List<List<string>> InputParams = new List<List<string>>
             {
                //Working Variables
                new List<string>{ "Execute", "E", "Execute the operation" },
@@ -59,49 +59,49 @@ namespace GH_SAFE
             // The type strings pick the branch in the loop below; an entry that matches no branch
             // leaves that input unregistered and shifts every later index.
             List<string> TypesDatainput = new List<string> { "bool", "generic", "int", "List<Curve>", "string", "string" };
-            for (int i = 0; i < StruturePageRC_InputParams.Count; i++)
+            for (int i = 0; i < InputParams.Count; i++)
             {
                 if ("bool" == TypesDatainput[i])
                 {
-                    pManager.AddBooleanParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.item);
+                    pManager.AddBooleanParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.item);
                     Grasshopper.Kernel.Parameters.Param_Boolean param_Boolean = (Grasshopper.Kernel.Parameters.Param_Boolean)pManager[i];
                     param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Boolean(true));
                 }
                 else if ("generic" == TypesDatainput[i])
                 {
-                    pManager.AddGenericParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_GenericObject param_Boolean = (Grasshopper.Kernel.Parameters.Param_GenericObject)pManager[i];
-                    param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_ObjectWrapper());
+                    pManager.AddGenericParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.item);
+                    Grasshopper.Kernel.Parameters.Param_GenericObject param_GenericObject = (Grasshopper.Kernel.Parameters.Param_GenericObject)pManager[i];
+                    param_GenericObject.PersistentData.Append(new Grasshopper.Kernel.Types.GH_ObjectWrapper());
                 }
                 else if ("int" == TypesDatainput[i])
                 {
-                    pManager.AddIntegerParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_Integer param_Boolean = (Grasshopper.Kernel.Parameters.Param_Integer)pManager[i];
-                    param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10));
+                    pManager.AddIntegerParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.item);
+                    Grasshopper.Kernel.Parameters.Param_Integer param_Integer = (Grasshopper.Kernel.Parameters.Param_Integer)pManager[i];
+                    param_Integer.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10));
                 }
                 else if ("string" == TypesDatainput[i])
                 {
-                    pManager.AddTextParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_String param_Boolean = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
-                    param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String(""));
+                    pManager.AddTextParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.item);
+                    Grasshopper.Kernel.Parameters.Param_String param_String = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
+                    param_String.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String(""));
                 }
                 else if ("double" == TypesDatainput[i])
                 {
-                    pManager.AddNumberParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_Number param_Boolean = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
-                    param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0.0));
+                    pManager.AddNumberParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.item);
+                    Grasshopper.Kernel.Parameters.Param_Number param_Number = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
+                    param_Number.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0.0));
                 }
                 else if ("List<double>" == TypesDatainput[i])
                 {
-                    pManager.AddNumberParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.list);
-                    Grasshopper.Kernel.Parameters.Param_Number param_Boolean = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
-                    param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0.0));
+                    pManager.AddNumberParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.list);
+                    Grasshopper.Kernel.Parameters.Param_Number param_Number = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
+                    param_Number.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0.0));
                 }
                 else if ("List<Curve>" == TypesDatainput[i])
                 {
-                    pManager.AddCurveParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.list);
-                    Grasshopper.Kernel.Parameters.Param_Curve param_Boolean = (Grasshopper.Kernel.Parameters.Param_Curve)pManager[i];
-                    param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Curve(new Rhino.Geometry.PolyCurve()));
+                    pManager.AddCurveParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.list);
+                    Grasshopper.Kernel.Parameters.Param_Curve param_Curve = (Grasshopper.Kernel.Parameters.Param_Curve)pManager[i];
+                    param_Curve.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Curve(new Rhino.Geometry.PolyCurve()));
                 }
             }
         }
@@ -163,8 +163,8 @@ namespace GH_SAFE
             // Any input that yields no data ends the solve quietly, with no message and no
             // outputs.
             if (!DA.GetData(0, ref Execute)) { return; }
-            Grasshopper.Kernel.Types.GH_ObjectWrapper Ret = null;
-            if (!DA.GetData(1, ref Ret)) { return; }
+            Grasshopper.Kernel.Types.GH_ObjectWrapper CSIModel = null;
+            if (!DA.GetData(1, ref CSIModel)) { return; }
             int unit = -1;
             if (!DA.GetData(2, ref unit)) { return; }
 
@@ -181,7 +181,7 @@ namespace GH_SAFE
 
             if (Execute)
             {
-                SAFEv1.cSapModel SapModel = (SAFEv1.cSapModel)Ret.Value;
+                SAFEv1.cSapModel SapModel = (SAFEv1.cSapModel)CSIModel.Value;
 
                 string result = "";
                 int NumberItems = 0;
@@ -191,10 +191,10 @@ namespace GH_SAFE
                 // The integer input is cast directly to eUnits, so the position chosen in the
                 // Units list must match the enum order; the default choice at position 1 maps to
                 // the second enum member.
-                SAFEv1.eUnits UN = (SAFEv1.eUnits)unit;   // set Model in Units
+                SAFEv1.eUnits Units = (SAFEv1.eUnits)unit;   // set Model in Units
                 // Units are set before the elevation is read and before the curve points are used,
                 // so Z and the coordinates are compared and written in the same units.
-                ret = SapModel.SetPresentUnits(UN);   // set Model in Units
+                ret = SapModel.SetPresentUnits(Units);   // set Model in Units
                 ret = SapModel.PropFrame.GetNameList(ref NumberItems, ref PropNames, default(SAFEv1.eFramePropType));  // get all the available frame sections
                 double Z = 0;
 
@@ -238,7 +238,7 @@ namespace GH_SAFE
                 if (index == -1) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Section is not available on SAFE model"); return; }
 
                 // List of frame names
-                List<string> name = new List<string>();
+                List<string> frameNames = new List<string>();
 
                 // insert the beam
                 for (int i = 0; i < Curve.Count; i++)
@@ -257,12 +257,12 @@ namespace GH_SAFE
                     if (ret != 0) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
                     // The names are kept in input order, so FN lines up one-to-one with the Curve
                     // input.
-                    name.Add(result);
+                    frameNames.Add(result);
                 }
 
                 ret = SapModel.View.RefreshView(0, true); // show the beams
 
-                DA.SetDataList(0, name);
+                DA.SetDataList(0, frameNames);
                 DA.SetData(1, SapModel);
 
             }

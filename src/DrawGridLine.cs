@@ -43,7 +43,7 @@ namespace GH_SAFE
         /// </summary>
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            List<List<string>> StruturePageRC_InputParams = new List<List<string>>
+            List<List<string>> InputParams = new List<List<string>>
             {
                //Working Variables
                new List<string>{ "Execute", "E", "Execute the operation" },
@@ -59,49 +59,49 @@ namespace GH_SAFE
             // The order here fixes the input indices read in SolveInstance; Bubble is an int so
             // that it can take the selected position from its choice list.
             List<string> TypesDatainput = new List<string> { "bool", "generic", "int", "List<Curve>", "List<string>", "int", "bool", "string" };
-            for (int i = 0; i < StruturePageRC_InputParams.Count; i++)
+            for (int i = 0; i < InputParams.Count; i++)
             {
                 if ("bool" == TypesDatainput[i])
                 {
-                    pManager.AddBooleanParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.item);
+                    pManager.AddBooleanParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.item);
                     Grasshopper.Kernel.Parameters.Param_Boolean param_Boolean = (Grasshopper.Kernel.Parameters.Param_Boolean)pManager[i];
                     param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Boolean(true));
                 }
                 else if ("generic" == TypesDatainput[i])
                 {
-                    pManager.AddGenericParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_GenericObject param_Boolean = (Grasshopper.Kernel.Parameters.Param_GenericObject)pManager[i];
-                    param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_ObjectWrapper());
+                    pManager.AddGenericParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.item);
+                    Grasshopper.Kernel.Parameters.Param_GenericObject param_GenericObject = (Grasshopper.Kernel.Parameters.Param_GenericObject)pManager[i];
+                    param_GenericObject.PersistentData.Append(new Grasshopper.Kernel.Types.GH_ObjectWrapper());
                 }
                 else if ("int" == TypesDatainput[i])
                 {
-                    pManager.AddIntegerParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_Integer param_Boolean = (Grasshopper.Kernel.Parameters.Param_Integer)pManager[i];
-                    param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10));
+                    pManager.AddIntegerParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.item);
+                    Grasshopper.Kernel.Parameters.Param_Integer param_Integer = (Grasshopper.Kernel.Parameters.Param_Integer)pManager[i];
+                    param_Integer.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(10));
                 }
                 else if ("string" == TypesDatainput[i])
                 {
-                    pManager.AddTextParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_String param_Boolean = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
-                    param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test"));
+                    pManager.AddTextParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.item);
+                    Grasshopper.Kernel.Parameters.Param_String param_String = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
+                    param_String.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test"));
                 }
                 else if ("double" == TypesDatainput[i])
                 {
-                    pManager.AddNumberParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.item);
-                    Grasshopper.Kernel.Parameters.Param_Number param_Boolean = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
-                    param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0.0));
+                    pManager.AddNumberParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.item);
+                    Grasshopper.Kernel.Parameters.Param_Number param_Number = (Grasshopper.Kernel.Parameters.Param_Number)pManager[i];
+                    param_Number.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(0.0));
                 }
                 else if ("List<string>" == TypesDatainput[i])
                 {
-                    pManager.AddTextParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.list);
-                    Grasshopper.Kernel.Parameters.Param_String param_Boolean = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
-                    param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test"));
+                    pManager.AddTextParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.list);
+                    Grasshopper.Kernel.Parameters.Param_String param_String = (Grasshopper.Kernel.Parameters.Param_String)pManager[i];
+                    param_String.PersistentData.Append(new Grasshopper.Kernel.Types.GH_String("This is a Test"));
                 }
                 else if ("List<Curve>" == TypesDatainput[i])
                 {
-                    pManager.AddCurveParameter(StruturePageRC_InputParams[i][0], StruturePageRC_InputParams[i][1], StruturePageRC_InputParams[i][2], GH_ParamAccess.list);
-                    Grasshopper.Kernel.Parameters.Param_Curve param_Boolean = (Grasshopper.Kernel.Parameters.Param_Curve)pManager[i];
-                    param_Boolean.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Curve(new Rhino.Geometry.PolyCurve()));
+                    pManager.AddCurveParameter(InputParams[i][0], InputParams[i][1], InputParams[i][2], GH_ParamAccess.list);
+                    Grasshopper.Kernel.Parameters.Param_Curve param_Curve = (Grasshopper.Kernel.Parameters.Param_Curve)pManager[i];
+                    param_Curve.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Curve(new Rhino.Geometry.PolyCurve()));
                 }
             }
         }
@@ -172,47 +172,47 @@ namespace GH_SAFE
             // get all parameters variables
             bool Execute = false;
             if (!DA.GetData(0, ref Execute)) { return; }
-            Grasshopper.Kernel.Types.GH_ObjectWrapper Ret = null;
-            if (!DA.GetData(1, ref Ret)) { return; }
+            Grasshopper.Kernel.Types.GH_ObjectWrapper CSIModel = null;
+            if (!DA.GetData(1, ref CSIModel)) { return; }
             int unit = -1;
             if (!DA.GetData(2, ref unit)) { return; }
 
             List<Rhino.Geometry.Curve> Curve = new List<Rhino.Geometry.Curve>();
             if (!DA.GetDataList(3, Curve)) { return; }
-            List<string> SystemID = new List<string>();
-            // SystemID is indexed by curve; curves past the last ID take the last ID, as
+            List<string> GridIDs = new List<string>();
+            // GridIDs is indexed by curve; curves past the last ID take the last ID, as
             // Grasshopper matches lists of unequal length.
-            if (!DA.GetDataList(4, SystemID)) { return; }
+            if (!DA.GetDataList(4, GridIDs)) { return; }
             int Bubble = -1;
             if (!DA.GetData(5, ref Bubble)) { return; }
             bool Visible = true;
             if (!DA.GetData(6, ref Visible)) { return; }
-            string NameGrid = "";
-            if (!DA.GetData(7, ref NameGrid)) { return; }
+            string GridSystem = "";
+            if (!DA.GetData(7, ref GridSystem)) { return; }
 
             // //////////////////////////
 
             if (Execute)
             {
-                SAFEv1.cSapModel SapModel = (SAFEv1.cSapModel)Ret.Value;
+                SAFEv1.cSapModel SapModel = (SAFEv1.cSapModel)CSIModel.Value;
 
                 int ret = 0;
 
-                SAFEv1.eUnits UN = (SAFEv1.eUnits)unit;   // set Model in Units
-                ret = SapModel.SetPresentUnits(UN);   // set Model in Units
+                SAFEv1.eUnits Units = (SAFEv1.eUnits)unit;   // set Model in Units
+                ret = SapModel.SetPresentUnits(Units);   // set Model in Units
 
                 int NumberLines = 0;
                 int NumberFields = 0;
-                int NumberLineRecords = 0;
+                int TableSize = 0;
 
 
                 string[] FieldKey = new string[0];
                 string[] FieldName = new string[0];
-                string[] XYZ = new string[0];
+                string[] TableData = new string[0];
                 string[] Description = new string[0];
                 string[] UnitsString = new string[0];
                 bool[] IsImportable = new bool[0];
-                string TableKey = "";
+                string GroupName = "";
                 string[] FieldsKeysIncluded = new string[0];
                 int TableVersion = 0;
                 bool ClearTableData = true;
@@ -221,7 +221,7 @@ namespace GH_SAFE
                 int NumberWarnMsgs = 0;
                 int NumberInfoMsgs = 0;
                 string ImportLog = "";
-                int m = 0;
+                int RowSize = 0;
 
                 // The table name must match the model's table key exactly; the rows below are
                 // written in that table's field layout.
@@ -229,30 +229,30 @@ namespace GH_SAFE
 
 
                 ret = SapModel.DatabaseTables.GetAllFieldsInTable(TableName, ref TableVersion, ref NumberFields, ref FieldKey, ref FieldName, ref Description, ref UnitsString, ref IsImportable);
-                // An empty TableKey is passed, and NumberLines comes back as the count of rows
+                // An empty GroupName is passed, and NumberLines comes back as the count of rows
                 // already in the table, so new rows are appended after them.
-                ret = SapModel.DatabaseTables.GetTableForEditingArray(TableName, TableKey, ref TableVersion, ref FieldsKeysIncluded, ref NumberLines, ref XYZ);
+                ret = SapModel.DatabaseTables.GetTableForEditingArray(TableName, GroupName, ref TableVersion, ref FieldsKeysIncluded, ref NumberLines, ref TableData);
 
-                // Each pass grows the flat array by one row of m fields, where m is the number of
-                // fields returned with the table; with 3 rows and m = 11, the fourth curve gives
-                // 44 entries and starts at p = 33.
+                // Each pass grows the flat array by one row of RowSize fields, where RowSize is the number of
+                // fields returned with the table; with 3 rows and RowSize = 11, the fourth curve gives
+                // 44 entries and starts at RowStart = 33.
                 for (int i = 0; i < Curve.Count; i++)
                 {
                     NumberLines++;
-                    // Eleven slots from p to p + 10 are written for each row, so this layout needs
+                    // Eleven slots from RowStart to RowStart + 10 are written for each row, so this layout needs
                     // at least 11 included fields.
-                    m = FieldsKeysIncluded.Length;
-                    NumberLineRecords = m * NumberLines;
-                    Array.Resize(ref XYZ, NumberLineRecords);
+                    RowSize = FieldsKeysIncluded.Length;
+                    TableSize = RowSize * NumberLines;
+                    Array.Resize(ref TableData, TableSize);
 
-                    int p = NumberLineRecords - m;
-                    XYZ[p] = NameGrid;
-                    XYZ[p + 1] = "General (Cartesian)";
+                    int RowStart = TableSize - RowSize;
+                    TableData[RowStart] = GridSystem;
+                    TableData[RowStart + 1] = "General (Cartesian)";
                     // This is written to the third field of the row, and the grid system name goes
                     // in the first.
-                    XYZ[p + 2] = SystemID[Math.Min(i, SystemID.Count - 1)];
-                    XYZ[p + 3] = "";
-                    XYZ[p + 4] = "";
+                    TableData[RowStart + 2] = GridIDs[Math.Min(i, GridIDs.Count - 1)];
+                    TableData[RowStart + 3] = "";
+                    TableData[RowStart + 4] = "";
 
                     Rhino.Geometry.Point3d pt1 = new Rhino.Geometry.Point3d();
                     Rhino.Geometry.Point3d pt2 = new Rhino.Geometry.Point3d();
@@ -263,24 +263,24 @@ namespace GH_SAFE
                     // Only X and Y are written, so the curve elevation is ignored. ToString
                     // follows the current culture, so decimal commas may appear in the text passed
                     // to the table.
-                    XYZ[p + 5] = pt1.X.ToString();
-                    XYZ[p + 6] = pt1.Y.ToString();
-                    XYZ[p + 7] = pt2.X.ToString();
-                    XYZ[p + 8] = pt2.Y.ToString();
+                    TableData[RowStart + 5] = pt1.X.ToString();
+                    TableData[RowStart + 6] = pt1.Y.ToString();
+                    TableData[RowStart + 7] = pt2.X.ToString();
+                    TableData[RowStart + 8] = pt2.Y.ToString();
 
                     // The 0, 1 and 2 positions follow the order of the Bubble choice list; any
                     // other value, including the -1 preset, writes "None".
-                    if (Bubble == 0) { XYZ[p + 9] = "Start"; }
-                    else if (Bubble == 1) { XYZ[p + 9] = "End"; }
-                    else if (Bubble == 2) { XYZ[p + 9] = "Both"; }
-                    else { XYZ[p + 9] = "None"; }
+                    if (Bubble == 0) { TableData[RowStart + 9] = "Start"; }
+                    else if (Bubble == 1) { TableData[RowStart + 9] = "End"; }
+                    else if (Bubble == 2) { TableData[RowStart + 9] = "Both"; }
+                    else { TableData[RowStart + 9] = "None"; }
 
                     // The field takes Yes or No, as its description says.
-                    XYZ[p + 10] = Visible ? "Yes" : "No";
+                    TableData[RowStart + 10] = Visible ? "Yes" : "No";
                 }
                 // The count of rows passed includes both the old rows and the new ones, so the
                 // existing grid lines are written back along with the appended ones.
-                ret = SapModel.DatabaseTables.SetTableForEditingArray(TableName, ref TableVersion, ref FieldsKeysIncluded, NumberLines, ref XYZ);
+                ret = SapModel.DatabaseTables.SetTableForEditingArray(TableName, ref TableVersion, ref FieldsKeysIncluded, NumberLines, ref TableData);
                 // Only the apply step is checked, by its return code and its fatal and error
                 // counts; the results of the earlier table calls are overwritten without being
                 // checked, and the import log is not read.

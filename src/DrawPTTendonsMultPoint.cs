@@ -230,8 +230,8 @@ namespace GH_SAFE
                                        ParametersIn[i][1],
                                        ParametersIn[i][2],
                                        GH_ParamAccess.tree);
-          Param_Point Input_Polyline = (pManager[i] as Param_Point);
-          Input_Polyline.PersistentData
+          Param_Point Input_Point = (pManager[i] as Param_Point);
+          Input_Point.PersistentData
                         .Append(new GH_Point(new Rhino.Geometry.Point3d(0, 0, 0)));
         }
         else if (tipeParameter[i] == "DataTree<double>")
@@ -380,10 +380,10 @@ namespace GH_SAFE
       // Punto de cada punto de acuerdo al PointName
       if (!DA.GetDataTree(4, out Vertices)) return;
 
-      GH_Structure<GH_Number> Curvature =
+      GH_Structure<GH_Number> CurveLength =
         new GH_Structure<GH_Number>();
       // Longitud de segmento
-      if (!DA.GetDataTree(5, out Curvature)) return;
+      if (!DA.GetDataTree(5, out CurveLength)) return;
 
       double DatumOffset = -1;
       if (!DA.GetData(6, ref DatumOffset)) return;
@@ -439,7 +439,7 @@ namespace GH_SAFE
         string[] TableData = new string[0];
         string GroupName = "";
         string[] FieldKeyList = new string[0];
-        int numberOfFields = 0;
+        int numberOfRecords = 0;
         bool FillImportLog = true;
         int NumberFatalErrors = 0, NumberErrors = 0, NumberWarnings = 0, NumberInfoMessages = 0;
         string ImportLog = "";
@@ -458,21 +458,21 @@ namespace GH_SAFE
         ret = _Model.DatabaseTables.GetTableForEditingArray(TableName, GroupName,
                                                             ref TableVersion,
                                                             ref FieldKeyList,
-                                                            ref numberOfFields,
+                                                            ref numberOfRecords,
                                                             ref TableData);
 
-        List<string> ArrayEspessorStart = new List<string>();
+        List<string> ExistingTendons = new List<string>();
 
         // Obtiene toda la información que ya se encuentra en la tabla.
-        for (int j = 0; j < numberOfFields; j++)
-          ArrayEspessorStart.Add(TableData[j * 27 + 1]);
+        for (int j = 0; j < numberOfRecords; j++)
+          ExistingTendons.Add(TableData[j * 27 + 1]);
 
         // Names that came back empty are removed so that the count only covers rows that already
         // hold a tendon; new tendon names start from that count.
-        for (int j = ArrayEspessorStart.Count - 1; j >= 0; j--)
+        for (int j = ExistingTendons.Count - 1; j >= 0; j--)
         {
-          if (ArrayEspessorStart[j] == "")
-            ArrayEspessorStart.RemoveAt(j);
+          if (ExistingTendons[j] == "")
+            ExistingTendons.RemoveAt(j);
         }
 
         #region GetDataStructure
@@ -483,11 +483,11 @@ namespace GH_SAFE
         {
 
           // Nombre de los puntos del tendon
-          var DataValueOutput = new List<GH_String>();
-          DataValueOutput = (List<GH_String>)PointName.get_Branch(i);
+          var DataPointName = new List<GH_String>();
+          DataPointName = (List<GH_String>)PointName.get_Branch(i);
           GH_String[] PointNameArray = new GH_String[0];
           //-----------------------------
-          PointNameArray = DataValueOutput.ToArray();
+          PointNameArray = DataPointName.ToArray();
 
           // Número que identifica cada punto
           int ControlValue = 0;
@@ -504,7 +504,7 @@ namespace GH_SAFE
 
           // Longitud de cada segmento del cable
           var DataSegment = new List<GH_Number>();
-          DataSegment = (List<GH_Number>)Curvature.get_Branch(i);
+          DataSegment = (List<GH_Number>)CurveLength.get_Branch(i);
           GH_Number[] DataSegmentArray = new GH_Number[0];
           //-----------------------------
           DataSegmentArray = DataSegment.ToArray();
@@ -514,12 +514,12 @@ namespace GH_SAFE
           // rows, and an empty branch also adds none.
           for (int k = 0; k < 2 * (PointNameArray.Length - 1); k++)
           {
-            // The table grows by one row on each pass. numberOfFields counts rows here and is
+            // The table grows by one row on each pass. numberOfRecords counts rows here and is
             // later passed to SetTableForEditingArray as the row count. TableData is resized to
             // rows * keys, and the new row fills the last NumberOfItems slots.
-            numberOfFields = numberOfFields + 1;
+            numberOfRecords = numberOfRecords + 1;
             int NumberOfItems = FieldKeyList.Length;
-            TableSize = NumberOfItems * numberOfFields;
+            TableSize = NumberOfItems * numberOfRecords;
             Array.Resize(ref TableData, TableSize);
             int RowStart = TableSize - NumberOfItems;
 
@@ -550,7 +550,7 @@ namespace GH_SAFE
             // Every row of this branch carries the same tendon name: the count of existing tendons
             // plus the branch index, from 1. With 3 tendons already in the table, branch 0 becomes
             // "4".
-            TableData[RowStart + 0] = (ArrayEspessorStart.Count + i + 1).ToString();
+            TableData[RowStart + 0] = (ExistingTendons.Count + i + 1).ToString();
             // The point count and the segment count (field 10) are written only on the first row
             // of each tendon. The rows after it leave those fields blank.
             TableData[RowStart + 1] = (k == 0)
@@ -611,7 +611,7 @@ namespace GH_SAFE
         ret = _Model.DatabaseTables.SetTableForEditingArray(TableName,
                                                             ref TableVersion,
                                                             ref FieldKeyList,
-                                                            numberOfFields,
+                                                            numberOfRecords,
                                                             ref TableData);
 
         // Lanzar las advertencias y errores de la edición de las entradas de la tabla

@@ -152,58 +152,58 @@ namespace GH_SAFE
             if (Component.Params.Input[0].SourceCount == 0) { Herramientas.CapsulasDeAsistencia.ParamBoolean(false, ref Component, ref GrasshopperDocument, 0); }
             // Value list position is the integer cast to eUnits, e.g. kN_m_C is 6, so reordering
             // these labels changes the unit system used.
-            if (Component.Params.Input[2].SourceCount == 0) { List<string> indx = new List<string>() { "lb_in_F", "lb_ft_F", "kip_in_F", "kip_ft_F", "kN_mm_C", "kN_m_C", "kgf_mm_C", "kgf_m_C", "N_mm_C", "N_m_C ", "Ton_mm_C", "Ton_m_C", "kN_cm_C", "kgf_cm_C", "N_cm_C", "Ton_cm_C" }; Herramientas.CapsulasDeAsistencia.ParamList(indx, 1, 0, ref Component, ref GrasshopperDocument, 2); }
+            if (Component.Params.Input[2].SourceCount == 0) { List<string> choices = new List<string>() { "lb_in_F", "lb_ft_F", "kip_in_F", "kip_ft_F", "kN_mm_C", "kN_m_C", "kgf_mm_C", "kgf_m_C", "N_mm_C", "N_m_C ", "Ton_mm_C", "Ton_m_C", "kN_cm_C", "kgf_cm_C", "N_cm_C", "Ton_cm_C" }; Herramientas.CapsulasDeAsistencia.ParamList(choices, 1, 0, ref Component, ref GrasshopperDocument, 2); }
 
 
             // Model presence is judged only by connection count.
             if (Component.Params.Input[1].SourceCount == 0){ AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "CSIModel could not be null, Please connnect to CSIModel"); }
             else
             {
-                bool E = false;
-                if (!DA.GetData(0, ref E)) { return; }
+                bool execute = false;
+                if (!DA.GetData(0, ref execute)) { return; }
 
-                GH_ObjectWrapper CSIModel_ = null;
-                if (!DA.GetData(1, ref CSIModel_)) { return; }
+                GH_ObjectWrapper CSIModel = null;
+                if (!DA.GetData(1, ref CSIModel)) { return; }
 
-                int U = -1;
-                if (!DA.GetData(2, ref U)) { return; }
+                int unitIndex = -1;
+                if (!DA.GetData(2, ref unitIndex)) { return; }
                
 
-                List<Point3d> P = new List<Point3d>();
+                List<Point3d> points = new List<Point3d>();
                 // Points are read as a list; each becomes a separate SAFE point.
-                if (!DA.GetDataList(3, P)) { return; }
+                if (!DA.GetDataList(3, points)) { return; }
 
                 // The same user name is passed for every point; SAFE ignores a name already taken,
                 // so later points get default names.
-                string UN = null;
-                if (!DA.GetData(4, ref UN)) { return; }
+                string userName = null;
+                if (!DA.GetData(4, ref userName)) { return; }
 
-                if (E)
+                if (execute)
                 {
-                    cSapModel SapModel = (cSapModel)CSIModel_.Value;
+                    cSapModel SapModel = (cSapModel)CSIModel.Value;
                     string pName = "";
                     int RetVal = 0;
-                    eUnits units = (eUnits)U;
+                    eUnits units = (eUnits)unitIndex;
                     // Units are set before adding points so coordinates are read in the chosen
                     // system; the setting stays on the model afterwards.
                     RetVal = SapModel.SetPresentUnits(units);
-                    List<string> ret = new List<string>();
-                    for (int i = 0; i < P.Count; i++)
+                    List<string> pointNames = new List<string>();
+                    for (int i = 0; i < points.Count; i++)
                     {
                         Point3d Node = new Point3d();
-                        Node = P[i];
+                        Node = points[i];
                         // Coordinates use the Global system; pName receives the final name, which
-                        // may differ from UN. The last two arguments are passed as false and 0.
-                        RetVal = SapModel.PointObj.AddCartesian(Node.X, Node.Y, Node.Z, ref pName, UN, "Global", false, 0);
+                        // may differ from userName. The last two arguments are passed as false and 0.
+                        RetVal = SapModel.PointObj.AddCartesian(Node.X, Node.Y, Node.Z, ref pName, userName, "Global", false, 0);
                         // Stops at the first failure; points added before it stay in the model,
                         // but no names or model are output.
                         if (RetVal != 0) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error"); return; }
-                        ret.Add(pName);
+                        pointNames.Add(pName);
                     }
                     // Refreshed once after all additions rather than once per point.
                     RetVal = SapModel.View.RefreshView(0, true);
                     // The names list goes to output 0, which was registered with item access.
-                    DA.SetDataList(0, ret);
+                    DA.SetDataList(0, pointNames);
                     DA.SetData(1, SapModel);
                 }
             }

@@ -59,61 +59,61 @@ namespace GH_SAFE
             // [5] text/UserName
             //--------------------------------------------------
 
-            List<List<string>> TreeAccess = new List<List<string>>();
-            TreeAccess.Add(new List<string> { "Execute", "E","Execute the operation" });
-            TreeAccess.Add(new List<string> { "CSI Model", "CSI", "CSI Safe model attached to Grasshopper" });
-            TreeAccess.Add(new List<string> { "Units", "U", "Units used to draw the geometry" });
-            TreeAccess.Add(new List<string> { "Vertices", "V", "Vertices of the floor object" });
-            TreeAccess.Add(new List<string> { "Section", "S", "Section name to be assigned to the floor" });
-            TreeAccess.Add(new List<string> { "User Name", "UN", "This is an optional user specified name for the shell object. If a User Name is specified and that name is already used for another frame object, the program ignores the User Name" });
+            List<List<string>> ParamTexts = new List<List<string>>();
+            ParamTexts.Add(new List<string> { "Execute", "E","Execute the operation" });
+            ParamTexts.Add(new List<string> { "CSI Model", "CSI", "CSI Safe model attached to Grasshopper" });
+            ParamTexts.Add(new List<string> { "Units", "U", "Units used to draw the geometry" });
+            ParamTexts.Add(new List<string> { "Vertices", "V", "Vertices of the floor object" });
+            ParamTexts.Add(new List<string> { "Section", "S", "Section name to be assigned to the floor" });
+            ParamTexts.Add(new List<string> { "User Name", "UN", "This is an optional user specified name for the shell object. If a User Name is specified and that name is already used for another frame object, the program ignores the User Name" });
 
-            // Kept in step with TreeAccess: entry i picks the parameter type and access for input
+            // Kept in step with ParamTexts: entry i picks the parameter type and access for input
             // i, so both lists must keep the same order and length.
-            List<string> TreeData = new List<string> { "bool", "generic", "int", "DataTree<Point3d>", "string", "string" };
+            List<string> ParamTypes = new List<string> { "bool", "generic", "int", "DataTree<Point3d>", "string", "string" };
 
-            for (int i = 0; i < TreeAccess.Count; i++)
+            for (int i = 0; i < ParamTexts.Count; i++)
             {
-                if (TreeData[i] == "bool")
+                if (ParamTypes[i] == "bool")
                 {
-                    pManager.AddBooleanParameter(TreeAccess[i][0], TreeAccess[i][1], TreeAccess[i][2], GH_ParamAccess.item);
+                    pManager.AddBooleanParameter(ParamTexts[i][0], ParamTexts[i][1], ParamTexts[i][2], GH_ParamAccess.item);
                     Param_Boolean mode = (Param_Boolean)pManager[i];
                     mode.PersistentData.Append(new GH_Boolean(true));
                 }
-                else if (TreeData[i] == "generic")
+                else if (ParamTypes[i] == "generic")
                 {
-                    pManager.AddGenericParameter(TreeAccess[i][0], TreeAccess[i][1], TreeAccess[i][2], GH_ParamAccess.item);
+                    pManager.AddGenericParameter(ParamTexts[i][0], ParamTexts[i][1], ParamTexts[i][2], GH_ParamAccess.item);
                     Param_GenericObject mode = (Param_GenericObject)pManager[i];
                     mode.PersistentData.Append(new GH_ObjectWrapper());
                 }
-                else if (TreeData[i] == "int")
+                else if (ParamTypes[i] == "int")
                 {
-                    pManager.AddIntegerParameter(TreeAccess[i][0], TreeAccess[i][1], TreeAccess[i][2], GH_ParamAccess.item);
+                    pManager.AddIntegerParameter(ParamTexts[i][0], ParamTexts[i][1], ParamTexts[i][2], GH_ParamAccess.item);
                     Param_Integer mode = (Param_Integer)pManager[i];
                     mode.PersistentData.Append(new GH_Integer(10));
                 }
-                else if (TreeData[i] == "string")
+                else if (ParamTypes[i] == "string")
                 {
-                    pManager.AddTextParameter(TreeAccess[i][0], TreeAccess[i][1], TreeAccess[i][2], GH_ParamAccess.item);
+                    pManager.AddTextParameter(ParamTexts[i][0], ParamTexts[i][1], ParamTexts[i][2], GH_ParamAccess.item);
                     Param_String mode = (Param_String)pManager[i];
                     mode.PersistentData.Append(new GH_String(""));
                 }
-                else if (TreeData[i] == "double")
+                else if (ParamTypes[i] == "double")
                 {
-                    pManager.AddNumberParameter(TreeAccess[i][0], TreeAccess[i][1], TreeAccess[i][2], GH_ParamAccess.item);
+                    pManager.AddNumberParameter(ParamTexts[i][0], ParamTexts[i][1], ParamTexts[i][2], GH_ParamAccess.item);
                     Param_Number mode = (Param_Number)pManager[i];
                     mode.PersistentData.Append(new GH_Number(0));
                 }
-                else if (TreeData[i] == "List<double>")
+                else if (ParamTypes[i] == "List<double>")
                 {
-                    pManager.AddNumberParameter(TreeAccess[i][0], TreeAccess[i][1], TreeAccess[i][2], GH_ParamAccess.list);
+                    pManager.AddNumberParameter(ParamTexts[i][0], ParamTexts[i][1], ParamTexts[i][2], GH_ParamAccess.list);
                     Param_Number mode = (Param_Number)pManager[i];
                     mode.PersistentData.Append(new GH_Number(0));
                 }
-                else if (TreeData[i] == "DataTree<Point3d>")
+                else if (ParamTypes[i] == "DataTree<Point3d>")
                 {
                     // Tree access lets each branch hold the corners of one floor, so one solve can
                     // draw several floors.
-                    pManager.AddPointParameter(TreeAccess[i][0], TreeAccess[i][1], TreeAccess[i][2], GH_ParamAccess.tree);
+                    pManager.AddPointParameter(ParamTexts[i][0], ParamTexts[i][1], ParamTexts[i][2], GH_ParamAccess.tree);
                     Param_Point mode = (Param_Point)pManager[i];
                     // A single default point at the origin; it only matches the story elevation
                     // when that elevation is zero.
@@ -169,13 +169,13 @@ namespace GH_SAFE
                 {
                     return;
                 }
-                GH_ObjectWrapper X = null;
-                if(!DA.GetData(1,ref X))
+                GH_ObjectWrapper Modelo = null;
+                if(!DA.GetData(1,ref Modelo))
                 {
                     return;
                 }
-                int Ui = -1;
-                if(!DA.GetData(2,ref Ui))
+                int Units = -1;
+                if(!DA.GetData(2,ref Units))
                 {
                     return;
                 }
@@ -184,13 +184,13 @@ namespace GH_SAFE
                 {
                     return;
                 }
-                string Sn = "";
-                if(!DA.GetData(4,ref Sn))
+                string Section = "";
+                if(!DA.GetData(4,ref Section))
                 {
                     return;
                 }
-                string Un = "";
-                if(!DA.GetData(5,ref Un))
+                string UserName = "";
+                if(!DA.GetData(5,ref UserName))
                 {
                     return;
                 }
@@ -199,20 +199,20 @@ namespace GH_SAFE
                 {
                     // The wrapper is expected to hold a live cSapModel; any other object makes
                     // this cast throw.
-                    cSapModel mySapObject = (cSapModel)X.Value;
-                    List<string> NAme = new List<string>();
+                    cSapModel SapModel = (cSapModel)Modelo.Value;
+                    List<string> AreaNames = new List<string>();
                     int ret = 0;
-                    eUnits uni = (eUnits)Ui;
+                    eUnits uni = (eUnits)Units;
                     // Units are set before the elevation query and the drawing, so the story
                     // elevation and the point coordinates are read in the same units.
-                    ret = mySapObject.SetPresentUnits(uni);
+                    ret = SapModel.SetPresentUnits(uni);
                     int NumberItemsP = 0;
-                    string[] my = new string[0];
-                    double z=0;
+                    string[] sectionNames = new string[0];
+                    double Elevation=0;
                     // The elevation always comes from the story named "Story1", whichever story
                     // the points are meant for.
-                    ret = mySapObject.Story.GetElevation("Story1", ref z);
-                    ret = mySapObject.PropArea.GetNameList(ref NumberItemsP, ref my);
+                    ret = SapModel.Story.GetElevation("Story1", ref Elevation);
+                    ret = SapModel.PropArea.GetNameList(ref NumberItemsP, ref sectionNames);
                     // Cantidad de vertices
                     if (MyCategoryIcon.typeLicense == "free" && Dtp.DataCount >= 20)
                     {
@@ -221,16 +221,16 @@ namespace GH_SAFE
                     }
 
                     GH_Path path = new GH_Path();
-                    // Takes the first point of the first branch; an empty tree would fail here. ZP
+                    // Takes the first point of the first branch; an empty tree would fail here. FirstZ
                     // itself is not used again.
                     path = Dtp.Paths[0];
-                    double ZP = Dtp.get_DataItem(path, 0).Value.Z;
+                    double FirstZ = Dtp.get_DataItem(path, 0).Value.Z;
                     // Exact, case-sensitive match against the area property names already defined
                     // in the model.
-                    int index = Array.IndexOf(my, Sn);
+                    int index = Array.IndexOf(sectionNames, Section);
                     if(index == -1)
                     {
-                        ((IGH_ActiveObject)Component).AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Section is not available on SAFE model");
+                        Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Section is not available on SAFE model");
                         return;
                     }
 
@@ -238,28 +238,28 @@ namespace GH_SAFE
                     // branch is checked first, so a bad elevation never leaves some floors drawn.
                     for (int i = 0; i < Dtp.PathCount; i++)
                     {
-                        List<GH_Point> a = new List<GH_Point>();
-                        a = (List<GH_Point>)Dtp.Branches[i];
-                        GH_Point[] P = new GH_Point[0];
-                        P = a.ToArray();
+                        List<GH_Point> Branch = new List<GH_Point>();
+                        Branch = Dtp.Branches[i];
+                        GH_Point[] Points = new GH_Point[0];
+                        Points = Branch.ToArray();
                         double[] XP = new double[0];
                         double[] YP = new double[0];
-                        double[] ZP1 = new double[0];
-                        Array.Resize(ref XP, P.Length);
-                        Array.Resize(ref YP, P.Length);
-                        Array.Resize(ref ZP1, P.Length);
+                        double[] ZP = new double[0];
+                        Array.Resize(ref XP, Points.Length);
+                        Array.Resize(ref YP, Points.Length);
+                        Array.Resize(ref ZP, Points.Length);
 
 
-                        for (int j = 0; j < P.Length; j++)
+                        for (int j = 0; j < Points.Length; j++)
                         {
-                            XP[j] = P[j].Value.X;
-                            YP[j] = P[j].Value.Y;
-                            ZP1[j] = P[j].Value.Z;
+                            XP[j] = Points[j].Value.X;
+                            YP[j] = Points[j].Value.Y;
+                            ZP[j] = Points[j].Value.Z;
                             // Tolerance of 1e-5 in model units, so a point at 3.00002 fails when
                             // the story sits at 3.0.
-                            if (Math.Abs(ZP1[j] - z) >= 0.00001)
+                            if (Math.Abs(ZP[j] - Elevation) >= 0.00001)
                             {
-                                ((IGH_ActiveObject)Component).AddRuntimeMessage(GH_RuntimeMessageLevel.Error,$" Grasshopper Geometry Z coordinates do not match SAFE Model Datum");
+                                Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error,$" Grasshopper Geometry Z coordinates do not match SAFE Model Datum");
                                 return;
                             }
                         }
@@ -267,39 +267,39 @@ namespace GH_SAFE
                         // Second pass draws one area per branch, in path order.
                         for (int i = 0; i < Dtp.PathCount; i++)
                         {
-                            List<GH_Point> a = new List<GH_Point>();
-                            a = (List<GH_Point>)Dtp.Branches[i];
-                            GH_Point[] P = new GH_Point[0];
-                            P = a.ToArray();
+                            List<GH_Point> Branch = new List<GH_Point>();
+                            Branch = Dtp.Branches[i];
+                            GH_Point[] Points = new GH_Point[0];
+                            Points = Branch.ToArray();
                             // Filled by AddByCoord with the name the model actually assigns, which
                             // can differ from the requested User Name.
                             string aName = "";
                             double[] XP = new double[0];
                             double[] YP = new double[0];
-                            double[] ZP1 = new double[0];
-                            Array.Resize(ref XP, P.Length);
-                            Array.Resize(ref YP, P.Length);
-                            Array.Resize(ref ZP1, P.Length);
-                            for (int j = 0; j < P.Length; j++)
+                            double[] ZP = new double[0];
+                            Array.Resize(ref XP, Points.Length);
+                            Array.Resize(ref YP, Points.Length);
+                            Array.Resize(ref ZP, Points.Length);
+                            for (int j = 0; j < Points.Length; j++)
                             {
-                                XP[j] = P[j].Value.X;
-                                YP[j] = P[j].Value.Y;
-                                ZP1[j] = P[j].Value.Z;
+                                XP[j] = Points[j].Value.X;
+                                YP[j] = Points[j].Value.Y;
+                                ZP[j] = Points[j].Value.Z;
                             }
-                            ret = mySapObject.AreaObj.AddByCoord(P.Length, ref XP, ref YP, ref ZP1, ref aName, Sn, Un, "Global");
+                            ret = SapModel.AreaObj.AddByCoord(Points.Length, ref XP, ref YP, ref ZP, ref aName, Section, UserName, "Global");
                             // Stops at the first failing branch; areas added before it stay in the
                             // model and their names are not output.
                             if (ret != 0)
                             {
-                                ((IGH_ActiveObject)Component).AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");
+                                Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Data entry error");
                                 return;
                             }
-                            NAme.Add(aName);
+                            AreaNames.Add(aName);
                         }
                     // Names follow branch order, one per successful area.
-                    DA.SetDataList(0, NAme);
-                    DA.SetData(1, mySapObject);
-                    ret = mySapObject.View.RefreshView(0, true);
+                    DA.SetDataList(0, AreaNames);
+                    DA.SetData(1, SapModel);
+                    ret = SapModel.View.RefreshView(0, true);
                 }
             }
         }

@@ -203,7 +203,7 @@ namespace GH_SAFE
                 // throw.
                 SAFEv1.cSapModel SapModel = (SAFEv1.cSapModel)Modelo.Value;
 
-                List<string> Name = new List<string>();
+                List<string> AreaNames = new List<string>();
                 int ret = 0;
 
                 SAFEv1.eUnits varUnits = (SAFEv1.eUnits)Units;
@@ -212,12 +212,12 @@ namespace GH_SAFE
                 ret = SapModel.SetPresentUnits(varUnits);
 
                 int numberNames = 0;
-                string[] areaNames = new string[] { };
+                string[] sectionNames = new string[] { };
                 double Elevation = 0;
                 ret = SapModel.Story.GetElevation("Story1", ref Elevation);
-                // Fills areaNames with the area sections defined in the model, used below to check
+                // Fills sectionNames with the area sections defined in the model, used below to check
                 // the Section input.
-                ret = SapModel.PropArea.GetNameList(ref numberNames, ref areaNames);
+                ret = SapModel.PropArea.GetNameList(ref numberNames, ref sectionNames);
 
 
                 //-----------------LIMITATIONS FREE VERSION
@@ -243,7 +243,7 @@ namespace GH_SAFE
 
                 // A section the model does not contain stops the whole run before any area is
                 // created.
-                if (Array.IndexOf(areaNames, Section) == -1)
+                if (Array.IndexOf(sectionNames, Section) == -1)
                 {
                     Component.AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, "Section is not available on SAFE model");
                     return;
@@ -254,8 +254,7 @@ namespace GH_SAFE
                 for (int i = 0; i < inputPoints.PathCount; i++)
                 {
                     List<GH_Point> Coordinate = new List<GH_Point>();
-                    // The cast relies on the branch being returned as a List<GH_Point>.
-                    Coordinate = (List<GH_Point>)inputPoints.Branches[i];
+                    Coordinate = inputPoints.Branches[i];
 
                     GH_Point[] valoresC = new GH_Point[] { };
                     valoresC = Coordinate.ToArray();
@@ -287,11 +286,11 @@ namespace GH_SAFE
                         return;
                     }
 
-                    Name.Add(nQuad);
+                    AreaNames.Add(nQuad);
                 }
 
                 // Names come out in branch order, one per created area.
-                DA.SetDataList(0, Name);
+                DA.SetDataList(0, AreaNames);
                 DA.SetData(1, SapModel);
 
                 ret = SapModel.View.RefreshView();
