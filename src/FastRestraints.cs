@@ -140,7 +140,7 @@ namespace GH_SAFE
             // Flag order is U1, U2, U3, R1, R2, R3; true means that degree of freedom is
             // restrained.
             bool[] Restraints = new bool[6];
-            bool[] Spring = new bool[6];
+            bool[] Result = new bool[6];
             if (Index == 0)
             {
                 Restraints[0] = true;
@@ -149,9 +149,9 @@ namespace GH_SAFE
                 Restraints[3] = true;
                 Restraints[4] = true;
                 Restraints[5] = true;
-                // Spring is set to the same array as Restraints, so only one set of flags is
+                // Result is set to the same array as Restraints, so only one set of flags is
                 // output.
-                Spring = Restraints;
+                Result = Restraints;
             }
             else if (Index == 1)
             {
@@ -162,7 +162,7 @@ namespace GH_SAFE
                 Restraints[3] = false;
                 Restraints[4] = false;
                 Restraints[5] = false;
-                Spring = Restraints;
+                Result = Restraints;
 
             }
             else if (Index == 2)
@@ -174,7 +174,7 @@ namespace GH_SAFE
                 Restraints[3] = false;
                 Restraints[4] = false;
                 Restraints[5] = false;
-                Spring = Restraints;
+                Result = Restraints;
             }
             else
             {
@@ -184,13 +184,13 @@ namespace GH_SAFE
                 Restraints[3] = false;
                 Restraints[4] = false;
                 Restraints[5] = false;
-                Spring = Restraints;
+                Result = Restraints;
             }
 
 
             // The output is registered with item access, so each of the six flags becomes its own
             // item.
-            DA.SetDataList(0, Spring);
+            DA.SetDataList(0, Result);
 
 
         }

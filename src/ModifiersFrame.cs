@@ -55,29 +55,29 @@ namespace GH_SAFE
 
             // Defaults are appended after all inputs are added, so each cast relies on pManager
             // index matching the AddNumberParameter order above.
-            var param1 = (Grasshopper.Kernel.Parameters.Param_Number)pManager[0];
-            param1.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
+            var axialAreaParam = (Grasshopper.Kernel.Parameters.Param_Number)pManager[0];
+            axialAreaParam.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
 
-            var param2 = (Grasshopper.Kernel.Parameters.Param_Number)pManager[1];
-            param2.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
+            var shearArea2Param = (Grasshopper.Kernel.Parameters.Param_Number)pManager[1];
+            shearArea2Param.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
 
-            var param3 = (Grasshopper.Kernel.Parameters.Param_Number)pManager[2];
-            param3.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
+            var shearArea3Param = (Grasshopper.Kernel.Parameters.Param_Number)pManager[2];
+            shearArea3Param.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
 
-            var param4 = (Grasshopper.Kernel.Parameters.Param_Number)pManager[3];
-            param4.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
+            var torsionalConstantParam = (Grasshopper.Kernel.Parameters.Param_Number)pManager[3];
+            torsionalConstantParam.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
 
-            var param5 = (Grasshopper.Kernel.Parameters.Param_Number)pManager[4];
-            param5.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
+            var inertia2Param = (Grasshopper.Kernel.Parameters.Param_Number)pManager[4];
+            inertia2Param.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
 
-            var param6 = (Grasshopper.Kernel.Parameters.Param_Number)pManager[5];
-            param6.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
+            var inertia3Param = (Grasshopper.Kernel.Parameters.Param_Number)pManager[5];
+            inertia3Param.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
 
-            var param7 = (Grasshopper.Kernel.Parameters.Param_Number)pManager[6];
-            param7.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
+            var massParam = (Grasshopper.Kernel.Parameters.Param_Number)pManager[6];
+            massParam.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
 
-            var param8 = (Grasshopper.Kernel.Parameters.Param_Number)pManager[7];
-            param8.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
+            var weightParam = (Grasshopper.Kernel.Parameters.Param_Number)pManager[7];
+            weightParam.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(1));
         }
 
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
@@ -155,10 +155,10 @@ namespace GH_SAFE
             if (!DA.GetData(2, ref shearArea3))
                 return;
 
-            // I1 holds input 3, the torsional constant; I2 and I3 hold the inertias about axes 2
+            // torsionalConstant holds input 3; I2 and I3 hold the inertias about axes 2
             // and 3.
-            double I1 = -1;
-            if (!DA.GetData(3, ref I1))
+            double torsionalConstant = -1;
+            if (!DA.GetData(3, ref torsionalConstant))
                 return;
 
             double I2 = -1;
@@ -185,7 +185,7 @@ namespace GH_SAFE
                 frameModifiers[0] = axialArea;
                 frameModifiers[1] = shearArea2;
                 frameModifiers[2] = shearArea3;
-                frameModifiers[3] = I1;
+                frameModifiers[3] = torsionalConstant;
                 frameModifiers[4] = I2;
                 frameModifiers[5] = I3;
                 frameModifiers[6] = M;

@@ -126,9 +126,9 @@ namespace GH_SAFE
                     {
                         // Array.IndexOf matches exact, case-sensitive strings; the default
                         // empty-string entry is treated like any other name.
-                        int uk = Array.IndexOf(MyName, UniqueName[i]);
+                        int nameIndex = Array.IndexOf(MyName, UniqueName[i]);
 
-                        if (uk == -1)
+                        if (nameIndex == -1)
                         {
                             Component.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some unique names in the inputs do not exist in SAFE Model. Only the existing values will be selected");
                         }
